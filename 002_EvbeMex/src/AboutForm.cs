@@ -1,0 +1,6 @@
+using System.Windows.Forms;
+
+internal sealed class AboutForm : Form {
+    public AboutForm() {
+    }
+}

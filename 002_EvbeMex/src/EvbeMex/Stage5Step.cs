@@ -1,0 +1,183 @@
+using RubixCube.Utils;
+using System.Text;
+using System.Windows.Forms;
+
+namespace EvbeMex
+{
+    /// <summary>
+    /// Handles steps 1 to 7. Step 6 completes stage 5 and step 7 moves on. Any other step number
+    /// loads nothing and shows empty tabs.
+    /// </summary>
+    sealed class Stage5Step : StepSolverForm
+    {
+        #region Fields
+        #endregion
+
+        #region Constructor
+        public Stage5Step(CubeRenderer2 owner)
+            : base(owner, 6)
+        {
+            LogClass = typeof(Stage5Step);
+        }
+        #endregion
+
+        #region Methods
+        #region Override Methods
+        /// <summary>
+        /// Only steps 3 and 4 rebuild the move tracker from the cube as it stands and run stage 5.
+        /// They then set ApplyStageFlags, so ShowInstructions starts these steps with auto-play
+        /// off.
+        /// </summary>
+        public override void PrepareSolver()
+        {
+            switch (StepNumber)
+            {
+                case 3:
+                case 4:
+                    Solver.Solver solver = new Solver.Solver(CubeSession.IsDebug(), CubeSession.GetTimePerMove(), LogSolution);
+                    solver.Stage5_PopulateMoveTracker(AppHost.GetCube());
+                    doneStage = DoStage(5);
+
+                    ApplyStageFlags = true;
+                    break;
+
+                default:
+                    break;
+            }
+        }
+
+        public override void LoadStageModel()
+        {
+            string solutionsLocation = CubeSession.GetSolutionFilesPath();
+            // This is plain string concatenation, so any path separator has to come from the
+            // resource strings themselves.
+            string subSolutionsLocation = CubeSession.GetSolutionFilesPath() + ResourceStrings.GetString(-98997451);
+
+            switch (StepNumber)
+            {
+                case 1:
+                    // Step 1 reads from the top solutions folder. Steps 2 to 4 read from the stage
+                    // sub-folder.
+                    AppHost.GetCube().Load(solutionsLocation + ResourceStrings.GetString(-98993445));
+                    AppHost.GetAnimator().SetAutoRotate(false);
+                    ViewAngle = 3.9269907f;
+                    break;
+
+                case 2:
+                    // Step 2 keeps the auto-rotate setting and view angle left by the previous
+                    // step.
+                    AppHost.GetCube().Load(subSolutionsLocation + ResourceStrings.GetString(-98997502));
+                    break;
+                case 3:
+                    AppHost.GetCube().Load(subSolutionsLocation + ResourceStrings.GetString(-98997403));
+                    AppHost.GetAnimator().SetAutoRotate(false);
+                    ViewAngle = 3.9269907f;
+                    break;
+                case 4:
+                    AppHost.GetCube().Load(subSolutionsLocation + ResourceStrings.GetString(-98997434));
+                    AppHost.GetAnimator().SetAutoRotate(false);
+                    ViewAngle = 3.9269907f;
+                    break;
+                default:
+                    break;
+            }
+        }
+
+        public override void ShowInstructions()
+        {
+            base.ShowInstructions();
+
+            string tabHeader = string.Empty;
+            string instruction = string.Empty;
+            string info = string.Empty;
+
+            // Work out Solved State
+            Solver.Solver s = new Solver.Solver(CubeSession.IsDebug(), CubeSession.GetTimePerMove(), LogSolution);
+            // ApplyStageFlags overrides the cube's mode, and GetCurrentMode is only called when
+            // the flag is clear. Steps 3 and 4 keep the result. Every other step overwrites
+            // IsAutoPlaying below.
+            if (ApplyStageFlags)
+            {
+                IsAutoPlaying = false;
+            }
+            else if (s.GetCurrentMode(AppHost.GetCube()) > 5)
+            {
+                IsAutoPlaying = true;
+            }
+            else
+            {
+                IsAutoPlaying = false;
+            }
+
+            switch (StepNumber)
+            {
+                case 1:
+                    IsAutoPlaying = true;
+                    AppHost.GetAnimator().SetInputState(ControlMode.FixedTurns);
+
+                    IsInputLocked = true;
+
+                    tabHeader = ResourceStrings.GetString(-98998101);
+                    info = ResourceStrings.GetString(-98998088);
+                    instruction = ResourceStrings.GetString(-98998122);
+                    instruction += ResourceStrings.GetString(-98998234);
+                    instruction += ResourceStrings.GetString(-98997853);
+                    instruction += ResourceStrings.GetString(-98997799);
+                    break;
+                case 2:
+                    AppHost.GetAnimator().SetInputState(ControlMode.FixedTurns);
+                    IsAutoPlaying = true;
+                    IsInputLocked = false;
+
+                    tabHeader = ResourceStrings.GetString(-98993836);
+                    instruction = ResourceStrings.GetString(-98997948);
+                    break;
+                // Steps 3 and 4 do not set the input mode, so they keep the one set by an earlier
+                // step.
+                case 3:
+                    IsInputLocked = false;
+
+                    tabHeader = ResourceStrings.GetString(-98992491);
+                    instruction = ResourceStrings.GetString(-98996524);
+                    instruction += ResourceStrings.GetString(-98996627);
+                    instruction += ResourceStrings.GetString(-98996328);
+                    instruction += ResourceStrings.GetString(-98996426);
+                    break;
+                case 4:
+                    IsInputLocked = false;
+                    tabHeader = ResourceStrings.GetString(-98992382);
+                    instruction = ResourceStrings.GetString(-98996414);
+                    instruction += ResourceStrings.GetString(-98997039);
+                    break;
+                case 5:
+                    IsAutoPlaying = true;
+                    IsInputLocked = true;
+                    tabHeader = ResourceStrings.GetString(-98992945);
+                    instruction = ResourceStrings.GetString(-98996755);
+                    break;
+                case 6:
+                    // The stage is marked complete as soon as its final screen is shown.
+                    CompleteStage(5);
+                    IsAutoPlaying = true;
+                    IsInputLocked = true;
+
+                    tabHeader = ResourceStrings.GetString(-98992681);
+                    info = ResourceStrings.GetString(-99003838);
+                    instruction = ResourceStrings.GetString(-99003464);
+                    instruction += ResourceStrings.GetString(-99003409);
+                    break;
+                case 7:
+                    // PopulateTabs still runs after this, with all three strings empty.
+                    AdvanceToNextStage();
+                    break;
+                default:
+                    break;
+            }
+
+            PopulateTabs(tabHeader, info, instruction);
+        }
+
+        #endregion //Override Methods
+        #endregion //Methods
+    }
+}
