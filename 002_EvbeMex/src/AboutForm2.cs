@@ -155,7 +155,7 @@ sealed class AboutForm2 : GameFormBase
     {
         // The setup menu is requested before Close, so OnClosing sees SetupForm as the displayed
         // menu and does not show the pause menu.
-        Context.GetAnimator().DisplayMenu(typeof(SetupForm));
+        Context.GetAnimator().SetPreviousType(typeof(SetupForm));
         Close();
     }
 
@@ -166,7 +166,7 @@ sealed class AboutForm2 : GameFormBase
     {
         // Built from the animator's site URL, a resource string, and the code text, then opened
         // with the shell's default handler.
-        string url = Context.GetAnimator().GetWebsiteUrl() + ResourceStrings.GetString(-99004411) + textBoxCode.Text;
+        string url = Context.GetAnimator().GetAssetNameB() + ResourceStrings.GetString(-99004411) + textBoxCode.Text;
         Process.Start(url);
     }
     #endregion
@@ -178,11 +178,11 @@ sealed class AboutForm2 : GameFormBase
     protected override void OnClosing(CancelEventArgs e)
     {
         // Returns to the pause menu unless setup was chosen; this check must come before
-        // SetMenu(null) clears the menu.
-        if (Context.GetAnimator().GetMenuDisplayType() != typeof(SetupForm))
-            Context.GetAnimator().DisplayMenu(typeof(PauseMenuScreen));
+        // SetCurrentType(null) clears the menu.
+        if (Context.GetAnimator().GetPreviousType() != typeof(SetupForm))
+            Context.GetAnimator().SetPreviousType(typeof(PauseMenuScreen));
 
-        Context.GetAnimator().SetMenu(null);
+        Context.GetAnimator().SetCurrentType(null);
         Context.SetAnimating(false);
 
 

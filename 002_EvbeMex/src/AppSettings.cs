@@ -35,7 +35,7 @@ public sealed class AppSettings
     /// <summary>
     /// Seven corner flags and three edge flags. They are addressed 1-based through the accessors.
     /// </summary>
-    private bool[] cornerStates = new bool[7];
+    private bool[] cornerStates = new bool[] { true, false, false, false, false, false, false };
     private bool[] cornerStatesBackup = new bool[7];
     private bool[] edgeStates = new bool[3];
     private bool[] edgeStatesBackup = new bool[3];
@@ -45,6 +45,7 @@ public sealed class AppSettings
     private bool animated = true;
     private System.Diagnostics.Stopwatch timer = new System.Diagnostics.Stopwatch();
     private string notes = string.Empty;
+    private bool newGame;
     public AppSettings(string s)
     {
         basePath = s;
@@ -181,6 +182,28 @@ public sealed class AppSettings
         autoSolve = true;
         cornerStatesBackup = new bool[] { true, true, true, true, true, true, true };
         edgeStatesBackup = new bool[] { true, true, true };
+    }
+    /// <summary>
+    /// Back to a first start: level 1 open, nothing completed, the tutorial not done.
+    /// </summary>
+    public void ResetProgress()
+    {
+        autoSolve = false;
+        cornerStates = new bool[] { true, false, false, false, false, false, false };
+        cornerStatesBackup = new bool[7];
+        edgeStates = new bool[3];
+        edgeStatesBackup = new bool[3];
+    }
+    /// <summary>
+    /// Set when a game is started; it is not saved, so it tells whether one was started in this run.
+    /// </summary>
+    public void SetNewGame(bool value)
+    {
+        newGame = value;
+    }
+    public bool HasPlayedBefore()
+    {
+        return newGame;
     }
     public bool GetAutoSolve()
     {

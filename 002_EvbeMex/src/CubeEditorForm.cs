@@ -113,7 +113,7 @@ internal sealed partial class CubeEditorForm : GameFormBase {
             // preview.
             Device.RenderState.Lighting = false;
 
-            BeginEditorScene();
+            BeginScene();
             base.SetupCamera();
 
             CubeRenderer renderer = new CubeRenderer();
@@ -126,10 +126,10 @@ internal sealed partial class CubeEditorForm : GameFormBase {
                         graphics,
                         Context.GetCube(),
                         upSide,
-                        rightSide,
-                        frontSide,
-                        backSide,
                         leftSide,
+                        frontSide,
+                        rightSide,
+                        backSide,
                         downSide);
                 }
             }

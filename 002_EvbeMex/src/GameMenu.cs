@@ -23,12 +23,12 @@ sealed class Stage7Screen : StepSolverForm
                 {
                     // The solver is sized from the session's row and column counts and writes into
                     // MoveLog, so a change of board size must come before this call.
-                    Solver.Solver s = new Solver.Solver(ActiveSession.GetRowCount(), ActiveSession.GetColumnCount(), MoveLog);
+                    Solver.Solver s = new Solver.Solver(ActiveSession.GetSolverCachePath(), ActiveSession.GetSolverDataPath(), MoveLog);
 
                     // Steps 3 and 4 share one handler: the solver fills its move tracker from the
                     // cube as it is now, and the list is then built for stage 7.
                     s.Stage7_PopulateMoveTracker(Context.GetCube());
-                    MoveList = BuildMoveList(7);
+                    MoveList = SetupMoveTracker(7);
                     // Once set, ConfigureStage and LoadStageFile turn auto play off no matter what
                     // mode the solver reports.
                     IsStageStarted = true;
@@ -41,10 +41,10 @@ sealed class Stage7Screen : StepSolverForm
 
     public override void LoadStageFile()
     {
-        string strPath = ActiveSession.GetRootPath();                          // root folder path
-        string strGameStateFilesFolder = ActiveSession.GetRootPath() + ResourceStrings.GetString(-98993462);
+        string strPath = ActiveSession.GetResourcePath();                          // root folder path
+        string strGameStateFilesFolder = ActiveSession.GetResourcePath() + ResourceStrings.GetString(-98993462);
 
-        Solver.Solver s = new Solver.Solver(ActiveSession.GetRowCount(), ActiveSession.GetColumnCount(), MoveLog);
+        Solver.Solver s = new Solver.Solver(ActiveSession.GetSolverCachePath(), ActiveSession.GetSolverDataPath(), MoveLog);
         // Auto play is on only when the stage is not yet started and the solver reports a mode
         // above 7; a started stage always turns it off.
         if (IsStageStarted) IsAutoPlaying = false;
@@ -60,7 +60,7 @@ sealed class Stage7Screen : StepSolverForm
                 // Step 1 loads from the root path itself, not from the game-state folder that the
                 // other steps use.
                 Context.GetCube().Load(strPath + ResourceStrings.GetString(-98993445));
-                Context.GetAnimator().UseCompass(false);
+                Context.GetAnimator().SetAnimated(false);
                 // 5π/4 radians is 225 degrees of yaw; steps 1, 3 and 4 all reset the view to it
                 // after loading.
                 ViewYaw = (float)(5 * Math.PI / 4);
@@ -72,12 +72,12 @@ sealed class Stage7Screen : StepSolverForm
                 break;
             case 3:
                 Context.GetCube().Load(strGameStateFilesFolder + ResourceStrings.GetString(-98993655));
-                Context.GetAnimator().UseCompass(false);
+                Context.GetAnimator().SetAnimated(false);
                 ViewYaw = (float)(5 * Math.PI / 4);
                 break;
             case 4:
                 Context.GetCube().Load(strGameStateFilesFolder + ResourceStrings.GetString(-98993562));
-                Context.GetAnimator().UseCompass(false);
+                Context.GetAnimator().SetAnimated(false);
                 ViewYaw = (float)(5 * Math.PI / 4);
                 break;
             default:
@@ -97,7 +97,7 @@ sealed class Stage7Screen : StepSolverForm
         string errMsg = string.Empty;
         string headString = string.Empty;
         string subheadString = string.Empty;
-        Solver.Solver s = new Solver.Solver(ActiveSession.GetRowCount(), ActiveSession.GetColumnCount(), MoveLog);
+        Solver.Solver s = new Solver.Solver(ActiveSession.GetSolverCachePath(), ActiveSession.GetSolverDataPath(), MoveLog);
         // Same rule as in LoadStageFile; the step cases below may still force auto play on.
         if (IsStageStarted) IsAutoPlaying = false;
         else if (s.GetCurrentMode(Context.GetCube()) > 7)
@@ -197,13 +197,13 @@ sealed class Stage6Screen : StepSolverForm
             case 4:
                 //solve handler
                 {
-                    Solver.Solver s = new Solver.Solver(ActiveSession.GetRowCount(), ActiveSession.GetColumnCount(), MoveLog);
+                    Solver.Solver s = new Solver.Solver(ActiveSession.GetSolverCachePath(), ActiveSession.GetSolverDataPath(), MoveLog);
 
                     // Steps 3 and 4 fill the stage 6 move tracker from the current cube and mark
                     // the stage as started.
                     s.Stage6_PopulateMoveTracker(Context.GetCube());
 
-                    MoveList = BuildMoveList(6);
+                    MoveList = SetupMoveTracker(6);
                     IsStageStarted = true;
                     break;
                 }
@@ -214,10 +214,10 @@ sealed class Stage6Screen : StepSolverForm
 
     public override void LoadStageFile()
     {
-        string strPath = ActiveSession.GetRootPath();                          // root folder path
+        string strPath = ActiveSession.GetResourcePath();                          // root folder path
         // Stage 6 uses its own game-state folder string, but step 1 shares the root-path file used
         // by the other stages.
-        string strGameStateFilesFolder = ActiveSession.GetRootPath() + ResourceStrings.GetString(-98999526);
+        string strGameStateFilesFolder = ActiveSession.GetResourcePath() + ResourceStrings.GetString(-98999526);
         // Unlike stages 7 and 4, this method does not reset auto play from the solver mode before
         // loading.
         switch (StepNumber)
@@ -225,7 +225,7 @@ sealed class Stage6Screen : StepSolverForm
 
             case 1:
                 Context.GetCube().Load(strPath + ResourceStrings.GetString(-98993445));
-                Context.GetAnimator().UseCompass(false);
+                Context.GetAnimator().SetAnimated(false);
                 ViewYaw = (float)(5 * Math.PI / 4);
                 break;
             case 2:
@@ -233,13 +233,13 @@ sealed class Stage6Screen : StepSolverForm
                 break;
             case 3:
                 Context.GetCube().Load(strGameStateFilesFolder + ResourceStrings.GetString(-98999478));
-                Context.GetAnimator().UseCompass(false);
+                Context.GetAnimator().SetAnimated(false);
                 // Steps 3 and 4 of this stage face π/4 (45 degrees), not the 5π/4 used for step 1.
                 ViewYaw = (float)Math.PI / 4;
                 break;
             case 4:
                 Context.GetCube().Load(strGameStateFilesFolder + ResourceStrings.GetString(-99000149));
-                Context.GetAnimator().UseCompass(false);
+                Context.GetAnimator().SetAnimated(false);
                 ViewYaw = (float)Math.PI / 4;
                 break;
 
@@ -259,7 +259,7 @@ sealed class Stage6Screen : StepSolverForm
         string headString = string.Empty;
         string subheadString = string.Empty;
 
-        Solver.Solver s = new Solver.Solver(ActiveSession.GetRowCount(), ActiveSession.GetColumnCount(), MoveLog);
+        Solver.Solver s = new Solver.Solver(ActiveSession.GetSolverCachePath(), ActiveSession.GetSolverDataPath(), MoveLog);
         // Auto play follows the solver only when the mode is above 6, the stage 6 threshold.
         if (IsStageStarted) IsAutoPlaying = false;
         else if (s.GetCurrentMode(Context.GetCube()) > 6)
@@ -363,10 +363,10 @@ sealed class Stage4Screen : StepSolverForm
             case 5:
                 //solve handler
                 {
-                    Solver.Solver s = new Solver.Solver(ActiveSession.GetRowCount(), ActiveSession.GetColumnCount(), MoveLog);
+                    Solver.Solver s = new Solver.Solver(ActiveSession.GetSolverCachePath(), ActiveSession.GetSolverDataPath(), MoveLog);
 
                     s.Stage4_PopulateMoveTracker(Context.GetCube());
-                    MoveList = BuildMoveList(4);
+                    MoveList = SetupMoveTracker(4);
                     IsStageStarted = true;
                     break;
                 }
@@ -377,14 +377,14 @@ sealed class Stage4Screen : StepSolverForm
 
     public override void LoadStageFile()
     {
-        string strPath = ActiveSession.GetRootPath();                          // root folder path
-        string strGameStateFilesFolder = ActiveSession.GetRootPath() + ResourceStrings.GetString(-99004392);
+        string strPath = ActiveSession.GetResourcePath();                          // root folder path
+        string strGameStateFilesFolder = ActiveSession.GetResourcePath() + ResourceStrings.GetString(-99004392);
         switch (StepNumber)
         {
 
             case 1:
                 Context.GetCube().Load(strPath + ResourceStrings.GetString(-98993445));
-                Context.GetAnimator().UseCompass(false);
+                Context.GetAnimator().SetAnimated(false);
                 ViewYaw = (float)(5 * Math.PI / 4);
                 break;
             case 2:
@@ -392,18 +392,18 @@ sealed class Stage4Screen : StepSolverForm
                 break;
             case 3:
                 Context.GetCube().Load(strGameStateFilesFolder + ResourceStrings.GetString(-99004344));
-                Context.GetAnimator().UseCompass(false);
+                Context.GetAnimator().SetAnimated(false);
                 ViewYaw = (float)(5 * Math.PI / 4);
                 break;
             case 4:
                 Context.GetCube().Load(strGameStateFilesFolder + ResourceStrings.GetString(-99003987));
-                Context.GetAnimator().UseCompass(false);
+                Context.GetAnimator().SetAnimated(false);
                 // Step 4 resets yaw to zero, unlike the 5π/4 of steps 1, 3 and 5.
                 ViewYaw = 0f;
                 break;
             case 5:
                 Context.GetCube().Load(strGameStateFilesFolder + ResourceStrings.GetString(-99004017));
-                Context.GetAnimator().UseCompass(false);
+                Context.GetAnimator().SetAnimated(false);
                 ViewYaw = (float)(5 * Math.PI / 4);
                 break;
             default:
@@ -421,7 +421,7 @@ sealed class Stage4Screen : StepSolverForm
         string errMsg = string.Empty;
         string headString = string.Empty;
         string subheadString = string.Empty;
-        Solver.Solver s = new Solver.Solver(ActiveSession.GetRowCount(), ActiveSession.GetColumnCount(), MoveLog);
+        Solver.Solver s = new Solver.Solver(ActiveSession.GetSolverCachePath(), ActiveSession.GetSolverDataPath(), MoveLog);
         // Auto play follows the solver only above mode 4.
         if (IsStageStarted) IsAutoPlaying = false;
         else if (s.GetCurrentMode(Context.GetCube()) > 4)

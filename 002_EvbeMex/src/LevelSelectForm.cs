@@ -34,7 +34,7 @@ sealed class LevelSelectForm : GameFormBase
         buttonFont = new D3DFont(Device, 16, 13, FontWeight.Medium, 0, false, CharacterSet.Default, Precision.Default, FontQuality.Default, PitchAndFamily.DefaultPitch, string.Empty);
         scoreFont = new D3DFont(Device, 30, 15, FontWeight.Light, 0, true, CharacterSet.Default, Precision.Default, FontQuality.Default, PitchAndFamily.DefaultPitch, string.Empty);
         // Sets the screen a back action leads to.
-        ActiveSession.SetReturnScreen(typeof(PauseMenuScreen));
+        ActiveSession.SetPreviousType(typeof(PauseMenuScreen));
         // Opaque with AllPaintingInWmPaint skips the background erase, because OnPaint draws the
         // whole view through Direct3D.
         this.SetStyle(ControlStyles.Opaque | ControlStyles.AllPaintingInWmPaint, true);
@@ -91,7 +91,7 @@ sealed class LevelSelectForm : GameFormBase
         {
             if (e.KeyCode == Keys.U)
             {
-                Context.GetAnimator().UnlockAllLevels();
+                Context.GetAnimator().ResetCorners();
             }
             if (e.KeyCode == Keys.C)
             {
@@ -140,7 +140,7 @@ sealed class LevelSelectForm : GameFormBase
         }
         else if (tutorialButtonBounds.Contains(e.Location))
         {
-            Context.GetAnimator().DisplayMenu(typeof(TutorialStep));
+            Context.GetAnimator().SetPreviousType(typeof(TutorialStep));
             Close();
         }
         else
@@ -149,7 +149,7 @@ sealed class LevelSelectForm : GameFormBase
             {
                 // A click on a locked level does nothing. An unlocked level other than 1 still
                 // shows the locked panel when the copy is unregistered.
-                if (GetLevelBounds(level).Contains(e.Location) && Context.GetAnimator().IsLevelUnlocked(level))
+                if (GetLevelBounds(level).Contains(e.Location) && Context.GetAnimator().GetCornerState(level))
                 {
                     // only the first level is open without registration
                     if (level > 1 && !IsRegistered())
@@ -158,7 +158,7 @@ sealed class LevelSelectForm : GameFormBase
                     }
                     else
                     {
-                        Context.GetAnimator().DisplayMenu(levelScreens[level - 1]);
+                        Context.GetAnimator().SetPreviousType(levelScreens[level - 1]);
                         Close();
                     }
                     // Stops at the first hit, so overlapping bounds go to the lower level number.
@@ -214,7 +214,7 @@ sealed class LevelSelectForm : GameFormBase
         try
         {
             // EndDraw runs in finally, so a throw during drawing still closes the frame.
-            BeginDraw();
+            BeginScene();
             DrawScreen();
             // Once set, the flag is never cleared in this class, so the panel stays over the
             // screen after the first refused click.
@@ -225,7 +225,7 @@ sealed class LevelSelectForm : GameFormBase
         }
         finally
         {
-            EndDraw();
+            PreDrawOpenGLStuff();
         }
     }
 
@@ -285,7 +285,7 @@ sealed class LevelSelectForm : GameFormBase
         Point location = new Point(5, 560);
         int offsetX = 0;
         int offsetY = 10;
-        string score = Context.GetAnimator().GetScoreText();
+        string score = Context.GetAnimator().GetStateLabel();
         CaptionFont.DrawText(null, ResourceStrings.GetString(-98993489), location, Color.White);
         scoreFont.DrawText(null, score, new Point(location.X + offsetX, location.Y + offsetY), Color.Gold);
     }
@@ -313,7 +313,7 @@ sealed class LevelSelectForm : GameFormBase
         {
             DrawButton(tutorialButtonBounds, ResourceStrings.GetString(-98993482), normalColor, normalColor);
         }
-        if (Context.GetAnimator().IsTutorialCompleted())
+        if (Context.GetAnimator().GetAutoSolve())
         {
             DrawTick(tutorialButtonBounds);
         }
@@ -332,7 +332,7 @@ sealed class LevelSelectForm : GameFormBase
     private void DrawBonusButton(int index, Color disabledColor, Color normalColor, Color highlightColor)
     {
         string label = ResourceStrings.GetString(-98993536) + index;
-        if (Context.GetAnimator().IsBonusUnlocked(index))
+        if (Context.GetAnimator().GetEdgeState(index))
         {
             if (IsBonusHover(index))
             {
@@ -347,7 +347,7 @@ sealed class LevelSelectForm : GameFormBase
         {
             DrawButton(GetBonusBounds(index), label, disabledColor, disabledColor);
         }
-        if (Context.GetAnimator().IsBonusCompleted(index))
+        if (Context.GetAnimator().GetEdgeStateBackup(index))
         {
             DrawTick(GetBonusBounds(index));
         }
@@ -373,7 +373,7 @@ sealed class LevelSelectForm : GameFormBase
         string label = ResourceStrings.GetString(-98993414) + level;
         // Locked levels are drawn grey for both frame and fill; hover only changes the frame
         // colour of unlocked ones.
-        if (Context.GetAnimator().IsLevelUnlocked(level))
+        if (Context.GetAnimator().GetCornerState(level))
         {
             if (IsLevelHover(level))
             {
@@ -388,7 +388,7 @@ sealed class LevelSelectForm : GameFormBase
         {
             DrawButton(GetLevelBounds(level), label, disabledColor, disabledColor);
         }
-        if (Context.GetAnimator().IsLevelCompleted(level))
+        if (Context.GetAnimator().GetCornerStateBackup(level))
         {
             DrawTick(GetLevelBounds(level));
         }

@@ -15,9 +15,9 @@ internal sealed class SolveStage1Step : StepSolverForm
     }
     /// <summary>
     /// Only steps 2 to 8 build a move list. Once one has run, IsStageStarted stays set, and
-    /// ApplyStep then keeps auto-play off.
+    /// ConfigureStage then keeps auto-play off.
     /// </summary>
-    public override void RunSolver()
+    public override void PrepareStage()
     {
         switch (StepNumber)
         {
@@ -34,12 +34,12 @@ internal sealed class SolveStage1Step : StepSolverForm
                 s.Stage1_PopulateMoveTracker(Context.GetCube());
                 // Read after Stage1_PopulateMoveTracker, so the list reflects the position just
                 // analysed.
-                MoveList = GetStageMoves(1);
+                MoveList = SetupMoveTracker(1);
                 IsStageStarted = true;
                 break;
         }
     }
-    public override void LoadMoves()
+    public override void LoadStageFile()
     {
         string resource_path = ActiveSession.GetResourcePath();
         // Steps 2 to 8 load their positions from this sub-folder; step 1 loads from the resource
@@ -91,10 +91,10 @@ internal sealed class SolveStage1Step : StepSolverForm
                 break;
         }
     }
-    public override void ApplyStep()
+    public override void ConfigureStage()
     {
         // The base runs first, so the flags set below override whatever it set.
-        base.ApplyStep();
+        base.ConfigureStage();
         string msgL = string.Empty;
         string msgR = string.Empty;
         string msg  = string.Empty;
@@ -173,7 +173,7 @@ internal sealed class SolveStage1Step : StepSolverForm
             // The stage is recorded as finished when the final summary step is shown, before the
             // message is built.
             case 10:
-                FinishStage(1);
+                AutoDisplayMenu(1);
                 IsAutoPlaying = true;
                 IsInputLocked = true;
                 msgR = ResourceStrings.GetString(-98992681);
@@ -182,14 +182,14 @@ internal sealed class SolveStage1Step : StepSolverForm
                 msg += ResourceStrings.GetString(-99008843);
                 msg += ResourceStrings.GetString(-99008928);
                 break;
-            // Step 11 only calls Rate. The message below is then built from empty strings.
+            // Step 11 only calls CloseRequest. The message below is then built from empty strings.
             case 11:
-                Rate();
+                CloseRequest();
                 break;
         }
         // Runs for every step number, including those the switch does not handle, which get empty
         // text.
-        ConstructMessage(msgR, msgL, msg);
+        SetHintTitle(msgR, msgL, msg);
     }
 }
 /// <summary>
@@ -204,7 +204,7 @@ internal sealed class SolveStage2Step : StepSolverForm
     /// <summary>
     /// Step 2 loads a position but does not run the solver, unlike stage 1.
     /// </summary>
-    public override void RunSolver()
+    public override void PrepareStage()
     {
         switch (StepNumber)
         {
@@ -214,12 +214,12 @@ internal sealed class SolveStage2Step : StepSolverForm
             case 6:
                 Solver.Solver s = new Solver.Solver(ActiveSession.GetSolverCachePath(), ActiveSession.GetSolverDataPath(), MoveLog);
                 s.Stage2_PopulateMoveTracker(Context.GetCube());
-                MoveList = GetStageMoves(2);
+                MoveList = SetupMoveTracker(2);
                 IsStageStarted = true;
                 break;
         }
     }
-    public override void LoadMoves()
+    public override void LoadStageFile()
     {
         string resource_path = ActiveSession.GetResourcePath();
         string save_folder = ActiveSession.GetResourcePath() + ResourceStrings.GetString(-99006485);
@@ -257,9 +257,9 @@ internal sealed class SolveStage2Step : StepSolverForm
                 break;
         }
     }
-    public override void ApplyStep()
+    public override void ConfigureStage()
     {
-        base.ApplyStep();
+        base.ConfigureStage();
         string msgL = string.Empty;
         string msgR = string.Empty;
         string msg  = string.Empty;
@@ -339,8 +339,8 @@ internal sealed class SolveStage2Step : StepSolverForm
                     break;
                 }
             case 8:
-                // Marks stage 2 as finished on its summary step, before Rate is offered at step 9.
-                FinishStage(2);
+                // Marks stage 2 as finished on its summary step, before the lesson closes at step 9.
+                AutoDisplayMenu(2);
                 IsAutoPlaying = true;
                 IsInputLocked = true;
                 msgR = ResourceStrings.GetString(-98992681);
@@ -348,10 +348,10 @@ internal sealed class SolveStage2Step : StepSolverForm
                 msg = ResourceStrings.GetString(-99004584);
                 break;
             case 9:
-                Rate();
+                CloseRequest();
                 break;
         }
-        ConstructMessage(msgR, msgL, msg);
+        SetHintTitle(msgR, msgL, msg);
     }
 }
 /// <summary>
@@ -364,7 +364,7 @@ internal sealed class TutorialStep : StepSolverForm
     {
         CurrentScreenType = typeof(TutorialStep);
     }
-    public override void LoadMoves()
+    public override void LoadStageFile()
     {
         string file_name = ActiveSession.GetResourcePath();
         string save_folder = ActiveSession.GetResourcePath() + ResourceStrings.GetString(-99008635);
@@ -373,7 +373,7 @@ internal sealed class TutorialStep : StepSolverForm
             case 1:
                 Context.GetCube().Load(file_name + ResourceStrings.GetString(-98993445));
                 Context.GetAnimator().SetAnimated(false);
-                // Steps 1 to 4 use a straight-on view (yaw 0), and ApplyStep resets the yaw to 0
+                // Steps 1 to 4 use a straight-on view (yaw 0), and ConfigureStage resets the yaw to 0
                 // again for these steps.
                 ViewYaw = (float)(0);
                 break;
@@ -464,15 +464,15 @@ internal sealed class TutorialStep : StepSolverForm
                 break;
         }
     }
-    public override void RunSolver()
+    public override void PrepareStage()
     {
     }
-    public override void ApplyStep()
+    public override void ConfigureStage()
     {
         // Set before the base call. No case below changes it, so it applies to every tutorial
         // step.
         IsAutoPlaying = true;
-        base.ApplyStep();
+        base.ConfigureStage();
         Bitmap bm = null;
         string msg = string.Empty;
         string msgR = string.Empty;
@@ -650,7 +650,7 @@ internal sealed class TutorialStep : StepSolverForm
                 msg = ResourceStrings.GetString(-99012738);
                 break;
             case 20:
-                // Ends the tutorial with a cube flash instead of FinishStage. No stage is marked
+                // Ends the tutorial with a cube flash instead of AutoDisplayMenu. No stage is marked
                 // as done.
                 FlashCubes();
                 IsInputLocked = true;
@@ -659,10 +659,10 @@ internal sealed class TutorialStep : StepSolverForm
                 msg = ResourceStrings.GetString(-99020105);
                 break;
             case 21:
-                Rate();
+                CloseRequest();
                 break;
         }
-        ConstructMessage(msgR, msgL, msg);
+        SetHintTitle(msgR, msgL, msg);
     }
 }
 /// <summary>

@@ -43,7 +43,7 @@ internal sealed class PauseMenuScreen : GameFormBase
         this.Text = ResourceStrings.GetString(-99019594);
         LayoutButtons();
         buttonFont = new Microsoft.DirectX.Direct3D.Font(Device, 19, 15, Microsoft.DirectX.Direct3D.FontWeight.Medium, 0, false, Microsoft.DirectX.Direct3D.CharacterSet.Default, Microsoft.DirectX.Direct3D.Precision.Default, Microsoft.DirectX.Direct3D.FontQuality.Default, Microsoft.DirectX.Direct3D.PitchAndFamily.DefaultPitch, string.Empty);
-        Context.GetAnimator().SetNextForm(null);
+        Context.GetAnimator().SetPreviousType(null);
         bodyFont = new Microsoft.DirectX.Direct3D.Font(Device, 16, 10, Microsoft.DirectX.Direct3D.FontWeight.Light, 0, false, Microsoft.DirectX.Direct3D.CharacterSet.Default, Microsoft.DirectX.Direct3D.Precision.Default, Microsoft.DirectX.Direct3D.FontQuality.Default, Microsoft.DirectX.Direct3D.PitchAndFamily.DefaultPitch, string.Empty);
         // Opaque painting stops Windows Forms erasing the background over the Direct3D frame,
         // which would flicker.
@@ -139,7 +139,7 @@ internal sealed class PauseMenuScreen : GameFormBase
         if (levelSelectPromptBounds.Contains(e.Location))
         {
             Context.SetRotatingSide(null);
-            Context.GetAnimator().SetNextForm(typeof(LevelSelectForm));
+            Context.GetAnimator().SetPreviousType(typeof(LevelSelectForm));
             Close();
             return;
         }
@@ -148,10 +148,10 @@ internal sealed class PauseMenuScreen : GameFormBase
             Context.SetRotatingSide(null);
             Context.SetCube(new RubixCube.Cube());
             Context.SetAnimating(true);
-            Context.GetAnimator().SetMoveCount(0);
+            Context.GetAnimator().SetCounter(0);
             Context.GetAnimator().SetNewGame(true);
             Context.GetAnimator().GetTimer().Reset();
-            Context.GetAnimator().SetNextForm(typeof(SolverForm));
+            Context.GetAnimator().SetPreviousType(typeof(SolverForm));
             Close();
         }
     }
@@ -166,10 +166,10 @@ internal sealed class PauseMenuScreen : GameFormBase
                 Context.SetRotatingSide(null);
                 Context.SetCube(new RubixCube.Cube());
                 Context.SetAnimating(true);
-                Context.GetAnimator().SetMoveCount(0);
+                Context.GetAnimator().SetCounter(0);
                 Context.GetAnimator().SetNewGame(true);
                 Context.GetAnimator().GetTimer().Reset();
-                Context.GetAnimator().SetNextForm(typeof(SolverForm));
+                Context.GetAnimator().SetPreviousType(typeof(SolverForm));
                 Close();
                 return;
             }
@@ -180,16 +180,16 @@ internal sealed class PauseMenuScreen : GameFormBase
         {
             // A pending reset is cleared and the view reset before the resume check, so resuming
             // starts from the reset view.
-            if (Context.GetAnimator().GetResetPending())
+            if (Context.GetAnimator().GetReady())
             {
-                Context.GetAnimator().SetResetPending(!Context.GetAnimator().GetResetPending());
+                Context.GetAnimator().SetReady(!Context.GetAnimator().GetReady());
                 ResetView();
             }
             // When resuming is not possible, the click falls through and the menu stays open.
             if (CanResume())
             {
                 Context.SetAnimating(false);
-                Context.GetAnimator().SetNextForm(typeof(SolverForm));
+                Context.GetAnimator().SetPreviousType(typeof(SolverForm));
                 Close();
                 return;
             }
@@ -199,7 +199,7 @@ internal sealed class PauseMenuScreen : GameFormBase
             if (levelSelectBounds.Contains(e.Location))
             {
                 Context.SetRotatingSide(null);
-                Context.GetAnimator().SetNextForm(typeof(LevelSelectForm));
+                Context.GetAnimator().SetPreviousType(typeof(LevelSelectForm));
                 Close();
                 return;
             }
@@ -207,25 +207,25 @@ internal sealed class PauseMenuScreen : GameFormBase
             {
                 Context.SetRotatingSide(null);
                 Context.SetCube(new RubixCube.Cube());
-                Context.GetAnimator().SetNextForm(typeof(CubeEditorForm));
+                Context.GetAnimator().SetPreviousType(typeof(CubeEditorForm));
                 Close();
                 return;
             }
             if (blankBounds.Contains(e.Location))
             {
-                Context.GetAnimator().SetNextForm(typeof(BlankScreen));
+                Context.GetAnimator().SetPreviousType(typeof(BlankScreen));
                 Close();
                 return;
             }
             if (creditsBounds.Contains(e.Location))
             {
-                Context.GetAnimator().SetNextForm(typeof(CreditsScreen));
+                Context.GetAnimator().SetPreviousType(typeof(AboutForm2));
                 Close();
                 return;
             }
             if (exitBounds.Contains(e.Location))
             {
-                Context.GetAnimator().SetNextForm(null);
+                Context.GetAnimator().SetPreviousType(null);
                 Close();
             }
         }
@@ -271,13 +271,13 @@ internal sealed class PauseMenuScreen : GameFormBase
         {
             // The rotation angle accumulates elapsed time, and the cube turns at half that rate
             // about Y.
-            rotation += Context.GetAnimator().GetElapsedTime();
+            rotation += Context.GetAnimator().GetTolerance();
             BeginScene();
             DrawScene();
         }
         finally
         {
-            EndScene();
+            PreDrawOpenGLStuff();
         }
     }
     /// <summary>
@@ -286,8 +286,8 @@ internal sealed class PauseMenuScreen : GameFormBase
     /// </summary>
     private void DrawScene()
     {
-        ClearScene();
-        CaptionFont.DrawText(null, ResourceStrings.GetString(-99019538) + Context.GetAnimator().GetHeaderValue(), new System.Drawing.Point(25, 20), System.Drawing.Color.CornflowerBlue);
+        DrawBackground();
+        CaptionFont.DrawText(null, ResourceStrings.GetString(-99019538) + Context.GetAnimator().GetTitle(), new System.Drawing.Point(25, 20), System.Drawing.Color.CornflowerBlue);
         DrawMenu();
         // The next scramble move is queued before the cube is drawn for this frame.
         AnimateScramble();
@@ -432,7 +432,7 @@ internal sealed class PauseMenuScreen : GameFormBase
         {
             DrawMenuButton(exitBounds, ResourceStrings.GetString(-98996071), textColor, accentColor, accentColor);
         }
-        if (!IsInGame())
+        if (!IsRegistered())
         {
             DrawCornerButton();
         }
@@ -466,8 +466,8 @@ internal sealed class PauseMenuScreen : GameFormBase
             using (System.Drawing.Graphics graphics = backBuffer.GetGraphics())
             {
                 graphics.FillRectangle(new System.Drawing.SolidBrush(fillColor), bounds);
-                ColorHelper.DrawBorder(graphics, border, bounds, borderColor, System.Drawing.Color.CornflowerBlue);
-                ColorHelper.DrawBorder(graphics, border, outer, System.Drawing.Color.CornflowerBlue, borderColor);
+                ColorHelper.DrawGradientBorder(graphics, border, bounds, borderColor, System.Drawing.Color.CornflowerBlue);
+                ColorHelper.DrawGradientBorder(graphics, border, outer, System.Drawing.Color.CornflowerBlue, borderColor);
             }
         }
         buttonFont.DrawText(null, text, bounds, Microsoft.DirectX.Direct3D.DrawTextFormat.Center | Microsoft.DirectX.Direct3D.DrawTextFormat.VerticalCenter, textColor);

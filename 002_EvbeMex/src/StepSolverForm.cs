@@ -97,7 +97,7 @@ internal partial class StepSolverForm : SolverForm
     {
         // Projection and buttons are set up before the device null check, so they run even with no
         // device.
-        SetupStepProjection();
+        SetupPerspectiveProjection();
         SetupClockwiseButtons();
             
         if (Device == null)
@@ -118,7 +118,7 @@ internal partial class StepSolverForm : SolverForm
 
         DrawStep();
 
-        FinishStepFrame();
+        PreDrawOpenGLStuff();
     }
 
     protected override void OnKeyDown(KeyEventArgs e)

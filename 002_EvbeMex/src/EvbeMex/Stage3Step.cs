@@ -17,7 +17,7 @@ namespace EvbeMex
         public Stage3Step(CubeRenderer2 owner)
             : base(owner, 7)
         {
-            LogClass = typeof(Stage3Step);
+            CurrentScreenType = typeof(Stage3Step);
         }
         #endregion
 
@@ -25,10 +25,10 @@ namespace EvbeMex
         #region Override Methods
         /// <summary>
         /// Steps 3 to 6 rebuild the move tracker from the current cube and run stage 3. They then
-        /// set ApplyStageFlags, so ShowInstructions starts these steps with auto-play off. Step 6
+        /// set IsStageStarted, so ConfigureStage starts these steps with auto-play off. Step 6
         /// then turns auto-play back on and locks input.
         /// </summary>
-        public override void PrepareSolver()
+        public override void PrepareStage()
         {
             switch (StepNumber)
             {
@@ -36,11 +36,11 @@ namespace EvbeMex
                 case 4:
                 case 5:
                 case 6:
-                    Solver.Solver solver = new Solver.Solver(CubeSession.IsDebug(), CubeSession.GetTimePerMove(), LogSolution);
-                    solver.Stage3_PopulateMoveTracker(AppHost.GetCube());
-                    doneStage = DoStage(3);
+                    Solver.Solver solver = new Solver.Solver(ActiveSession.GetSolverCachePath(), ActiveSession.GetSolverDataPath(), MoveLog);
+                    solver.Stage3_PopulateMoveTracker(Context.GetCube());
+                    MoveList = SetupMoveTracker(3);
 
-                    ApplyStageFlags = true;
+                    IsStageStarted = true;
                     break;
 
                 default:
@@ -48,41 +48,41 @@ namespace EvbeMex
             }
         }
 
-        public override void LoadStageModel()
+        public override void LoadStageFile()
         {
-            string solutionsLocation = CubeSession.GetSolutionFilesPath();
+            string solutionsLocation = ActiveSession.GetResourcePath();
             // This is plain string concatenation, so any separator has to come from the resource
             // string.
-            string subSolutionsLocation = CubeSession.GetSolutionFilesPath() + ResourceStrings.GetString(-99000363);
+            string subSolutionsLocation = ActiveSession.GetResourcePath() + ResourceStrings.GetString(-99000363);
 
             switch (StepNumber)
             {
                 case 1:
-                    AppHost.GetCube().Load(solutionsLocation + ResourceStrings.GetString(-98993445));
-                    AppHost.GetAnimator().SetAutoRotate(false);
+                    Context.GetCube().Load(solutionsLocation + ResourceStrings.GetString(-98993445));
+                    Context.GetAnimator().SetAnimated(false);
                     // 0.7853982 is π/4. Steps 3 to 5 use 3.9269907, which is π/4 plus π.
-                    ViewAngle = 0.7853982f;
+                    ViewYaw = 0.7853982f;
                     break;
 
                 // Step 2 keeps the auto-rotate setting and view angle left by the previous step.
                 // Steps after 5 load no position, so the cube stays as it is.
                 case 2:
-                    AppHost.GetCube().Load(subSolutionsLocation + ResourceStrings.GetString(-99000542));
+                    Context.GetCube().Load(subSolutionsLocation + ResourceStrings.GetString(-99000542));
                     break;
                 case 3:
-                    AppHost.GetCube().Load(subSolutionsLocation + ResourceStrings.GetString(-99000571));
-                    AppHost.GetAnimator().SetAutoRotate(false);
-                    ViewAngle = 3.9269907f;
+                    Context.GetCube().Load(subSolutionsLocation + ResourceStrings.GetString(-99000571));
+                    Context.GetAnimator().SetAnimated(false);
+                    ViewYaw = 3.9269907f;
                     break;
                 case 4:
-                    AppHost.GetCube().Load(subSolutionsLocation + ResourceStrings.GetString(-99000474));
-                    AppHost.GetAnimator().SetAutoRotate(false);
-                    ViewAngle = 3.9269907f;
+                    Context.GetCube().Load(subSolutionsLocation + ResourceStrings.GetString(-99000474));
+                    Context.GetAnimator().SetAnimated(false);
+                    ViewYaw = 3.9269907f;
                     break;
                 case 5:
-                    AppHost.GetCube().Load(subSolutionsLocation + ResourceStrings.GetString(-99000501));
-                    AppHost.GetAnimator().SetAutoRotate(false);
-                    ViewAngle = 3.9269907f;
+                    Context.GetCube().Load(subSolutionsLocation + ResourceStrings.GetString(-99000501));
+                    Context.GetAnimator().SetAnimated(false);
+                    ViewYaw = 3.9269907f;
                     break;
 
                 default:
@@ -90,23 +90,23 @@ namespace EvbeMex
             }
         }
 
-        public override void ShowInstructions()
+        public override void ConfigureStage()
         {
-            base.ShowInstructions();
+            base.ConfigureStage();
 
             string tabHeader = string.Empty;
             string instruction = string.Empty;
             string info = string.Empty;
 
             // Work out Solved State
-            Solver.Solver s = new Solver.Solver(CubeSession.IsDebug(), CubeSession.GetTimePerMove(), LogSolution);
+            Solver.Solver s = new Solver.Solver(ActiveSession.GetSolverCachePath(), ActiveSession.GetSolverDataPath(), MoveLog);
             // Auto-play starts on only when the flag is clear and the cube's mode is above 3.
             // Steps 3 to 5 keep this result. The other steps overwrite it below.
-            if (ApplyStageFlags)
+            if (IsStageStarted)
             {
                 IsAutoPlaying = false;
             }
-            else if (s.GetCurrentMode(AppHost.GetCube()) > 3)
+            else if (s.GetCurrentMode(Context.GetCube()) > 3)
             {
                 IsAutoPlaying = true;
             }
@@ -119,7 +119,7 @@ namespace EvbeMex
             {
                 case 1:
                     IsAutoPlaying = true;
-                    AppHost.GetAnimator().SetInputState(ControlMode.FixedTurns);
+                    Context.GetAnimator().SetControlMode(ControlMode.FixedTurns);
                     IsInputLocked = true;
                     
                     tabHeader = ResourceStrings.GetString(-99001172);
@@ -169,7 +169,7 @@ namespace EvbeMex
                 case 7:
                     // Completion is recorded on the last content screen, before the move to the
                     // next stage.
-                    CompleteStage(3);
+                    AutoDisplayMenu(3);
                     IsAutoPlaying = true;
                     IsInputLocked = true;
 
@@ -178,15 +178,15 @@ namespace EvbeMex
                     instruction = ResourceStrings.GetString(-99006542);
                     break;
                 case 8:
-                    // PopulateTabs still runs after this, with all three strings empty.
-                    AdvanceToNextStage();
+                    // SetHintTitle still runs after this, with all three strings empty.
+                    CloseRequest();
                     break;
 
                 default:
                     break;
             }
 
-            PopulateTabs(tabHeader, info, instruction);
+            SetHintTitle(tabHeader, info, instruction);
         }
 
         #endregion //Override Methods

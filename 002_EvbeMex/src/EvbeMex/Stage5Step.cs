@@ -17,7 +17,7 @@ namespace EvbeMex
         public Stage5Step(CubeRenderer2 owner)
             : base(owner, 6)
         {
-            LogClass = typeof(Stage5Step);
+            CurrentScreenType = typeof(Stage5Step);
         }
         #endregion
 
@@ -25,20 +25,20 @@ namespace EvbeMex
         #region Override Methods
         /// <summary>
         /// Only steps 3 and 4 rebuild the move tracker from the cube as it stands and run stage 5.
-        /// They then set ApplyStageFlags, so ShowInstructions starts these steps with auto-play
+        /// They then set IsStageStarted, so ConfigureStage starts these steps with auto-play
         /// off.
         /// </summary>
-        public override void PrepareSolver()
+        public override void PrepareStage()
         {
             switch (StepNumber)
             {
                 case 3:
                 case 4:
-                    Solver.Solver solver = new Solver.Solver(CubeSession.IsDebug(), CubeSession.GetTimePerMove(), LogSolution);
-                    solver.Stage5_PopulateMoveTracker(AppHost.GetCube());
-                    doneStage = DoStage(5);
+                    Solver.Solver solver = new Solver.Solver(ActiveSession.GetSolverCachePath(), ActiveSession.GetSolverDataPath(), MoveLog);
+                    solver.Stage5_PopulateMoveTracker(Context.GetCube());
+                    MoveList = SetupMoveTracker(5);
 
-                    ApplyStageFlags = true;
+                    IsStageStarted = true;
                     break;
 
                 default:
@@ -46,61 +46,61 @@ namespace EvbeMex
             }
         }
 
-        public override void LoadStageModel()
+        public override void LoadStageFile()
         {
-            string solutionsLocation = CubeSession.GetSolutionFilesPath();
+            string solutionsLocation = ActiveSession.GetResourcePath();
             // This is plain string concatenation, so any path separator has to come from the
             // resource strings themselves.
-            string subSolutionsLocation = CubeSession.GetSolutionFilesPath() + ResourceStrings.GetString(-98997451);
+            string subSolutionsLocation = ActiveSession.GetResourcePath() + ResourceStrings.GetString(-98997451);
 
             switch (StepNumber)
             {
                 case 1:
                     // Step 1 reads from the top solutions folder. Steps 2 to 4 read from the stage
                     // sub-folder.
-                    AppHost.GetCube().Load(solutionsLocation + ResourceStrings.GetString(-98993445));
-                    AppHost.GetAnimator().SetAutoRotate(false);
-                    ViewAngle = 3.9269907f;
+                    Context.GetCube().Load(solutionsLocation + ResourceStrings.GetString(-98993445));
+                    Context.GetAnimator().SetAnimated(false);
+                    ViewYaw = 3.9269907f;
                     break;
 
                 case 2:
                     // Step 2 keeps the auto-rotate setting and view angle left by the previous
                     // step.
-                    AppHost.GetCube().Load(subSolutionsLocation + ResourceStrings.GetString(-98997502));
+                    Context.GetCube().Load(subSolutionsLocation + ResourceStrings.GetString(-98997502));
                     break;
                 case 3:
-                    AppHost.GetCube().Load(subSolutionsLocation + ResourceStrings.GetString(-98997403));
-                    AppHost.GetAnimator().SetAutoRotate(false);
-                    ViewAngle = 3.9269907f;
+                    Context.GetCube().Load(subSolutionsLocation + ResourceStrings.GetString(-98997403));
+                    Context.GetAnimator().SetAnimated(false);
+                    ViewYaw = 3.9269907f;
                     break;
                 case 4:
-                    AppHost.GetCube().Load(subSolutionsLocation + ResourceStrings.GetString(-98997434));
-                    AppHost.GetAnimator().SetAutoRotate(false);
-                    ViewAngle = 3.9269907f;
+                    Context.GetCube().Load(subSolutionsLocation + ResourceStrings.GetString(-98997434));
+                    Context.GetAnimator().SetAnimated(false);
+                    ViewYaw = 3.9269907f;
                     break;
                 default:
                     break;
             }
         }
 
-        public override void ShowInstructions()
+        public override void ConfigureStage()
         {
-            base.ShowInstructions();
+            base.ConfigureStage();
 
             string tabHeader = string.Empty;
             string instruction = string.Empty;
             string info = string.Empty;
 
             // Work out Solved State
-            Solver.Solver s = new Solver.Solver(CubeSession.IsDebug(), CubeSession.GetTimePerMove(), LogSolution);
-            // ApplyStageFlags overrides the cube's mode, and GetCurrentMode is only called when
+            Solver.Solver s = new Solver.Solver(ActiveSession.GetSolverCachePath(), ActiveSession.GetSolverDataPath(), MoveLog);
+            // IsStageStarted overrides the cube's mode, and GetCurrentMode is only called when
             // the flag is clear. Steps 3 and 4 keep the result. Every other step overwrites
             // IsAutoPlaying below.
-            if (ApplyStageFlags)
+            if (IsStageStarted)
             {
                 IsAutoPlaying = false;
             }
-            else if (s.GetCurrentMode(AppHost.GetCube()) > 5)
+            else if (s.GetCurrentMode(Context.GetCube()) > 5)
             {
                 IsAutoPlaying = true;
             }
@@ -113,7 +113,7 @@ namespace EvbeMex
             {
                 case 1:
                     IsAutoPlaying = true;
-                    AppHost.GetAnimator().SetInputState(ControlMode.FixedTurns);
+                    Context.GetAnimator().SetControlMode(ControlMode.FixedTurns);
 
                     IsInputLocked = true;
 
@@ -125,7 +125,7 @@ namespace EvbeMex
                     instruction += ResourceStrings.GetString(-98997799);
                     break;
                 case 2:
-                    AppHost.GetAnimator().SetInputState(ControlMode.FixedTurns);
+                    Context.GetAnimator().SetControlMode(ControlMode.FixedTurns);
                     IsAutoPlaying = true;
                     IsInputLocked = false;
 
@@ -157,7 +157,7 @@ namespace EvbeMex
                     break;
                 case 6:
                     // The stage is marked complete as soon as its final screen is shown.
-                    CompleteStage(5);
+                    AutoDisplayMenu(5);
                     IsAutoPlaying = true;
                     IsInputLocked = true;
 
@@ -167,14 +167,14 @@ namespace EvbeMex
                     instruction += ResourceStrings.GetString(-99003409);
                     break;
                 case 7:
-                    // PopulateTabs still runs after this, with all three strings empty.
-                    AdvanceToNextStage();
+                    // SetHintTitle still runs after this, with all three strings empty.
+                    CloseRequest();
                     break;
                 default:
                     break;
             }
 
-            PopulateTabs(tabHeader, info, instruction);
+            SetHintTitle(tabHeader, info, instruction);
         }
 
         #endregion //Override Methods
