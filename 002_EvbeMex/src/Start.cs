@@ -4,10 +4,25 @@ using System.Windows.Forms;
 using Microsoft.DirectX.Direct3D;
 using RubixCube.Utils;
 
-internal sealed class BlankScreen
+/// <summary>
+/// An empty black screen; Escape leaves it for the menu.
+/// </summary>
+internal sealed class BlankScreen : GameFormBase
 {
-    public BlankScreen()
+    public BlankScreen(CubeRenderer2 renderer) : base(renderer)
     {
+    }
+    protected override void OnPaint(System.Windows.Forms.PaintEventArgs e)
+    {
+        BeginScene();
+        PreDrawOpenGLStuff();
+    }
+    protected override void OnKeyDown(System.Windows.Forms.KeyEventArgs e)
+    {
+        if (e.KeyCode == System.Windows.Forms.Keys.Escape)
+        {
+            ExitScreen();
+        }
     }
 }
 internal sealed class PauseMenuScreen : GameFormBase
