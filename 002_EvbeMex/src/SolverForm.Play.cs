@@ -33,9 +33,10 @@ internal partial class SolverForm {
     private void SetupView() {
         int size = 90;
         upSide = new Rectangle(490, 40, size, size);
-        leftSide = new Rectangle(400, 130, size, size);
+        // The renderer places RIGHT at -X, so seen from the front it lies left of the front side.
+        rightSide = new Rectangle(400, 130, size, size);
         frontSide = new Rectangle(490, 130, size, size);
-        rightSide = new Rectangle(580, 130, size, size);
+        leftSide = new Rectangle(580, 130, size, size);
         backSide = new Rectangle(670, 130, size, size);
         downSide = new Rectangle(490, 220, size, size);
         for (int i = 0; i < 6; i++) {
