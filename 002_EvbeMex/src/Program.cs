@@ -42,8 +42,10 @@ internal static class Program
         AppSettings settings = renderer.GetAnimator();
         while (screen != null)
         {
-            // The menu turns its cube for show; the game's cube is given back unless the menu chose a new one.
+            // The menu turns its cube for show; the game's cube and move count are given back unless the
+            // menu chose a new cube.
             RubixCube.Cube gameCube = renderer.GetCube();
+            int moves = settings.GetCounter();
             RubixCube.Cube shownCube = screen == typeof(PauseMenuScreen) ? CopyCube(gameCube) : gameCube;
             renderer.SetCube(shownCube);
             try
@@ -70,6 +72,7 @@ internal static class Program
             {
                 renderer.SetRotatingSide(null);
                 renderer.SetCube(gameCube);
+                settings.SetCounter(moves);
             }
         }
     }
