@@ -2,6 +2,9 @@ using System;
 using System.Reflection;
 using System.Windows.Forms;
 
+// Windows Forms under Mono keeps one message loop: screens are driven one test at a time.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 /// <summary>
 /// Drives screens as a player would: clicks and keys go through the forms' own handlers.
 /// </summary>
@@ -44,5 +47,14 @@ internal static class Screens
         {
             throw ex.InnerException;
         }
+    }
+
+    public static string State(RubixCube.Cube cube)
+    {
+        string state = string.Empty;
+        for (int side = 0; side < 6; side++)
+            for (int face = 0; face < 9; face++)
+                state += cube.GetSide((RubixCube.Utils.SidePosition)side).GetFace((RubixCube.Utils.FacePosition)face).Colour;
+        return state;
     }
 }

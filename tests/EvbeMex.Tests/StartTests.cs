@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
+using RubixCube.Utils;
 
 public class StartTests
 {
@@ -27,5 +28,54 @@ public class StartTests
         Assert.Equal("PauseMenuScreen", seen);
         Assert.True(File.Exists(settings.GetSettingsFilePath()));
         Assert.Contains("-----", File.ReadAllText(settings.GetLogFolder() + "EvbeMex.log"));
+    }
+
+    [Fact]
+    public void ResumeReturnsToTheGameCubeThatTheMenuLeftAlone()
+    {
+        CubeRenderer2 renderer = Screens.NewRenderer();
+        renderer.GetAnimator().SetNewGame(true);
+        renderer.GetCube().RotateSideClockwise(SidePosition.TOP);
+        RubixCube.Cube game = renderer.GetCube();
+        string state = Screens.State(game);
+        Type resumed = null;
+        Timer timer = new Timer { Interval = 500 };
+        timer.Tick += (sender, e) =>
+        {
+            Form form = Application.OpenForms[0];
+            if (form is PauseMenuScreen)
+            {
+                Screens.Click(form, 180, 215);
+                return;
+            }
+            timer.Stop();
+            resumed = form.GetType();
+            renderer.GetAnimator().SetPreviousType(null);
+            form.Close();
+        };
+        timer.Start();
+
+        Program.RunScreens(renderer, typeof(PauseMenuScreen));
+
+        Assert.Equal(typeof(SolverForm), resumed);
+        Assert.Same(game, renderer.GetCube());
+        Assert.Equal(state, Screens.State(game));
+    }
+
+    [Fact]
+    public void SettingsAreSavedAndLoadedBack()
+    {
+        AppSettings saved = new AppSettings(AppDomain.CurrentDomain.BaseDirectory);
+        saved.SetCornerStateBackup(3, true);
+        saved.SetAutoSolve(true);
+        saved.SetControlMode(ControlMode.Free);
+        saved.SaveSettings();
+        AppSettings loaded = new AppSettings(AppDomain.CurrentDomain.BaseDirectory);
+        loaded.LoadSettings();
+        Assert.True(loaded.GetCornerStateBackup(3));
+        Assert.True(loaded.GetAutoSolve());
+        Assert.Equal(ControlMode.Free, loaded.GetControlMode());
+        Assert.True(loaded.GetCornerState(1));
+        Assert.False(loaded.GetCornerState(2));
     }
 }
