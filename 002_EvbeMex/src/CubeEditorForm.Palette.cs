@@ -10,9 +10,10 @@ internal sealed partial class CubeEditorForm {
     private void SetupFaceAreas() {
         int size = 120;
         upSide = new Rectangle(150, 40, size, size);
-        leftSide = new Rectangle(20, 170, size, size);
+        // As in free play: the renderer places RIGHT at -X, left of the front side.
+        rightSide = new Rectangle(20, 170, size, size);
         frontSide = new Rectangle(150, 170, size, size);
-        rightSide = new Rectangle(280, 170, size, size);
+        leftSide = new Rectangle(280, 170, size, size);
         backSide = new Rectangle(410, 170, size, size);
         downSide = new Rectangle(150, 300, size, size);
     }
