@@ -19,13 +19,14 @@ sealed class Stage7Screen : StepSolverForm
         {
             case 3:
             case 4:
+            case 5:
                 //solve handler
                 {
                     // The solver is sized from the session's row and column counts and writes into
                     // MoveLog, so a change of board size must come before this call.
                     Solver.Solver s = new Solver.Solver(ActiveSession.GetSolverCachePath(), ActiveSession.GetSolverDataPath(), MoveLog);
 
-                    // Steps 3 and 4 share one handler: the solver fills its move tracker from the
+                    // Steps 3 to 5 share one handler: the solver fills its move tracker from the
                     // cube as it is now, and the list is then built for stage 7.
                     s.Stage7_PopulateMoveTracker(Context.GetCube());
                     MoveList = SetupMoveTracker(7);
@@ -195,11 +196,12 @@ sealed class Stage6Screen : StepSolverForm
         {
             case 3:
             case 4:
+            case 5:
                 //solve handler
                 {
                     Solver.Solver s = new Solver.Solver(ActiveSession.GetSolverCachePath(), ActiveSession.GetSolverDataPath(), MoveLog);
 
-                    // Steps 3 and 4 fill the stage 6 move tracker from the current cube and mark
+                    // Steps 3 to 5 fill the stage 6 move tracker from the current cube and mark
                     // the stage as started.
                     s.Stage6_PopulateMoveTracker(Context.GetCube());
 
@@ -357,10 +359,11 @@ sealed class Stage4Screen : StepSolverForm
     {
         switch (StepNumber)
         {
-            // Three steps, 3 to 5, rebuild the stage 4 move tracker from the cube as it stands.
+            // Steps 3 to 6 rebuild the stage 4 move tracker from the cube as it stands.
             case 3:
             case 4:
             case 5:
+            case 6:
                 //solve handler
                 {
                     Solver.Solver s = new Solver.Solver(ActiveSession.GetSolverCachePath(), ActiveSession.GetSolverDataPath(), MoveLog);

@@ -14,8 +14,8 @@ internal sealed class SolveStage1Step : StepSolverForm
         CurrentScreenType = typeof(SolveStage1Step);
     }
     /// <summary>
-    /// Only steps 2 to 8 build a move list. Once one has run, IsStageStarted stays set, and
-    /// ConfigureStage then keeps auto-play off.
+    /// Steps 2 to 8 build a move list, and step 9 lists the moves from the cube as it stands. Once
+    /// one has run, IsStageStarted stays set, and ConfigureStage then keeps auto-play off.
     /// </summary>
     public override void PrepareStage()
     {
@@ -28,6 +28,7 @@ internal sealed class SolveStage1Step : StepSolverForm
             case 6:
             case 7:
             case 8:
+            case 9:
                 // A new solver is built on every call, so nothing carries over between steps
                 // except what it writes to MoveLog and the cube.
                 Solver.Solver s = new Solver.Solver(ActiveSession.GetSolverCachePath(), ActiveSession.GetSolverDataPath(), MoveLog);
@@ -193,7 +194,7 @@ internal sealed class SolveStage1Step : StepSolverForm
     }
 }
 /// <summary>
-/// Lesson screen for the second solving stage. Steps 3 to 6 run the stage-2 solver.
+/// Lesson screen for the second solving stage. Steps 3 to 7 run the stage-2 solver.
 /// </summary>
 internal sealed class SolveStage2Step : StepSolverForm
 {
@@ -212,6 +213,7 @@ internal sealed class SolveStage2Step : StepSolverForm
             case 4:
             case 5:
             case 6:
+            case 7:
                 Solver.Solver s = new Solver.Solver(ActiveSession.GetSolverCachePath(), ActiveSession.GetSolverDataPath(), MoveLog);
                 s.Stage2_PopulateMoveTracker(Context.GetCube());
                 MoveList = SetupMoveTracker(2);

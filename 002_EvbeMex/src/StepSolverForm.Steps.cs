@@ -13,7 +13,6 @@ internal partial class StepSolverForm {
     private bool mouseIsInStepCounter;
     private bool mouseIsInNextMove;
     private bool mouseIsInAllMoves;
-    private int preparedStep;
 
     /// <summary>
     /// Loads the position of the current step.
@@ -37,14 +36,13 @@ internal partial class StepSolverForm {
     }
 
     /// <summary>
-    /// Moves left from a later step are kept, so a step that only watches plays what is left; going
-    /// back drops them, since the earlier step's position is loaded again.
+    /// Moves left from the step before are dropped: the player may have turned the cube since, so a
+    /// step that plays moves lists them from the cube as it stands.
     /// </summary>
     private void PrepareStep() {
         IsRefreshPending = false;
-        if (StepNumber < preparedStep)
-            MoveList = null;
-        preparedStep = StepNumber;
+        mouseIsInStepCounter = mouseIsInNextMove = mouseIsInAllMoves = false;
+        MoveList = null;
         LoadStageFile();
         PrepareStage();
         ConfigureStage();
@@ -83,9 +81,9 @@ internal partial class StepSolverForm {
     }
 
     private void DrawStep() {
-        StepCounterBounds = new Rectangle(20, 480, 110, 35);
-        prevStepBounds = new Rectangle(140, 480, 110, 35);
-        nextStepBounds = new Rectangle(260, 480, 110, 35);
+        StepCounterBounds = new Rectangle(20, 480, 132, 35);
+        prevStepBounds = new Rectangle(160, 480, 105, 35);
+        nextStepBounds = new Rectangle(273, 480, 105, 35);
         HeadingFont.DrawText(null, hintHeading, new Rectangle(20, 5, 370, 50), DrawTextFormat.Left, Color.White);
         SubtitleFont.DrawText(null, hintSubheading, new Rectangle(20, 60, 370, 80), DrawTextFormat.WordBreak, Color.LightSkyBlue);
         CaptionFont.DrawText(null, hintBody, new Rectangle(20, 245, 370, 225), DrawTextFormat.WordBreak, Color.White);

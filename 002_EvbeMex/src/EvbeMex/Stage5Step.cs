@@ -24,7 +24,7 @@ namespace EvbeMex
         #region Methods
         #region Override Methods
         /// <summary>
-        /// Only steps 3 and 4 rebuild the move tracker from the cube as it stands and run stage 5.
+        /// Steps 3 to 5 rebuild the move tracker from the cube as it stands and run stage 5.
         /// They then set IsStageStarted, so ConfigureStage starts these steps with auto-play
         /// off.
         /// </summary>
@@ -34,6 +34,7 @@ namespace EvbeMex
             {
                 case 3:
                 case 4:
+                case 5:
                     Solver.Solver solver = new Solver.Solver(ActiveSession.GetSolverCachePath(), ActiveSession.GetSolverDataPath(), MoveLog);
                     solver.Stage5_PopulateMoveTracker(Context.GetCube());
                     MoveList = SetupMoveTracker(5);
