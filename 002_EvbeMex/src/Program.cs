@@ -42,8 +42,8 @@ internal static class Program
         AppSettings settings = renderer.GetAnimator();
         while (screen != null)
         {
-            // The menu turns its cube for show; the game's cube and move count are given back unless the
-            // menu chose a new cube.
+            // The menu turns its cube for show; the game's cube is given back unless the menu chose a new
+            // cube, and the game's move count unless Play set it to 0 for a new game.
             RubixCube.Cube gameCube = renderer.GetCube();
             int moves = settings.GetCounter();
             RubixCube.Cube shownCube = screen == typeof(PauseMenuScreen) ? CopyCube(gameCube) : gameCube;
@@ -72,6 +72,9 @@ internal static class Program
             {
                 renderer.SetRotatingSide(null);
                 renderer.SetCube(gameCube);
+            }
+            if (shownCube != gameCube && settings.GetCounter() != 0)
+            {
                 settings.SetCounter(moves);
             }
         }

@@ -62,6 +62,52 @@ public class StartTests
         Assert.Equal(state, Screens.State(game));
     }
 
+    [Theory]
+    [InlineData(345, 3)]
+    [InlineData(150, 0)]
+    public void FreePlayAfterTheMenuCountsTheGamesOwnMovesOnly(int buttonY, int expected)
+    {
+        CubeRenderer2 renderer = Screens.NewRenderer();
+        AppSettings settings = renderer.GetAnimator();
+        settings.SetNewGame(true);
+        bool played = false;
+        bool chosen = false;
+        int counted = -1;
+        Timer timer = new Timer { Interval = 200 };
+        timer.Tick += (sender, e) =>
+        {
+            Form form = Application.OpenForms[0];
+            if (form is PauseMenuScreen)
+            {
+                // The first menu picks once its show turns have raised the count; a later one resumes.
+                if (chosen || settings.GetCounter() != 3)
+                {
+                    Screens.Click(form, 180, chosen ? 215 : buttonY);
+                    chosen = true;
+                }
+                return;
+            }
+            if (form is SolverForm && !played)
+            {
+                // The game's three moves, then back to the menu.
+                settings.SetCounter(3);
+                played = true;
+            }
+            else if (form is SolverForm)
+            {
+                timer.Stop();
+                counted = settings.GetCounter();
+                settings.SetPreviousType(null);
+            }
+            form.Close();
+        };
+        timer.Start();
+
+        Program.RunScreens(renderer, typeof(SolverForm));
+
+        Assert.Equal(expected, counted);
+    }
+
     [Fact]
     public void SettingsAreSavedAndLoadedBack()
     {
