@@ -50,7 +50,8 @@ internal static class Program
             renderer.SetCube(shownCube);
             try
             {
-                object[] args = screen == typeof(SolverForm) ? new object[] { renderer, renderer.GetAnimating() } : new object[] { renderer };
+                // Play sets the animating flag for a new cube; free play scrambles a cube that is not shuffled yet.
+                object[] args = screen == typeof(SolverForm) ? new object[] { renderer, !renderer.GetAnimating() } : new object[] { renderer };
                 using (Form form = (Form)Activator.CreateInstance(screen, args))
                 {
                     form.Show();

@@ -12,7 +12,7 @@ using Font = Microsoft.DirectX.Direct3D.Font;
 /// </summary>
 internal partial class SolverForm : GameFormBase {
     /// <summary>
-    /// Passed in by the caller and stored only; nothing in this class reads it.
+    /// True when the cube is shuffled already, so the constructor does not scramble it.
     /// </summary>
     private bool hasShuffled;
     protected bool IsStageStarted;
@@ -110,7 +110,7 @@ internal partial class SolverForm : GameFormBase {
         this.SetStyle(ControlStyles.Opaque | ControlStyles.AllPaintingInWmPaint, true);
 
         // Scramble it
-        if (Context.GetAnimating())
+        if (!hasShuffled)
             ScrambleCube(10);
 
         Solver.Solver solver = new Solver.Solver(ActiveSession.GetSolverCachePath(), ActiveSession.GetSolverDataPath(), MoveLog);

@@ -34,7 +34,7 @@ public class EditorTests
             Screens.Click(editor, 170, 60);
             Assert.Equal(0, RedInMessageArea(editor));
         }
-        using (new SolverForm(r, false))
+        using (new SolverForm(r, true))
             Assert.True(r.GetCube().IsCubeBroken);
         using (CubeEditorForm editor = new CubeEditorForm(r))
             Assert.NotEqual(0, RedInMessageArea(editor));

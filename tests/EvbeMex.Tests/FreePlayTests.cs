@@ -34,8 +34,12 @@ public class FreePlayTests
             Screens.Click(menu, 200, 365);
         }
         Assert.Equal(typeof(SolverForm), renderer.GetAnimator().GetPreviousType());
-        using (new SolverForm(renderer, renderer.GetAnimating()))
+        using (new SolverForm(renderer, !renderer.GetAnimating()))
             Assert.NotEqual(Solved, Screens.State(renderer.GetCube()));
+        // A cube that counts as shuffled is not scrambled again, whatever the animating flag says.
+        renderer.SetCube(new Cube());
+        using (new SolverForm(renderer, true))
+            Assert.Equal(Solved, Screens.State(renderer.GetCube()));
     }
 
     [Fact]
@@ -43,7 +47,7 @@ public class FreePlayTests
     {
         CubeRenderer2 renderer = Screens.NewRenderer();
         renderer.GetAnimator().SetAnimated(false);
-        using (SolverForm form = new SolverForm(renderer, false))
+        using (SolverForm form = new SolverForm(renderer, true))
         {
             Screens.Click(form, 500, 340);
             string afterFirst = Screens.State(renderer.GetCube());
@@ -60,7 +64,7 @@ public class FreePlayTests
     public void AnimatedTurnLandsOnTheCubeWhenTheFramesEnd()
     {
         CubeRenderer2 renderer = Screens.NewRenderer();
-        using (SolverForm form = new SolverForm(renderer, false))
+        using (SolverForm form = new SolverForm(renderer, true))
         {
             Screens.Key(form, Keys.B);
             Assert.Equal(Solved, Screens.State(renderer.GetCube()));
@@ -81,7 +85,7 @@ public class FreePlayTests
         renderer.SetAnimating(true);
         if (broken)
             renderer.GetCube().GetSide(SidePosition.TOP).SetFace(FacePosition.Centre, new Face(5, FacePosition.Centre));
-        using (SolverForm form = new SolverForm(renderer, true))
+        using (SolverForm form = new SolverForm(renderer, false))
         {
             Solver.Solver solver = new Solver.Solver(null, null, new Solver.MoveTracker());
             int mode = solver.GetCurrentMode(renderer.GetCube());
@@ -101,7 +105,7 @@ public class FreePlayTests
     {
         CubeRenderer2 renderer = Screens.NewRenderer();
         renderer.SetAnimating(true);
-        using (SolverForm form = new SolverForm(renderer, true))
+        using (SolverForm form = new SolverForm(renderer, false))
         {
             Screens.Click(form, 330, 560);
             Assert.Equal(Solved, Screens.State(renderer.GetCube()));
