@@ -39,9 +39,9 @@ internal sealed partial class CubeEditorForm {
         using (Surface surface = Device.GetBackBuffer(0, 0, BackBufferType.Mono))
         using (Graphics g = surface.GetGraphics()) {
             for (int i = 0; i < swatches.Length; i++) {
-                g.FillRectangle(new SolidBrush(ColorHelper.GetColour(i)), swatches[i]);
+                using (Brush brush = new SolidBrush(ColorHelper.GetColour(i))) g.FillRectangle(brush, swatches[i]);
                 if (i == selectedColor)
-                    g.DrawRectangle(new Pen(Color.White, 3), swatches[i]);
+                    using (Pen pen = new Pen(Color.White, 3)) g.DrawRectangle(pen, swatches[i]);
             }
         }
     }

@@ -178,7 +178,7 @@ internal partial class GameFormBase {
     protected void DrawButton(Rectangle bounds, string text, Color frameColor, Color fillColor, Font font) {
         using (Surface surface = Device.GetBackBuffer(0, 0, BackBufferType.Mono))
         using (Graphics g = surface.GetGraphics()) {
-            g.FillRectangle(new SolidBrush(fillColor), bounds);
+            using (Brush brush = new SolidBrush(fillColor)) g.FillRectangle(brush, bounds);
             ColorHelper.DrawGradientBorder(g, 2, bounds, frameColor, fillColor);
         }
         font.DrawText(null, text, bounds, DrawTextFormat.Center | DrawTextFormat.VerticalCenter, frameColor);
@@ -193,7 +193,7 @@ internal partial class GameFormBase {
     }
 
     private void DrawPanelButton(Rectangle bounds, string text, bool hovered, Font font, Graphics g) {
-        g.FillRectangle(new SolidBrush(hovered ? Color.DarkGray : Color.LightGray), bounds);
+        using (Brush brush = new SolidBrush(hovered ? Color.DarkGray : Color.LightGray)) g.FillRectangle(brush, bounds);
         ColorHelper.DrawGradientBorder(g, 2, bounds, Color.White, Color.Gray);
         font.DrawText(null, text, bounds, DrawTextFormat.Center | DrawTextFormat.VerticalCenter, Color.Black);
     }

@@ -240,7 +240,7 @@ sealed class LevelSelectForm : GameFormBase
         {
             using (Graphics g = surface.GetGraphics())
             {
-                g.FillRectangle(new SolidBrush(panelColor), panel);
+                using (Brush brush = new SolidBrush(panelColor)) g.FillRectangle(brush, panel);
             }
         }
         HeadingFont.DrawText(null, ResourceStrings.GetString(-98996019), new Rectangle(panel.Location.X, panel.Location.Y + 10, panel.Width, panel.Height), DrawTextFormat.Center, Color.White);
@@ -357,7 +357,7 @@ sealed class LevelSelectForm : GameFormBase
     {
         int gap = 10;
         Point location = new Point(bounds.X + bounds.Width + gap, bounds.Y);
-        // The tick bitmap is loaded from the startup path every time a tick is drawn.
+        // The tick bitmap is loaded from the startup path every time a tick is drawn, and released after.
         Bitmap tick = new Bitmap(Application.StartupPath + ResourceStrings.GetString(-98993517));
         using (Surface surface = Device.GetBackBuffer(0, 0, BackBufferType.Mono))
         {
@@ -366,6 +366,7 @@ sealed class LevelSelectForm : GameFormBase
                 g.DrawImage(tick, location);
             }
         }
+        tick.Dispose();
     }
 
     private void DrawLevelButton(int level, Color disabledColor, Color normalColor, Color highlightColor)
@@ -405,7 +406,7 @@ sealed class LevelSelectForm : GameFormBase
         {
             using (Graphics g = surface.GetGraphics())
             {
-                g.FillRectangle(new SolidBrush(fillColor), bounds);
+                using (Brush brush = new SolidBrush(fillColor)) g.FillRectangle(brush, bounds);
                 ColorHelper.DrawGradientBorder(g, border, bounds, frameColor, Color.CornflowerBlue);
                 ColorHelper.DrawGradientBorder(g, border, outer, Color.CornflowerBlue, frameColor);
             }

@@ -501,8 +501,8 @@ internal sealed class TutorialStep : StepSolverForm
                     msg += ResourceStrings.GetString(-99015937);
                     msg += ResourceStrings.GetString(-99016143);
                     msg += ResourceStrings.GetString(-99016109);
-                    // The picture is drawn straight onto the back buffer at the origin. The bitmap
-                    // is not disposed here.
+                    // The picture is drawn straight onto the back buffer at the origin, then the
+                    // bitmap is disposed.
                     bm = new Bitmap(Application.StartupPath + ResourceStrings.GetString(-99015707));
                     // The surface and its Graphics are disposed right after drawing, releasing the
                     // back buffer.
@@ -513,6 +513,7 @@ internal sealed class TutorialStep : StepSolverForm
                             g.DrawImage(bm, new Point(0, 0));
                         }
                     }
+                    bm.Dispose();
                     // Clears any rotating side, so no turn animation is drawn over the picture.
                     Context.SetRotatingSide(null);
                     ViewYaw = (float)(0);
@@ -532,6 +533,7 @@ internal sealed class TutorialStep : StepSolverForm
                             g.DrawImage(bm, new Point(0, 0));
                         }
                     }
+                    bm.Dispose();
                     Context.SetRotatingSide(null);
                     ViewYaw = (float)(0);
                     break;
@@ -551,6 +553,7 @@ internal sealed class TutorialStep : StepSolverForm
                             g.DrawImage(bm, new Point(0, 0));
                         }
                     }
+                    bm.Dispose();
                     Context.SetRotatingSide(null);
                     ViewYaw = (float)(0);
                     break;

@@ -111,7 +111,7 @@ internal partial class SolverForm {
             new CubeRenderer().DrawHighlightedCube(g, Context.GetCube(), upSide, leftSide, frontSide, rightSide, backSide, downSide, solvingSides[mode]);
             for (int i = 0; i < 6; i++) {
                 Color colour = ColorHelper.GetColour(Context.GetCube().GetSide(buttonSides[i]).GetFace(FacePosition.Centre).Colour);
-                g.FillRectangle(new SolidBrush(colour), 400, clockwiseButtons[i].Y, 28, 28);
+                using (Brush brush = new SolidBrush(colour)) g.FillRectangle(brush, 400, clockwiseButtons[i].Y, 28, 28);
             }
         }
         for (int i = 0; i < 6; i++) {

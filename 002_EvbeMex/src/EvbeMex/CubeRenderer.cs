@@ -253,6 +253,7 @@ namespace EvbeMex
             // face colour lies on top.
             Rectangle layBgCl = new Rectangle(new Point(xy.X + border, xy.Y + border), new Size(fillSquareSize, fillSquareSize));            
             grphs.FillRectangle(bckgrndBrush, layBgCl);
+            bckgrndBrush.Dispose();
         }
         #endregion //Grid Version
         #endregion //Draw
