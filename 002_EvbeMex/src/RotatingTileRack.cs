@@ -120,15 +120,17 @@ public sealed class CubeRenderer2
 	public void DrawAnimated(Device d, float _rotY)
 	{
 		_d = d;
-		if (RotatingSide.HasValue)
+		// The side is kept: on a turn's last frame RotateSide clears RotatingSide after drawing the layer.
+		var turningSide = RotatingSide;
+		if (turningSide.HasValue)
 		{
-			RotateSide(_cube, RotatingSide, _rotY);
+			RotateSide(_cube, turningSide, _rotY);
 		}
 
 		// With no rotating side, every edge is NONE, so all six faces draw in full. While a side
 		// turns, its own face is ALL and is skipped here because RotateSide already drew it. The
 		// neighbouring faces leave out the strip that RotateSide draws turning.
-		getEdges(RotatingSide, out var topEdgePos, out var rightEdgePos, out var bottomEdgePos, out var leftEdgePos,
+		getEdges(turningSide, out var topEdgePos, out var rightEdgePos, out var bottomEdgePos, out var leftEdgePos,
 			out var rowEdgePos, out var columnEdgePos);
 		// The world matrix is restored after each face because GetTileRackMatrix multiplies onto
 		// the current world matrix. Without the restore, each face would stack onto the previous

@@ -103,7 +103,6 @@ internal sealed class PauseMenuScreen : GameFormBase
     }
     private void UpdateMenuHover(System.Windows.Forms.MouseEventArgs e)
     {
-        base.OnMouseMove(e);
         if (newGameBounds.Contains(e.Location))
         {
             isNewGameHovered = true;
@@ -480,7 +479,7 @@ internal sealed class PauseMenuScreen : GameFormBase
         {
             using (System.Drawing.Graphics graphics = backBuffer.GetGraphics())
             {
-                graphics.FillRectangle(new System.Drawing.SolidBrush(fillColor), bounds);
+                using (System.Drawing.Brush brush = new System.Drawing.SolidBrush(fillColor)) graphics.FillRectangle(brush, bounds);
                 ColorHelper.DrawGradientBorder(graphics, border, bounds, borderColor, System.Drawing.Color.CornflowerBlue);
                 ColorHelper.DrawGradientBorder(graphics, border, outer, System.Drawing.Color.CornflowerBlue, borderColor);
             }
