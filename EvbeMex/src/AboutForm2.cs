@@ -155,7 +155,7 @@ sealed class AboutForm2 : GameFormBase
     {
         // The setup menu is requested before Close, so OnClosing sees SetupForm as the displayed
         // menu and does not show the pause menu.
-        Context.GetAnimator().SetPreviousType(typeof(SetupForm));
+        Context.GetSettings().SetNextForm(typeof(SetupForm));
         Close();
     }
 
@@ -164,9 +164,9 @@ sealed class AboutForm2 : GameFormBase
     /// </summary>
     private void buttonWebsite_Click(object sender, EventArgs e)
     {
-        // Built from the animator's site URL, a resource string, and the code text, then opened
+        // Built from the settings' website URL, a resource string, and the code text, then opened
         // with the shell's default handler.
-        string url = Context.GetAnimator().GetAssetNameB() + ResourceStrings.GetString(-99004411) + textBoxCode.Text;
+        string url = Context.GetSettings().GetAssetNameB() + ResourceStrings.GetString(-99004411) + textBoxCode.Text;
         Process.Start(url);
     }
     #endregion
@@ -179,10 +179,10 @@ sealed class AboutForm2 : GameFormBase
     {
         // Returns to the pause menu unless setup was chosen; this check must come before
         // SetCurrentType(null) clears the menu.
-        if (Context.GetAnimator().GetPreviousType() != typeof(SetupForm))
-            Context.GetAnimator().SetPreviousType(typeof(PauseMenuScreen));
+        if (Context.GetSettings().GetNextForm() != typeof(SetupForm))
+            Context.GetSettings().SetNextForm(typeof(PauseMenuScreen));
 
-        Context.GetAnimator().SetCurrentType(null);
+        Context.GetSettings().SetCurrentType(null);
         Context.SetAnimating(false);
 
 

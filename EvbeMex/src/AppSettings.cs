@@ -14,7 +14,7 @@ public sealed class AppSettings
     private string basePath;
     private bool ready;
     private bool autoSolve;
-    private Type previousType;
+    private Type nextForm;
     private Type currentType;
     private int phase;
     private bool paused;
@@ -325,13 +325,13 @@ public sealed class AppSettings
     {
         currentType = type;
     }
-    public Type GetPreviousType()
+    public Type GetNextForm()
     {
-        return previousType;
+        return nextForm;
     }
-    public void SetPreviousType(Type value)
+    public void SetNextForm(Type value)
     {
-        previousType = value;
+        nextForm = value;
     }
     public bool GetReady()
     {

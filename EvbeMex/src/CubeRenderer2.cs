@@ -101,12 +101,12 @@ public sealed class CubeRenderer2
 		return RotatingSide;
 	}
 
-	public void SetAnimator(AppSettings settings)
+	public void SetSettings(AppSettings settings)
 	{
 		_settings = settings;
 	}
 
-	public AppSettings GetAnimator()
+	public AppSettings GetSettings()
 	{
 		return _settings;
 	}

@@ -58,7 +58,7 @@ internal partial class GameFormBase {
     }
 
     /// <summary>
-    /// Closes the screen; the loop in Program opens the screen the settings name as previous.
+    /// Closes the screen; the loop in Program opens the screen the settings name as next.
     /// </summary>
     protected void CloseRequest() {
         Close();

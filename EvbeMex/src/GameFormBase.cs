@@ -68,16 +68,16 @@ internal partial class GameFormBase : Form {
     /// the vertex buffer unset, so later code that uses them would meet nulls.
     /// </summary>
     protected GameFormBase(CubeRenderer2 context) {
-        if (!InitializeGraphics(context.GetAnimator()))
+        if (!InitializeGraphics(context.GetSettings()))
             return;
 
         Icon = new Icon(Application.StartupPath + ResourceStrings.GetString(-98995628));
 
         this.Context = context;
-        // The animator object doubles as the session settings; "previous type" marks which screen
-        // to go to when this one closes.
-        ActiveSession = context.GetAnimator();
-        ActiveSession.SetPreviousType(typeof(PauseMenuScreen));
+        // The renderer hands on the session settings; the next form marks which screen to go to
+        // when this one closes.
+        ActiveSession = context.GetSettings();
+        ActiveSession.SetNextForm(typeof(PauseMenuScreen));
         MoveLog = new Solver.MoveTracker();
 
         // Direct3D fonts are bound to Device, so they can only be built after InitializeGraphics
@@ -169,37 +169,37 @@ internal partial class GameFormBase : Form {
         if (PlayButtonBounds.Contains(e.Location)) {
             // Play and options both set the next screen type and close this form, leaving the
             // switch to whoever opens the next form.
-            Context.GetAnimator().SetPreviousType(typeof(AboutForm2));
+            Context.GetSettings().SetNextForm(typeof(AboutForm2));
             this.Close();
         } else if (OptionsButtonBounds.Contains(e.Location)) {
-            Context.GetAnimator().SetPreviousType(typeof(SetupForm));
+            Context.GetSettings().SetNextForm(typeof(SetupForm));
             this.Close();
         } else if (PauseButtonBounds.Contains(e.Location)) {
             // Pause toggles the ready flag and returns at once, without falling through to the
             // other buttons.
-            Context.GetAnimator().SetReady(!Context.GetAnimator().GetReady());
+            Context.GetSettings().SetReady(!Context.GetSettings().GetReady());
             UpdatePause();
             return;
         } else if (ExitButtonBounds.Contains(e.Location)) {
             ExitScreen();
         } else if (ResetButtonBounds.Contains(e.Location) && !IsLocked) {
-            if (Context.GetAnimator().GetReady()) {
-                Context.GetAnimator().SetReady(!Context.GetAnimator().GetReady());
+            if (Context.GetSettings().GetReady()) {
+                Context.GetSettings().SetReady(!Context.GetSettings().GetReady());
                 UpdatePause();
             }
 
             ResetCube();
         } else if (HelpButtonBounds.Contains(e.Location)) {
-            if (Context.GetAnimator().GetReady()) {
-                Context.GetAnimator().SetReady(!Context.GetAnimator().GetReady());
+            if (Context.GetSettings().GetReady()) {
+                Context.GetSettings().SetReady(!Context.GetSettings().GetReady());
                 UpdatePause();
             }
 
             // Opens the help asset with the shell's default handler for that name.
-            Process.Start(Context.GetAnimator().GetAssetNameA());
+            Process.Start(Context.GetSettings().GetAssetNameA());
         } else if (SolveButtonBounds.Contains(e.Location) && !IsLocked) {
-            if (Context.GetAnimator().GetReady()) {
-                Context.GetAnimator().SetReady(!Context.GetAnimator().GetReady());
+            if (Context.GetSettings().GetReady()) {
+                Context.GetSettings().SetReady(!Context.GetSettings().GetReady());
                 UpdatePause();
             }
 

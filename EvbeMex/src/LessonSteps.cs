@@ -50,7 +50,7 @@ internal sealed class SolveStage1Step : StepSolverForm
         {
             case 1:
                 Context.GetCube().Load(resource_path + ResourceStrings.GetString(-98993445));
-                Context.GetAnimator().SetAnimated(false);
+                Context.GetSettings().SetAnimated(false);
                 // Yaw is in radians: 0.7853982 is π/4 (45°), 2.3561945 is 3π/4 (135°) and 5.497787
                 // is 7π/4 (315°).
                 ViewYaw = (float)(0.7853982);
@@ -62,32 +62,32 @@ internal sealed class SolveStage1Step : StepSolverForm
                 break;
             case 3:
                 Context.GetCube().Load(solve_save + ResourceStrings.GetString(-99005191));
-                Context.GetAnimator().SetAnimated(false);
+                Context.GetSettings().SetAnimated(false);
                 ViewYaw = (float)(2.3561945);
                 break;
             case 4:
                 Context.GetCube().Load(solve_save + ResourceStrings.GetString(-99005222));
-                Context.GetAnimator().SetAnimated(false);
+                Context.GetSettings().SetAnimated(false);
                 ViewYaw = (float)(2.3561945);
                 break;
             case 5:
                 Context.GetCube().Load(solve_save + ResourceStrings.GetString(-99005377));
-                Context.GetAnimator().SetAnimated(false);
+                Context.GetSettings().SetAnimated(false);
                 ViewYaw = (float)(0.7853982);
                 break;
             case 6:
                 Context.GetCube().Load(solve_save + ResourceStrings.GetString(-99005440));
-                Context.GetAnimator().SetAnimated(false);
+                Context.GetSettings().SetAnimated(false);
                 ViewYaw = (float)(0.7853982);
                 break;
             case 7:
                 Context.GetCube().Load(solve_save + ResourceStrings.GetString(-99005339));
-                Context.GetAnimator().SetAnimated(false);
+                Context.GetSettings().SetAnimated(false);
                 ViewYaw = (float)(5.497787);
                 break;
             case 8:
                 Context.GetCube().Load(solve_save + ResourceStrings.GetString(-99005370));
-                Context.GetAnimator().SetAnimated(false);
+                Context.GetSettings().SetAnimated(false);
                 ViewYaw = (float)(5.497787);
                 break;
         }
@@ -120,7 +120,7 @@ internal sealed class SolveStage1Step : StepSolverForm
             // The intro step locks input and fixes the control mode, so the user can only watch.
             case 1:
                 IsAutoPlaying = true;
-                Context.GetAnimator().SetControlMode(ControlMode.AccordingToISTL);
+                Context.GetSettings().SetControlMode(ControlMode.AccordingToISTL);
                 IsInputLocked = true;
                 msg = ResourceStrings.GetString(-99005013);
                 msgR = ResourceStrings.GetString(-99011745);
@@ -229,7 +229,7 @@ internal sealed class SolveStage2Step : StepSolverForm
         {
             case 1:
                 Context.GetCube().Load(resource_path + ResourceStrings.GetString(-98993445));
-                Context.GetAnimator().SetAnimated(false);
+                Context.GetSettings().SetAnimated(false);
                 ViewYaw = (float)(2.3561945);
                 break;
             case 2:
@@ -237,24 +237,24 @@ internal sealed class SolveStage2Step : StepSolverForm
                 break;
             case 3:
                 Context.GetCube().Load(save_folder + ResourceStrings.GetString(-99006501));
-                Context.GetAnimator().SetAnimated(false);
+                Context.GetSettings().SetAnimated(false);
                 // 3.5342917 rad is 9π/8 (202.5°), the only yaw here that is not an odd multiple of
                 // π/4.
                 ViewYaw = (float)(3.5342917);
                 break;
             case 4:
                 Context.GetCube().Load(save_folder + ResourceStrings.GetString(-99006660));
-                Context.GetAnimator().SetAnimated(false);
+                Context.GetSettings().SetAnimated(false);
                 ViewYaw = (float)(2.3561945);
                 break;
             case 5:
                 Context.GetCube().Load(save_folder + ResourceStrings.GetString(-99006719));
-                Context.GetAnimator().SetAnimated(false);
+                Context.GetSettings().SetAnimated(false);
                 ViewYaw = (float)(2.3561945);
                 break;
             case 6:
                 Context.GetCube().Load(save_folder + ResourceStrings.GetString(-99006622));
-                Context.GetAnimator().SetAnimated(false);
+                Context.GetSettings().SetAnimated(false);
                 ViewYaw = (float)(2.3561945);
                 break;
         }
@@ -286,7 +286,7 @@ internal sealed class SolveStage2Step : StepSolverForm
                 {
                     IsAutoPlaying = true;
                     IsInputLocked = true;
-                    Context.GetAnimator().SetControlMode(ControlMode.AccordingToISTL);
+                    Context.GetSettings().SetControlMode(ControlMode.AccordingToISTL);
                     msgR = ResourceStrings.GetString(-99006649);
                     msgL = ResourceStrings.GetString(-99006636);
                     msg = ResourceStrings.GetString(-99007305);
@@ -374,94 +374,94 @@ internal sealed class TutorialStep : StepSolverForm
         {
             case 1:
                 Context.GetCube().Load(file_name + ResourceStrings.GetString(-98993445));
-                Context.GetAnimator().SetAnimated(false);
+                Context.GetSettings().SetAnimated(false);
                 // Steps 1 to 4 use a straight-on view (yaw 0), and ConfigureStage resets the yaw to 0
                 // again for these steps.
                 ViewYaw = (float)(0);
                 break;
             case 2:
                 Context.GetCube().Load(file_name + ResourceStrings.GetString(-99008622));
-                Context.GetAnimator().SetAnimated(false);
+                Context.GetSettings().SetAnimated(false);
                 ViewYaw = (float)(0);
                 break;
             case 3:
                 Context.GetCube().Load(file_name + ResourceStrings.GetString(-99008622));
-                Context.GetAnimator().SetAnimated(false);
+                Context.GetSettings().SetAnimated(false);
                 ViewYaw = (float)(0);
                 break;
             case 4:
                 Context.GetCube().Load(file_name + ResourceStrings.GetString(-99008622));
-                Context.GetAnimator().SetAnimated(false);
+                Context.GetSettings().SetAnimated(false);
                 ViewYaw = (float)(0);
                 break;
             case 5:
                 Context.GetCube().Load(file_name + ResourceStrings.GetString(-99008622));
                 // Steps 5 and 6 change the control mode without touching the animation flag, so it
                 // keeps its previous value.
-                Context.GetAnimator().SetControlMode(ControlMode.AccordingToISTL);
+                Context.GetSettings().SetControlMode(ControlMode.AccordingToISTL);
                 ViewYaw = (float)(2.3561945);
                 break;
             case 6:
                 Context.GetCube().Load(file_name + ResourceStrings.GetString(-99008622));
-                Context.GetAnimator().SetControlMode(ControlMode.AccordingToCube);
+                Context.GetSettings().SetControlMode(ControlMode.AccordingToCube);
                 ViewYaw = (float)(2.3561945);
                 break;
             case 7:
                 Context.GetCube().Load(file_name + ResourceStrings.GetString(-99008622));
-                Context.GetAnimator().SetAnimated(false);
-                Context.GetAnimator().SetControlMode(ControlMode.AccordingToISTL1);
+                Context.GetSettings().SetAnimated(false);
+                Context.GetSettings().SetControlMode(ControlMode.AccordingToISTL1);
                 ViewYaw = (float)(2.3561945);
                 break;
             case 8:
                 Context.GetCube().Load(file_name + ResourceStrings.GetString(-99008622));
-                Context.GetAnimator().SetAnimated(false);
-                Context.GetAnimator().SetControlMode(ControlMode.VirtualCorners);
+                Context.GetSettings().SetAnimated(false);
+                Context.GetSettings().SetControlMode(ControlMode.VirtualCorners);
                 ViewYaw = (float)(2.3561945);
                 break;   
             case 9:
                 Context.GetCube().Load(file_name + ResourceStrings.GetString(-99008622));
-                Context.GetAnimator().SetAnimated(false);
-                Context.GetAnimator().SetControlMode(ControlMode.Free);
+                Context.GetSettings().SetAnimated(false);
+                Context.GetSettings().SetControlMode(ControlMode.Free);
                 ViewYaw = (float)(2.3561945);
                 break; 
             case 10:
                 Context.GetCube().Load(file_name + ResourceStrings.GetString(-99008622));
                 // Step 10 is the only step that turns animation back on.
-                Context.GetAnimator().SetAnimated(true);
-                Context.GetAnimator().SetControlMode(ControlMode.Free);
+                Context.GetSettings().SetAnimated(true);
+                Context.GetSettings().SetControlMode(ControlMode.Free);
                 ViewYaw = (float)(2.3561945);
                 break;
             case 11:
                 // Positions for steps 11, 12 and 16 come from the tutorial sub-folder. All others
                 // come from the resource root.
                 Context.GetCube().Load(save_folder + ResourceStrings.GetString(-99008513));
-                Context.GetAnimator().SetControlMode(ControlMode.AccordingToISTL);
-                Context.GetAnimator().SetAnimated(false);
+                Context.GetSettings().SetControlMode(ControlMode.AccordingToISTL);
+                Context.GetSettings().SetAnimated(false);
                 ViewYaw = (float)(2.3561945);
                 break;
             case 12:
                 Context.GetCube().Load(save_folder + ResourceStrings.GetString(-99008513));
-                Context.GetAnimator().SetAnimated(false);
+                Context.GetSettings().SetAnimated(false);
                 ViewYaw = (float)(2.3561945);
                 break;
             case 13:
                 Context.GetCube().Load(file_name + ResourceStrings.GetString(-99008527));
-                Context.GetAnimator().SetAnimated(false);
+                Context.GetSettings().SetAnimated(false);
                 ViewYaw = (float)(2.3561945);
                 break;
             case 14:
                 Context.GetCube().Load(file_name + ResourceStrings.GetString(-99008527));
-                Context.GetAnimator().SetAnimated(false);
+                Context.GetSettings().SetAnimated(false);
                 ViewYaw = (float)(2.3561945);
                 break;
             case 15:
                 Context.GetCube().Load(file_name + ResourceStrings.GetString(-99008527));
-                Context.GetAnimator().SetAnimated(false);
+                Context.GetSettings().SetAnimated(false);
                 ViewYaw = (float)(2.3561945);
                 break;
             case 16:
                 Context.GetCube().Load(save_folder + ResourceStrings.GetString(-99008513));
-                Context.GetAnimator().SetAnimated(false);
+                Context.GetSettings().SetAnimated(false);
                 ViewYaw = (float)(2.3561945);
                 break;
         }
@@ -484,7 +484,7 @@ internal sealed class TutorialStep : StepSolverForm
         {
             case 1:
                 {
-                    Context.GetAnimator().SetControlMode(ControlMode.AccordingToISTL);
+                    Context.GetSettings().SetControlMode(ControlMode.AccordingToISTL);
                     IsInputLocked = true;
                     msgR = ResourceStrings.GetString(-98993482);
                     msgL = ResourceStrings.GetString(-99008548);

@@ -34,7 +34,7 @@ sealed class LevelSelectForm : GameFormBase
         buttonFont = new D3DFont(Device, 16, 13, FontWeight.Medium, 0, false, CharacterSet.Default, Precision.Default, FontQuality.Default, PitchAndFamily.DefaultPitch, string.Empty);
         scoreFont = new D3DFont(Device, 30, 15, FontWeight.Light, 0, true, CharacterSet.Default, Precision.Default, FontQuality.Default, PitchAndFamily.DefaultPitch, string.Empty);
         // Sets the screen a back action leads to.
-        ActiveSession.SetPreviousType(typeof(PauseMenuScreen));
+        ActiveSession.SetNextForm(typeof(PauseMenuScreen));
         // Opaque with AllPaintingInWmPaint skips the background erase, because OnPaint draws the
         // whole view through Direct3D.
         this.SetStyle(ControlStyles.Opaque | ControlStyles.AllPaintingInWmPaint, true);
@@ -91,11 +91,11 @@ sealed class LevelSelectForm : GameFormBase
         {
             if (e.KeyCode == Keys.U)
             {
-                Context.GetAnimator().ResetCorners();
+                Context.GetSettings().ResetCorners();
             }
             if (e.KeyCode == Keys.C)
             {
-                Context.GetAnimator().ResetProgress();
+                Context.GetSettings().ResetProgress();
             }
         }
     }
@@ -140,7 +140,7 @@ sealed class LevelSelectForm : GameFormBase
         }
         else if (tutorialButtonBounds.Contains(e.Location))
         {
-            Context.GetAnimator().SetPreviousType(typeof(TutorialStep));
+            Context.GetSettings().SetNextForm(typeof(TutorialStep));
             Close();
         }
         else
@@ -149,7 +149,7 @@ sealed class LevelSelectForm : GameFormBase
             {
                 // A click on a locked level does nothing. An unlocked level other than 1 still
                 // shows the locked panel when the copy is unregistered.
-                if (GetLevelBounds(level).Contains(e.Location) && Context.GetAnimator().GetCornerState(level))
+                if (GetLevelBounds(level).Contains(e.Location) && Context.GetSettings().GetCornerState(level))
                 {
                     // only the first level is open without registration
                     if (level > 1 && !IsRegistered())
@@ -158,7 +158,7 @@ sealed class LevelSelectForm : GameFormBase
                     }
                     else
                     {
-                        Context.GetAnimator().SetPreviousType(levelScreens[level - 1]);
+                        Context.GetSettings().SetNextForm(levelScreens[level - 1]);
                         Close();
                     }
                     // Stops at the first hit, so overlapping bounds go to the lower level number.
@@ -285,7 +285,7 @@ sealed class LevelSelectForm : GameFormBase
         Point location = new Point(5, 560);
         int offsetX = 0;
         int offsetY = 10;
-        string score = Context.GetAnimator().GetStateLabel();
+        string score = Context.GetSettings().GetStateLabel();
         CaptionFont.DrawText(null, ResourceStrings.GetString(-98993489), location, Color.White);
         scoreFont.DrawText(null, score, new Point(location.X + offsetX, location.Y + offsetY), Color.Gold);
     }
@@ -313,7 +313,7 @@ sealed class LevelSelectForm : GameFormBase
         {
             DrawButton(tutorialButtonBounds, ResourceStrings.GetString(-98993482), normalColor, normalColor);
         }
-        if (Context.GetAnimator().GetAutoSolve())
+        if (Context.GetSettings().GetAutoSolve())
         {
             DrawTick(tutorialButtonBounds);
         }
@@ -332,7 +332,7 @@ sealed class LevelSelectForm : GameFormBase
     private void DrawBonusButton(int index, Color disabledColor, Color normalColor, Color highlightColor)
     {
         string label = ResourceStrings.GetString(-98993536) + index;
-        if (Context.GetAnimator().GetEdgeState(index))
+        if (Context.GetSettings().GetEdgeState(index))
         {
             if (IsBonusHover(index))
             {
@@ -347,7 +347,7 @@ sealed class LevelSelectForm : GameFormBase
         {
             DrawButton(GetBonusBounds(index), label, disabledColor, disabledColor);
         }
-        if (Context.GetAnimator().GetEdgeStateBackup(index))
+        if (Context.GetSettings().GetEdgeStateBackup(index))
         {
             DrawTick(GetBonusBounds(index));
         }
@@ -374,7 +374,7 @@ sealed class LevelSelectForm : GameFormBase
         string label = ResourceStrings.GetString(-98993414) + level;
         // Locked levels are drawn grey for both frame and fill; hover only changes the frame
         // colour of unlocked ones.
-        if (Context.GetAnimator().GetCornerState(level))
+        if (Context.GetSettings().GetCornerState(level))
         {
             if (IsLevelHover(level))
             {
@@ -389,7 +389,7 @@ sealed class LevelSelectForm : GameFormBase
         {
             DrawButton(GetLevelBounds(level), label, disabledColor, disabledColor);
         }
-        if (Context.GetAnimator().GetCornerStateBackup(level))
+        if (Context.GetSettings().GetCornerStateBackup(level))
         {
             DrawTick(GetLevelBounds(level));
         }

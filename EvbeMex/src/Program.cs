@@ -31,7 +31,7 @@ internal static class Program
         Application.ThreadException += (sender, e) => EvbeMexLog.LogError(e.Exception.ToString(), settings.GetLogFolder(), LogFileName);
 
         CubeRenderer2 renderer = new CubeRenderer2();
-        renderer.SetAnimator(settings);
+        renderer.SetSettings(settings);
         renderer.SetCube(new RubixCube.Cube());
         RunScreens(renderer, typeof(PauseMenuScreen));
         settings.SaveSettings();
@@ -39,7 +39,7 @@ internal static class Program
 
     internal static void RunScreens(CubeRenderer2 renderer, Type screen)
     {
-        AppSettings settings = renderer.GetAnimator();
+        AppSettings settings = renderer.GetSettings();
         while (screen != null)
         {
             // The menu turns its cube for show; the game's cube is given back unless the menu chose a new
@@ -62,7 +62,7 @@ internal static class Program
                         Thread.Sleep(10);
                     }
                 }
-                screen = settings.GetPreviousType();
+                screen = settings.GetNextForm();
             }
             catch (Exception e)
             {

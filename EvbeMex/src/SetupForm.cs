@@ -23,8 +23,8 @@ internal sealed partial class SetupForm : GameFormBase {
     /// animation.
     /// </summary>
     protected override void OnClosing(CancelEventArgs e) {
-        Context.GetAnimator().SetPreviousType(typeof(PauseMenuScreen));
-        Context.GetAnimator().SetCurrentType(null);
+        Context.GetSettings().SetNextForm(typeof(PauseMenuScreen));
+        Context.GetSettings().SetCurrentType(null);
         Context.SetAnimating(false);
     }
 

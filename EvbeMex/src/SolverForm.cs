@@ -67,7 +67,7 @@ internal partial class SolverForm : GameFormBase {
 
         SetupView();
         ActiveSession.GetTimer().Start();
-        ActiveSession.SetPreviousType(typeof(PauseMenuScreen));
+        ActiveSession.SetNextForm(typeof(PauseMenuScreen));
 
         CurrentScreenType = typeof(SolverForm);
         this.hasShuffled = hasShuffled;
@@ -132,7 +132,7 @@ internal partial class SolverForm : GameFormBase {
         if (scrambleButton.Contains(e.Location) && !IsLocked) {
             ScrambleCube(20);
         } else if (solveStageButton.Contains(e.Location) && !IsLocked && !IsStageStarted && !Context.GetCube().IsCubeBroken) {
-            Context.GetAnimator().SetPaused(false);
+            Context.GetSettings().SetPaused(false);
 
             Solver.Solver iSolver = new Solver.Solver(ActiveSession.GetSolverCachePath(), ActiveSession.GetSolverDataPath(), MoveLog);
 

@@ -61,7 +61,7 @@ sealed class Stage7Screen : StepSolverForm
                 // Step 1 loads from the root path itself, not from the game-state folder that the
                 // other steps use.
                 Context.GetCube().Load(strPath + ResourceStrings.GetString(-98993445));
-                Context.GetAnimator().SetAnimated(false);
+                Context.GetSettings().SetAnimated(false);
                 // 5π/4 radians is 225 degrees of yaw; steps 1, 3 and 4 all reset the view to it
                 // after loading.
                 ViewYaw = (float)(5 * Math.PI / 4);
@@ -73,12 +73,12 @@ sealed class Stage7Screen : StepSolverForm
                 break;
             case 3:
                 Context.GetCube().Load(strGameStateFilesFolder + ResourceStrings.GetString(-98993655));
-                Context.GetAnimator().SetAnimated(false);
+                Context.GetSettings().SetAnimated(false);
                 ViewYaw = (float)(5 * Math.PI / 4);
                 break;
             case 4:
                 Context.GetCube().Load(strGameStateFilesFolder + ResourceStrings.GetString(-98993562));
-                Context.GetAnimator().SetAnimated(false);
+                Context.GetSettings().SetAnimated(false);
                 ViewYaw = (float)(5 * Math.PI / 4);
                 break;
             default:
@@ -113,7 +113,7 @@ sealed class Stage7Screen : StepSolverForm
             case 1:
                 // Steps 1, 2, 5 and 6 always force auto play, whatever the solver reports.
                 IsAutoPlaying = true;
-                Context.GetAnimator().SetControlMode(ControlMode.FlipCubeMode);
+                Context.GetSettings().SetControlMode(ControlMode.FlipCubeMode);
                 IsInputLocked = true;
                 headString = ResourceStrings.GetString(-98993593);
                 subheadString = ResourceStrings.GetString(-98993580);
@@ -128,7 +128,7 @@ sealed class Stage7Screen : StepSolverForm
             case 2:
                 IsAutoPlaying = true;
                 IsInputLocked = false;
-                Context.GetAnimator().SetControlMode(ControlMode.FlipMode);
+                Context.GetSettings().SetControlMode(ControlMode.FlipMode);
                 headString = ResourceStrings.GetString(-98993836);
 
                 errMsg = ResourceStrings.GetString(-98992470);
@@ -227,7 +227,7 @@ sealed class Stage6Screen : StepSolverForm
 
             case 1:
                 Context.GetCube().Load(strPath + ResourceStrings.GetString(-98993445));
-                Context.GetAnimator().SetAnimated(false);
+                Context.GetSettings().SetAnimated(false);
                 ViewYaw = (float)(5 * Math.PI / 4);
                 break;
             case 2:
@@ -235,13 +235,13 @@ sealed class Stage6Screen : StepSolverForm
                 break;
             case 3:
                 Context.GetCube().Load(strGameStateFilesFolder + ResourceStrings.GetString(-98999478));
-                Context.GetAnimator().SetAnimated(false);
+                Context.GetSettings().SetAnimated(false);
                 // Steps 3 and 4 of this stage face π/4 (45 degrees), not the 5π/4 used for step 1.
                 ViewYaw = (float)Math.PI / 4;
                 break;
             case 4:
                 Context.GetCube().Load(strGameStateFilesFolder + ResourceStrings.GetString(-99000149));
-                Context.GetAnimator().SetAnimated(false);
+                Context.GetSettings().SetAnimated(false);
                 ViewYaw = (float)Math.PI / 4;
                 break;
 
@@ -276,7 +276,7 @@ sealed class Stage6Screen : StepSolverForm
                 IsAutoPlaying = true;
                 // Step 1 here uses FlipMode, whereas stages 7 and 4 use FlipCubeMode for their
                 // first step.
-                Context.GetAnimator().SetControlMode(ControlMode.FlipMode);
+                Context.GetSettings().SetControlMode(ControlMode.FlipMode);
                 IsInputLocked = true;
                 headString = ResourceStrings.GetString(-99000184);
                 subheadString = ResourceStrings.GetString(-99000167);
@@ -387,7 +387,7 @@ sealed class Stage4Screen : StepSolverForm
 
             case 1:
                 Context.GetCube().Load(strPath + ResourceStrings.GetString(-98993445));
-                Context.GetAnimator().SetAnimated(false);
+                Context.GetSettings().SetAnimated(false);
                 ViewYaw = (float)(5 * Math.PI / 4);
                 break;
             case 2:
@@ -395,18 +395,18 @@ sealed class Stage4Screen : StepSolverForm
                 break;
             case 3:
                 Context.GetCube().Load(strGameStateFilesFolder + ResourceStrings.GetString(-99004344));
-                Context.GetAnimator().SetAnimated(false);
+                Context.GetSettings().SetAnimated(false);
                 ViewYaw = (float)(5 * Math.PI / 4);
                 break;
             case 4:
                 Context.GetCube().Load(strGameStateFilesFolder + ResourceStrings.GetString(-99003987));
-                Context.GetAnimator().SetAnimated(false);
+                Context.GetSettings().SetAnimated(false);
                 // Step 4 resets yaw to zero, unlike the 5π/4 of steps 1, 3 and 5.
                 ViewYaw = 0f;
                 break;
             case 5:
                 Context.GetCube().Load(strGameStateFilesFolder + ResourceStrings.GetString(-99004017));
-                Context.GetAnimator().SetAnimated(false);
+                Context.GetSettings().SetAnimated(false);
                 ViewYaw = (float)(5 * Math.PI / 4);
                 break;
             default:
@@ -437,7 +437,7 @@ sealed class Stage4Screen : StepSolverForm
 
             case 1:
                 IsAutoPlaying = true;
-                Context.GetAnimator().SetControlMode(ControlMode.FlipCubeMode);
+                Context.GetSettings().SetControlMode(ControlMode.FlipCubeMode);
                 IsInputLocked = true;
                 headString = ResourceStrings.GetString(-99004013);
                 subheadString = ResourceStrings.GetString(-99003936);

@@ -58,7 +58,7 @@ internal sealed class PauseMenuScreen : GameFormBase
         this.Text = ResourceStrings.GetString(-99019594);
         LayoutButtons();
         buttonFont = new Microsoft.DirectX.Direct3D.Font(Device, 19, 15, Microsoft.DirectX.Direct3D.FontWeight.Medium, 0, false, Microsoft.DirectX.Direct3D.CharacterSet.Default, Microsoft.DirectX.Direct3D.Precision.Default, Microsoft.DirectX.Direct3D.FontQuality.Default, Microsoft.DirectX.Direct3D.PitchAndFamily.DefaultPitch, string.Empty);
-        Context.GetAnimator().SetPreviousType(null);
+        Context.GetSettings().SetNextForm(null);
         bodyFont = new Microsoft.DirectX.Direct3D.Font(Device, 16, 10, Microsoft.DirectX.Direct3D.FontWeight.Light, 0, false, Microsoft.DirectX.Direct3D.CharacterSet.Default, Microsoft.DirectX.Direct3D.Precision.Default, Microsoft.DirectX.Direct3D.FontQuality.Default, Microsoft.DirectX.Direct3D.PitchAndFamily.DefaultPitch, string.Empty);
         // Opaque painting stops Windows Forms erasing the background over the Direct3D frame,
         // which would flicker.
@@ -153,7 +153,7 @@ internal sealed class PauseMenuScreen : GameFormBase
         if (levelSelectPromptBounds.Contains(e.Location))
         {
             Context.SetRotatingSide(null);
-            Context.GetAnimator().SetPreviousType(typeof(LevelSelectForm));
+            Context.GetSettings().SetNextForm(typeof(LevelSelectForm));
             Close();
             return;
         }
@@ -162,10 +162,10 @@ internal sealed class PauseMenuScreen : GameFormBase
             Context.SetRotatingSide(null);
             Context.SetCube(new RubixCube.Cube());
             Context.SetAnimating(true);
-            Context.GetAnimator().SetCounter(0);
-            Context.GetAnimator().SetNewGame(true);
-            Context.GetAnimator().GetTimer().Reset();
-            Context.GetAnimator().SetPreviousType(typeof(SolverForm));
+            Context.GetSettings().SetCounter(0);
+            Context.GetSettings().SetNewGame(true);
+            Context.GetSettings().GetTimer().Reset();
+            Context.GetSettings().SetNextForm(typeof(SolverForm));
             Close();
         }
     }
@@ -175,15 +175,15 @@ internal sealed class PauseMenuScreen : GameFormBase
         {
             // A player who has not played before gets the prompt instead of a new game. The
             // prompt's play button performs the same reset.
-            if (Context.GetAnimator().HasPlayedBefore())
+            if (Context.GetSettings().HasPlayedBefore())
             {
                 Context.SetRotatingSide(null);
                 Context.SetCube(new RubixCube.Cube());
                 Context.SetAnimating(true);
-                Context.GetAnimator().SetCounter(0);
-                Context.GetAnimator().SetNewGame(true);
-                Context.GetAnimator().GetTimer().Reset();
-                Context.GetAnimator().SetPreviousType(typeof(SolverForm));
+                Context.GetSettings().SetCounter(0);
+                Context.GetSettings().SetNewGame(true);
+                Context.GetSettings().GetTimer().Reset();
+                Context.GetSettings().SetNextForm(typeof(SolverForm));
                 Close();
                 return;
             }
@@ -194,16 +194,16 @@ internal sealed class PauseMenuScreen : GameFormBase
         {
             // A pending reset is cleared and the view reset before the resume check, so resuming
             // starts from the reset view.
-            if (Context.GetAnimator().GetReady())
+            if (Context.GetSettings().GetReady())
             {
-                Context.GetAnimator().SetReady(!Context.GetAnimator().GetReady());
+                Context.GetSettings().SetReady(!Context.GetSettings().GetReady());
                 ResetView();
             }
             // When resuming is not possible, the click falls through and the menu stays open.
             if (CanResume())
             {
                 Context.SetAnimating(false);
-                Context.GetAnimator().SetPreviousType(typeof(SolverForm));
+                Context.GetSettings().SetNextForm(typeof(SolverForm));
                 Close();
                 return;
             }
@@ -213,7 +213,7 @@ internal sealed class PauseMenuScreen : GameFormBase
             if (levelSelectBounds.Contains(e.Location))
             {
                 Context.SetRotatingSide(null);
-                Context.GetAnimator().SetPreviousType(typeof(LevelSelectForm));
+                Context.GetSettings().SetNextForm(typeof(LevelSelectForm));
                 Close();
                 return;
             }
@@ -221,25 +221,25 @@ internal sealed class PauseMenuScreen : GameFormBase
             {
                 Context.SetRotatingSide(null);
                 Context.SetCube(new RubixCube.Cube());
-                Context.GetAnimator().SetPreviousType(typeof(CubeEditorForm));
+                Context.GetSettings().SetNextForm(typeof(CubeEditorForm));
                 Close();
                 return;
             }
             if (blankBounds.Contains(e.Location))
             {
-                Context.GetAnimator().SetPreviousType(typeof(BlankScreen));
+                Context.GetSettings().SetNextForm(typeof(BlankScreen));
                 Close();
                 return;
             }
             if (creditsBounds.Contains(e.Location))
             {
-                Context.GetAnimator().SetPreviousType(typeof(AboutForm2));
+                Context.GetSettings().SetNextForm(typeof(AboutForm2));
                 Close();
                 return;
             }
             if (exitBounds.Contains(e.Location))
             {
-                Context.GetAnimator().SetPreviousType(null);
+                Context.GetSettings().SetNextForm(null);
                 Close();
             }
         }
@@ -285,7 +285,7 @@ internal sealed class PauseMenuScreen : GameFormBase
         {
             // The rotation angle accumulates elapsed time, and the cube turns at half that rate
             // about Y.
-            rotation += Context.GetAnimator().GetTolerance();
+            rotation += Context.GetSettings().GetTolerance();
             BeginScene();
             DrawScene();
         }
@@ -301,7 +301,7 @@ internal sealed class PauseMenuScreen : GameFormBase
     private void DrawScene()
     {
         DrawBackground();
-        CaptionFont.DrawText(null, ResourceStrings.GetString(-99019538) + Context.GetAnimator().GetTitle(), new System.Drawing.Point(25, 20), System.Drawing.Color.CornflowerBlue);
+        CaptionFont.DrawText(null, ResourceStrings.GetString(-99019538) + Context.GetSettings().GetTitle(), new System.Drawing.Point(25, 20), System.Drawing.Color.CornflowerBlue);
         DrawMenu();
         // The next scramble move is queued before the cube is drawn for this frame.
         AnimateScramble();

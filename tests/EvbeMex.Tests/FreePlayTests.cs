@@ -14,11 +14,11 @@ public class FreePlayTests
     public void NewGameShowsThePromptUntilAGameWasStarted(bool playedBefore, Type next)
     {
         CubeRenderer2 renderer = Screens.NewRenderer();
-        renderer.GetAnimator().SetNewGame(playedBefore);
+        renderer.GetSettings().SetNewGame(playedBefore);
         using (PauseMenuScreen menu = new PauseMenuScreen(renderer))
         {
             Screens.Click(menu, 180, 150);
-            Assert.Equal(next, renderer.GetAnimator().GetPreviousType());
+            Assert.Equal(next, renderer.GetSettings().GetNextForm());
             Assert.Equal(playedBefore, menu.IsDisposed);
         }
     }
@@ -33,7 +33,7 @@ public class FreePlayTests
             Screens.Paint(menu);
             Screens.Click(menu, 200, 365);
         }
-        Assert.Equal(typeof(SolverForm), renderer.GetAnimator().GetPreviousType());
+        Assert.Equal(typeof(SolverForm), renderer.GetSettings().GetNextForm());
         using (new SolverForm(renderer, !renderer.GetAnimating()))
             Assert.NotEqual(Solved, Screens.State(renderer.GetCube()));
         // A cube that counts as shuffled is not scrambled again, whatever the animating flag says.
@@ -46,13 +46,13 @@ public class FreePlayTests
     public void TurnButtonsTurnAndUndoReversesTheLastTurnFirst()
     {
         CubeRenderer2 renderer = Screens.NewRenderer();
-        renderer.GetAnimator().SetAnimated(false);
+        renderer.GetSettings().SetAnimated(false);
         using (SolverForm form = new SolverForm(renderer, true))
         {
             Screens.Click(form, 500, 340);
             string afterFirst = Screens.State(renderer.GetCube());
             Screens.Click(form, 650, 405);
-            Assert.Equal(2, renderer.GetAnimator().GetCounter());
+            Assert.Equal(2, renderer.GetSettings().GetCounter());
             Screens.Click(form, 580, 560);
             Assert.Equal(afterFirst, Screens.State(renderer.GetCube()));
             Screens.Key(form, Keys.O);
@@ -81,7 +81,7 @@ public class FreePlayTests
     public void SolveStagePlaysTheStageUnlessTheCubeIsBroken(bool broken)
     {
         CubeRenderer2 renderer = Screens.NewRenderer();
-        renderer.GetAnimator().SetAnimated(false);
+        renderer.GetSettings().SetAnimated(false);
         renderer.SetAnimating(true);
         if (broken)
             renderer.GetCube().GetSide(SidePosition.TOP).SetFace(FacePosition.Centre, new Face(5, FacePosition.Centre));
@@ -110,13 +110,13 @@ public class FreePlayTests
             Screens.Click(form, 330, 560);
             Assert.Equal(Solved, Screens.State(renderer.GetCube()));
             Screens.Click(form, 80, 560);
-            Assert.True(renderer.GetAnimator().GetReady());
-            Assert.False(renderer.GetAnimator().GetTimer().IsRunning);
+            Assert.True(renderer.GetSettings().GetReady());
+            Assert.False(renderer.GetSettings().GetTimer().IsRunning);
             // Mono cannot reach the desktop's handler: the shipped help page reaches Process.Start.
             Assert.Throws<Win32Exception>(() => Screens.Click(form, 455, 560));
             Screens.Click(form, 705, 560);
             Assert.True(form.IsDisposed);
-            Assert.Equal(typeof(PauseMenuScreen), renderer.GetAnimator().GetPreviousType());
+            Assert.Equal(typeof(PauseMenuScreen), renderer.GetSettings().GetNextForm());
         }
     }
 
@@ -126,12 +126,12 @@ public class FreePlayTests
         CubeRenderer2 renderer = Screens.NewRenderer();
         using (PauseMenuScreen menu = new PauseMenuScreen(renderer))
             Screens.Click(menu, 180, 410);
-        Assert.Equal(typeof(BlankScreen), renderer.GetAnimator().GetPreviousType());
+        Assert.Equal(typeof(BlankScreen), renderer.GetSettings().GetNextForm());
         using (BlankScreen blank = new BlankScreen(renderer))
         {
             Screens.Key(blank, Keys.Escape);
             Assert.True(blank.IsDisposed);
         }
-        Assert.Equal(typeof(PauseMenuScreen), renderer.GetAnimator().GetPreviousType());
+        Assert.Equal(typeof(PauseMenuScreen), renderer.GetSettings().GetNextForm());
     }
 }

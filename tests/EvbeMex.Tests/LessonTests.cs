@@ -43,8 +43,8 @@ public class LessonTests
             Screens.Paint(form);
             Assert.True(form.IsDisposed);
         }
-        Assert.Equal(typeof(PauseMenuScreen), renderer.GetAnimator().GetPreviousType());
-        Assert.True(Done(renderer.GetAnimator(), stage));
+        Assert.Equal(typeof(PauseMenuScreen), renderer.GetSettings().GetNextForm());
+        Assert.True(Done(renderer.GetSettings(), stage));
     }
 
     [Theory]
@@ -94,9 +94,9 @@ public class LessonTests
         using (Form form = new SolveStage1Step(renderer))
         {
             GoToStep(form, step);
-            int counter = renderer.GetAnimator().GetCounter();
+            int counter = renderer.GetSettings().GetCounter();
             Screens.Click(form, 510, 337);
-            Assert.Equal(counter + turns, renderer.GetAnimator().GetCounter());
+            Assert.Equal(counter + turns, renderer.GetSettings().GetCounter());
         }
     }
 
@@ -147,7 +147,7 @@ public class LessonTests
     public void LastContentStepRecordsTheLessonAndSaves(Type lesson, int stage, int last)
     {
         CubeRenderer2 renderer = Screens.NewRenderer();
-        AppSettings settings = renderer.GetAnimator();
+        AppSettings settings = renderer.GetSettings();
         File.Delete(settings.GetSettingsFilePath());
         using (Form form = (Form)Activator.CreateInstance(lesson, renderer))
         {

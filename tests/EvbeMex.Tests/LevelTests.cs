@@ -14,7 +14,7 @@ public class LevelTests
         using (LevelSelectForm levels = Shown(new LevelSelectForm(r)))
         {
             Color noTick = EditorTests.Frame(levels).GetPixel(245, 250);
-            r.GetAnimator().SetCornerStateBackup(1, true);
+            r.GetSettings().SetCornerStateBackup(1, true);
             Bitmap frame = EditorTests.Frame(levels);
             Assert.Equal(Color.BlueViolet.ToArgb(), frame.GetPixel(60, 262).ToArgb());
             Assert.Equal(Color.Gray.ToArgb(), frame.GetPixel(320, 262).ToArgb());
@@ -33,11 +33,11 @@ public class LevelTests
     public void ClickLeadsOn(Type screen, int x, int y, Type next, bool closes)
     {
         CubeRenderer2 r = Screens.NewRenderer();
-        r.GetAnimator().SetCornerState(2, true);
+        r.GetSettings().SetCornerState(2, true);
         using (Form form = Shown((Form)Activator.CreateInstance(screen, r)))
         {
             Screens.Click(form, x, y);
-            Assert.Equal(next, r.GetAnimator().GetPreviousType());
+            Assert.Equal(next, r.GetSettings().GetNextForm());
             Assert.Equal(closes, Closed(form));
         }
     }
@@ -48,13 +48,13 @@ public class LevelTests
     public void LockedPanelButtonOpensItsDialog(int x, int y, Type dialog)
     {
         CubeRenderer2 r = Screens.NewRenderer();
-        r.GetAnimator().SetCornerState(2, true);
+        r.GetSettings().SetCornerState(2, true);
         using (LevelSelectForm levels = Shown(new LevelSelectForm(r)))
         {
             Screens.Click(levels, 400, 262);
             Screens.Paint(levels);
             Screens.Click(levels, x, y);
-            Assert.Equal(dialog, r.GetAnimator().GetPreviousType());
+            Assert.Equal(dialog, r.GetSettings().GetNextForm());
             Assert.True(Closed(levels));
         }
     }
@@ -65,7 +65,7 @@ public class LevelTests
     public void ShiftAltShortcutChangesNothingUnregistered(Keys key)
     {
         CubeRenderer2 r = Screens.NewRenderer();
-        AppSettings s = r.GetAnimator();
+        AppSettings s = r.GetSettings();
         s.SetCornerState(2, true);
         s.SetCornerStateBackup(1, true);
         Func<string> progress = () => string.Join(",", Enumerable.Range(1, 7).Select(i => s.GetCornerState(i) + "/" + s.GetCornerStateBackup(i)));
@@ -97,7 +97,7 @@ public class LevelTests
         {
             Field<Button>(form, button).PerformClick();
             Assert.True(Closed(form));
-            Assert.Equal(next, r.GetAnimator().GetPreviousType());
+            Assert.Equal(next, r.GetSettings().GetNextForm());
         }
     }
 

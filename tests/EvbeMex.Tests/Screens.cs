@@ -13,7 +13,7 @@ internal static class Screens
     public static CubeRenderer2 NewRenderer()
     {
         CubeRenderer2 renderer = new CubeRenderer2();
-        renderer.SetAnimator(new AppSettings(AppDomain.CurrentDomain.BaseDirectory));
+        renderer.SetSettings(new AppSettings(AppDomain.CurrentDomain.BaseDirectory));
         renderer.SetCube(new RubixCube.Cube());
         return renderer;
     }

@@ -34,7 +34,7 @@ public class StartTests
     public void ResumeReturnsToTheGameCubeThatTheMenuLeftAlone()
     {
         CubeRenderer2 renderer = Screens.NewRenderer();
-        renderer.GetAnimator().SetNewGame(true);
+        renderer.GetSettings().SetNewGame(true);
         renderer.GetCube().RotateSideClockwise(SidePosition.TOP);
         RubixCube.Cube game = renderer.GetCube();
         string state = Screens.State(game);
@@ -50,7 +50,7 @@ public class StartTests
             }
             timer.Stop();
             resumed = form.GetType();
-            renderer.GetAnimator().SetPreviousType(null);
+            renderer.GetSettings().SetNextForm(null);
             form.Close();
         };
         timer.Start();
@@ -68,7 +68,7 @@ public class StartTests
     public void FreePlayAfterTheMenuCountsTheGamesOwnMovesOnly(int buttonY, int expected)
     {
         CubeRenderer2 renderer = Screens.NewRenderer();
-        AppSettings settings = renderer.GetAnimator();
+        AppSettings settings = renderer.GetSettings();
         settings.SetNewGame(true);
         bool played = false;
         bool chosen = false;
@@ -97,7 +97,7 @@ public class StartTests
             {
                 timer.Stop();
                 counted = settings.GetCounter();
-                settings.SetPreviousType(null);
+                settings.SetNextForm(null);
             }
             form.Close();
         };

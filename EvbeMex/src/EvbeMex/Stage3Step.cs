@@ -59,7 +59,7 @@ namespace EvbeMex
             {
                 case 1:
                     Context.GetCube().Load(solutionsLocation + ResourceStrings.GetString(-98993445));
-                    Context.GetAnimator().SetAnimated(false);
+                    Context.GetSettings().SetAnimated(false);
                     // 0.7853982 is π/4. Steps 3 to 5 use 3.9269907, which is π/4 plus π.
                     ViewYaw = 0.7853982f;
                     break;
@@ -71,17 +71,17 @@ namespace EvbeMex
                     break;
                 case 3:
                     Context.GetCube().Load(subSolutionsLocation + ResourceStrings.GetString(-99000571));
-                    Context.GetAnimator().SetAnimated(false);
+                    Context.GetSettings().SetAnimated(false);
                     ViewYaw = 3.9269907f;
                     break;
                 case 4:
                     Context.GetCube().Load(subSolutionsLocation + ResourceStrings.GetString(-99000474));
-                    Context.GetAnimator().SetAnimated(false);
+                    Context.GetSettings().SetAnimated(false);
                     ViewYaw = 3.9269907f;
                     break;
                 case 5:
                     Context.GetCube().Load(subSolutionsLocation + ResourceStrings.GetString(-99000501));
-                    Context.GetAnimator().SetAnimated(false);
+                    Context.GetSettings().SetAnimated(false);
                     ViewYaw = 3.9269907f;
                     break;
 
@@ -119,7 +119,7 @@ namespace EvbeMex
             {
                 case 1:
                     IsAutoPlaying = true;
-                    Context.GetAnimator().SetControlMode(ControlMode.FixedTurns);
+                    Context.GetSettings().SetControlMode(ControlMode.FixedTurns);
                     IsInputLocked = true;
                     
                     tabHeader = ResourceStrings.GetString(-99001172);

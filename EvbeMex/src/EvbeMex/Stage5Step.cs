@@ -60,7 +60,7 @@ namespace EvbeMex
                     // Step 1 reads from the top solutions folder. Steps 2 to 4 read from the stage
                     // sub-folder.
                     Context.GetCube().Load(solutionsLocation + ResourceStrings.GetString(-98993445));
-                    Context.GetAnimator().SetAnimated(false);
+                    Context.GetSettings().SetAnimated(false);
                     ViewYaw = 3.9269907f;
                     break;
 
@@ -71,12 +71,12 @@ namespace EvbeMex
                     break;
                 case 3:
                     Context.GetCube().Load(subSolutionsLocation + ResourceStrings.GetString(-98997403));
-                    Context.GetAnimator().SetAnimated(false);
+                    Context.GetSettings().SetAnimated(false);
                     ViewYaw = 3.9269907f;
                     break;
                 case 4:
                     Context.GetCube().Load(subSolutionsLocation + ResourceStrings.GetString(-98997434));
-                    Context.GetAnimator().SetAnimated(false);
+                    Context.GetSettings().SetAnimated(false);
                     ViewYaw = 3.9269907f;
                     break;
                 default:
@@ -114,7 +114,7 @@ namespace EvbeMex
             {
                 case 1:
                     IsAutoPlaying = true;
-                    Context.GetAnimator().SetControlMode(ControlMode.FixedTurns);
+                    Context.GetSettings().SetControlMode(ControlMode.FixedTurns);
 
                     IsInputLocked = true;
 
@@ -126,7 +126,7 @@ namespace EvbeMex
                     instruction += ResourceStrings.GetString(-98997799);
                     break;
                 case 2:
-                    Context.GetAnimator().SetControlMode(ControlMode.FixedTurns);
+                    Context.GetSettings().SetControlMode(ControlMode.FixedTurns);
                     IsAutoPlaying = true;
                     IsInputLocked = false;
 
