@@ -13,7 +13,7 @@ public sealed class AppSettings
 {
     private string basePath;
     private bool ready;
-    private bool autoSolve;
+    private bool tutorialCompleted;
     private Type nextForm;
     private Type currentType;
     private int phase;
@@ -33,12 +33,12 @@ public sealed class AppSettings
     private float duration = 6.0f;
     private float delay = 3.0f;
     /// <summary>
-    /// Seven corner flags and three edge flags. They are addressed 1-based through the accessors.
+    /// Seven level flags and three bonus-level flags. They are addressed 1-based through the accessors.
     /// </summary>
-    private bool[] cornerStates = new bool[] { true, false, false, false, false, false, false };
-    private bool[] cornerStatesBackup = new bool[7];
-    private bool[] edgeStates = new bool[3];
-    private bool[] edgeStatesBackup = new bool[3];
+    private bool[] levelsUnlocked = new bool[] { true, false, false, false, false, false, false };
+    private bool[] levelsCompleted = new bool[7];
+    private bool[] bonusesUnlocked = new bool[3];
+    private bool[] bonusesCompleted = new bool[3];
     private int maxAttempts = 150;
     private float tolerance = 0.03f;
     private ControlMode controlMode = ControlMode.AccordingToISTL;
@@ -167,32 +167,32 @@ public sealed class AppSettings
     }
 
     /// <summary>
-    /// Resets only the live flags. The backup flags and autoSolve are left untouched.
+    /// Opens every level and bonus level. The completed flags and the tutorial are left untouched.
     /// </summary>
-    public void ResetCorners()
+    public void UnlockAllLevels()
     {
-        cornerStates = new bool[] { true, true, true, true, true, true, true };
-        edgeStates = new bool[] { true, true, true };
+        levelsUnlocked = new bool[] { true, true, true, true, true, true, true };
+        bonusesUnlocked = new bool[] { true, true, true };
     }
     /// <summary>
-    /// Resets only the backup flags and turns autoSolve on. The live flags are left untouched.
+    /// Marks every level, bonus level and the tutorial completed. The unlocked flags are left untouched.
     /// </summary>
-    public void ResetAll()
+    public void CompleteAllLevels()
     {
-        autoSolve = true;
-        cornerStatesBackup = new bool[] { true, true, true, true, true, true, true };
-        edgeStatesBackup = new bool[] { true, true, true };
+        tutorialCompleted = true;
+        levelsCompleted = new bool[] { true, true, true, true, true, true, true };
+        bonusesCompleted = new bool[] { true, true, true };
     }
     /// <summary>
     /// Back to a first start: level 1 open, nothing completed, the tutorial not done.
     /// </summary>
     public void ResetProgress()
     {
-        autoSolve = false;
-        cornerStates = new bool[] { true, false, false, false, false, false, false };
-        cornerStatesBackup = new bool[7];
-        edgeStates = new bool[3];
-        edgeStatesBackup = new bool[3];
+        tutorialCompleted = false;
+        levelsUnlocked = new bool[] { true, false, false, false, false, false, false };
+        levelsCompleted = new bool[7];
+        bonusesUnlocked = new bool[3];
+        bonusesCompleted = new bool[3];
     }
     /// <summary>
     /// Set when a game is started; it is not saved, so it tells whether one was started in this run.
@@ -205,49 +205,49 @@ public sealed class AppSettings
     {
         return newGame;
     }
-    public bool GetAutoSolve()
+    public bool IsTutorialCompleted()
     {
-        return autoSolve;
+        return tutorialCompleted;
     }
-    public void SetAutoSolve(bool value)
+    public void SetTutorialCompleted(bool value)
     {
-        autoSolve = value;
+        tutorialCompleted = value;
     }
     /// <summary>
-    /// The code is 1-based: 1 to 3 for edges and 1 to 7 for corners. A code of 0 or one past the
-    /// end throws IndexOutOfRangeException.
+    /// The number is 1-based: 1 to 3 for bonus levels and 1 to 7 for levels. A number of 0 or one
+    /// past the end throws IndexOutOfRangeException.
     /// </summary>
-    public void SetEdgeState(int code, bool ok)
+    public void SetBonusUnlocked(int number, bool value)
     {
-        edgeStates[code - 1] = ok;
+        bonusesUnlocked[number - 1] = value;
     }
-    public void SetEdgeStateBackup(int code, bool ok)
+    public void SetBonusCompleted(int number, bool value)
     {
-        edgeStatesBackup[code - 1] = ok;
+        bonusesCompleted[number - 1] = value;
     }
-    public void SetCornerState(int code, bool ok)
+    public void SetLevelUnlocked(int number, bool value)
     {
-        cornerStates[code - 1] = ok;
+        levelsUnlocked[number - 1] = value;
     }
-    public void SetCornerStateBackup(int code, bool ok)
+    public void SetLevelCompleted(int number, bool value)
     {
-        cornerStatesBackup[code - 1] = ok;
+        levelsCompleted[number - 1] = value;
     }
-    public bool GetEdgeState(int code)
+    public bool IsBonusUnlocked(int number)
     {
-        return edgeStates[code - 1];
+        return bonusesUnlocked[number - 1];
     }
-    public bool GetEdgeStateBackup(int code)
+    public bool IsBonusCompleted(int number)
     {
-        return edgeStatesBackup[code - 1];
+        return bonusesCompleted[number - 1];
     }
-    public bool GetCornerState(int code)
+    public bool IsLevelUnlocked(int number)
     {
-        return cornerStates[code - 1];
+        return levelsUnlocked[number - 1];
     }
-    public bool GetCornerStateBackup(int code)
+    public bool IsLevelCompleted(int number)
     {
-        return cornerStatesBackup[code - 1];
+        return levelsCompleted[number - 1];
     }
     public int GetMaxAttempts()
     {
@@ -350,40 +350,40 @@ public sealed class AppSettings
         notes = value;
     }
     /// <summary>
-    /// Checks the backup corners in order 1 to 7 and returns the label for the first one that is
-    /// false. If autoSolve is off, that label wins before any corner is checked.
+    /// Checks the completed levels in order 1 to 7 and returns the label for the first one that is
+    /// false. If the tutorial is not completed, that label wins before any level is checked.
     /// </summary>
-    public string GetStateLabel()
+    public string GetScoreText()
     {
-        if (!GetAutoSolve())
+        if (!IsTutorialCompleted())
         {
             return ResourceStrings.GetString(-99019030);
         }
-        else if (!GetCornerStateBackup(1))
+        else if (!IsLevelCompleted(1))
         {
             return ResourceStrings.GetString(-99019009);
         }
-        else if (!GetCornerStateBackup(2))
+        else if (!IsLevelCompleted(2))
         {
             return ResourceStrings.GetString(-99019058);
         }
-        else if (!GetCornerStateBackup(3))
+        else if (!IsLevelCompleted(3))
         {
             return ResourceStrings.GetString(-99019041);
         }
-        else if (!GetCornerStateBackup(4))
+        else if (!IsLevelCompleted(4))
         {
             return ResourceStrings.GetString(-99019222);
         }
-        else if (!GetCornerStateBackup(5))
+        else if (!IsLevelCompleted(5))
         {
             return ResourceStrings.GetString(-99019209);
         }
-        else if (!GetCornerStateBackup(6))
+        else if (!IsLevelCompleted(6))
         {
             return ResourceStrings.GetString(-99019236);
         }
-        else if (!GetCornerStateBackup(7))
+        else if (!IsLevelCompleted(7))
         {
             return ResourceStrings.GetString(-99019156);
         }
@@ -401,28 +401,28 @@ public sealed class AppSettings
 
         XmlElement root = doc.CreateElement(ResourceStrings.GetString(-98996090));
 
-        XmlElement corners = doc.CreateElement(ResourceStrings.GetString(-99019190));
-        XmlElement cornersBackup = doc.CreateElement(ResourceStrings.GetString(-99019182));
-        XmlElement edges = doc.CreateElement(ResourceStrings.GetString(-99018821));
-        XmlElement edgesBackup = doc.CreateElement(ResourceStrings.GetString(-99018878));
+        XmlElement unlockedLevels = doc.CreateElement(ResourceStrings.GetString(-99019190));
+        XmlElement completedLevels = doc.CreateElement(ResourceStrings.GetString(-99019182));
+        XmlElement unlockedBonuses = doc.CreateElement(ResourceStrings.GetString(-99018821));
+        XmlElement completedBonuses = doc.CreateElement(ResourceStrings.GetString(-99018878));
         XmlElement modesAvailable = doc.CreateElement(ResourceStrings.GetString(-99018774));
         // Each child element gets the same prefix plus its index, for example prefix+1 to
         // prefix+7, and LoadSettings reads them back by those exact names.
         for (int i = 1; i <= 7; i++)
         {
-            corners.AppendChild(CreateNode(doc, ResourceStrings.GetString(-99018760) + i, GetCornerState(i).ToString()));
-            cornersBackup.AppendChild(CreateNode(doc, ResourceStrings.GetString(-99018760) + i, GetCornerStateBackup(i).ToString()));
+            unlockedLevels.AppendChild(CreateNode(doc, ResourceStrings.GetString(-99018760) + i, IsLevelUnlocked(i).ToString()));
+            completedLevels.AppendChild(CreateNode(doc, ResourceStrings.GetString(-99018760) + i, IsLevelCompleted(i).ToString()));
         }
         for (int i = 1; i <= 3; i++)
         {
-            edges.AppendChild(CreateNode(doc, ResourceStrings.GetString(-99018760) + i, GetEdgeState(i).ToString()));
-            edgesBackup.AppendChild(CreateNode(doc, ResourceStrings.GetString(-99018760) + i, GetEdgeStateBackup(i).ToString()));
+            unlockedBonuses.AppendChild(CreateNode(doc, ResourceStrings.GetString(-99018760) + i, IsBonusUnlocked(i).ToString()));
+            completedBonuses.AppendChild(CreateNode(doc, ResourceStrings.GetString(-99018760) + i, IsBonusCompleted(i).ToString()));
         }
-        root.AppendChild(CreateNode(doc, ResourceStrings.GetString(-99018767), autoSolve.ToString()));
-        root.AppendChild(corners);
-        root.AppendChild(cornersBackup);
-        root.AppendChild(edges);
-        root.AppendChild(edgesBackup);
+        root.AppendChild(CreateNode(doc, ResourceStrings.GetString(-99018767), tutorialCompleted.ToString()));
+        root.AppendChild(unlockedLevels);
+        root.AppendChild(completedLevels);
+        root.AppendChild(unlockedBonuses);
+        root.AppendChild(completedBonuses);
         for (int i = 0; i < modeEnabled.Length; i++)
         {
             // Mode elements are named after the enum member names, so renaming a ControlMode
@@ -464,12 +464,12 @@ public sealed class AppSettings
         // follows throws NullReferenceException. There are no defaults for absent settings.
         XmlNode root = doc.SelectSingleNode(ResourceStrings.GetString(-98996090));
 
-        XmlNode corners = root.SelectSingleNode(ResourceStrings.GetString(-99019190));
-        XmlNode cornersBackup = root.SelectSingleNode(ResourceStrings.GetString(-99019182));
-        XmlNode edges = root.SelectSingleNode(ResourceStrings.GetString(-99018821));
-        XmlNode edgesBackup = root.SelectSingleNode(ResourceStrings.GetString(-99018878));
+        XmlNode unlockedLevels = root.SelectSingleNode(ResourceStrings.GetString(-99019190));
+        XmlNode completedLevels = root.SelectSingleNode(ResourceStrings.GetString(-99019182));
+        XmlNode unlockedBonuses = root.SelectSingleNode(ResourceStrings.GetString(-99018821));
+        XmlNode completedBonuses = root.SelectSingleNode(ResourceStrings.GetString(-99018878));
 
-        XmlNode isAutoSolve = root.SelectSingleNode(ResourceStrings.GetString(-99018767));
+        XmlNode tutorialNode = root.SelectSingleNode(ResourceStrings.GetString(-99018767));
         XmlNode folder = root.SelectSingleNode(ResourceStrings.GetString(-99018969));
         XmlNode notesNode = root.SelectSingleNode(ResourceStrings.GetString(-99018797));
         XmlNode toleranceNode = root.SelectSingleNode(ResourceStrings.GetString(-99018955));
@@ -480,15 +480,15 @@ public sealed class AppSettings
         XmlNode modes = root.SelectSingleNode(ResourceStrings.GetString(-99018774));
         for (int i = 1; i <= 7; i++)
         {
-            SetCornerState(i, GetBoolean(corners, ResourceStrings.GetString(-99018760) + i));
-            SetCornerStateBackup(i, GetBoolean(cornersBackup, ResourceStrings.GetString(-99018760) + i));
+            SetLevelUnlocked(i, GetBoolean(unlockedLevels, ResourceStrings.GetString(-99018760) + i));
+            SetLevelCompleted(i, GetBoolean(completedLevels, ResourceStrings.GetString(-99018760) + i));
         }
         for (int i = 1; i <= 3; i++)
         {
-            SetEdgeState(i, GetBoolean(edges, ResourceStrings.GetString(-99018760) + i));
-            SetEdgeStateBackup(i, GetBoolean(edgesBackup, ResourceStrings.GetString(-99018760) + i));
+            SetBonusUnlocked(i, GetBoolean(unlockedBonuses, ResourceStrings.GetString(-99018760) + i));
+            SetBonusCompleted(i, GetBoolean(completedBonuses, ResourceStrings.GetString(-99018760) + i));
         }
-        autoSolve = Convert.ToBoolean(isAutoSolve.InnerText);
+        tutorialCompleted = Convert.ToBoolean(tutorialNode.InnerText);
         // Replaces dataFolder with the saved value, which moves every path built on it, including
         // where the next save writes.
         dataFolder = folder.InnerText;

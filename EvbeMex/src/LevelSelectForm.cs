@@ -91,7 +91,7 @@ sealed class LevelSelectForm : GameFormBase
         {
             if (e.KeyCode == Keys.U)
             {
-                Context.GetSettings().ResetCorners();
+                Context.GetSettings().UnlockAllLevels();
             }
             if (e.KeyCode == Keys.C)
             {
@@ -149,7 +149,7 @@ sealed class LevelSelectForm : GameFormBase
             {
                 // A click on a locked level does nothing. An unlocked level other than 1 still
                 // shows the locked panel when the copy is unregistered.
-                if (GetLevelBounds(level).Contains(e.Location) && Context.GetSettings().GetCornerState(level))
+                if (GetLevelBounds(level).Contains(e.Location) && Context.GetSettings().IsLevelUnlocked(level))
                 {
                     // only the first level is open without registration
                     if (level > 1 && !IsRegistered())
@@ -285,7 +285,7 @@ sealed class LevelSelectForm : GameFormBase
         Point location = new Point(5, 560);
         int offsetX = 0;
         int offsetY = 10;
-        string score = Context.GetSettings().GetStateLabel();
+        string score = Context.GetSettings().GetScoreText();
         CaptionFont.DrawText(null, ResourceStrings.GetString(-98993489), location, Color.White);
         scoreFont.DrawText(null, score, new Point(location.X + offsetX, location.Y + offsetY), Color.Gold);
     }
@@ -313,7 +313,7 @@ sealed class LevelSelectForm : GameFormBase
         {
             DrawButton(tutorialButtonBounds, ResourceStrings.GetString(-98993482), normalColor, normalColor);
         }
-        if (Context.GetSettings().GetAutoSolve())
+        if (Context.GetSettings().IsTutorialCompleted())
         {
             DrawTick(tutorialButtonBounds);
         }
@@ -332,7 +332,7 @@ sealed class LevelSelectForm : GameFormBase
     private void DrawBonusButton(int index, Color disabledColor, Color normalColor, Color highlightColor)
     {
         string label = ResourceStrings.GetString(-98993536) + index;
-        if (Context.GetSettings().GetEdgeState(index))
+        if (Context.GetSettings().IsBonusUnlocked(index))
         {
             if (IsBonusHover(index))
             {
@@ -347,7 +347,7 @@ sealed class LevelSelectForm : GameFormBase
         {
             DrawButton(GetBonusBounds(index), label, disabledColor, disabledColor);
         }
-        if (Context.GetSettings().GetEdgeStateBackup(index))
+        if (Context.GetSettings().IsBonusCompleted(index))
         {
             DrawTick(GetBonusBounds(index));
         }
@@ -374,7 +374,7 @@ sealed class LevelSelectForm : GameFormBase
         string label = ResourceStrings.GetString(-98993414) + level;
         // Locked levels are drawn grey for both frame and fill; hover only changes the frame
         // colour of unlocked ones.
-        if (Context.GetSettings().GetCornerState(level))
+        if (Context.GetSettings().IsLevelUnlocked(level))
         {
             if (IsLevelHover(level))
             {
@@ -389,7 +389,7 @@ sealed class LevelSelectForm : GameFormBase
         {
             DrawButton(GetLevelBounds(level), label, disabledColor, disabledColor);
         }
-        if (Context.GetSettings().GetCornerStateBackup(level))
+        if (Context.GetSettings().IsLevelCompleted(level))
         {
             DrawTick(GetLevelBounds(level));
         }

@@ -58,9 +58,9 @@ internal partial class StepSolverForm {
     /// The stage is done: its level is marked completed, the next level opens and the progress is saved.
     /// </summary>
     protected void AutoDisplayMenu(int stage) {
-        ActiveSession.SetCornerStateBackup(stage, true);
+        ActiveSession.SetLevelCompleted(stage, true);
         if (stage < 7)
-            ActiveSession.SetCornerState(stage + 1, true);
+            ActiveSession.SetLevelUnlocked(stage + 1, true);
         ActiveSession.SaveSettings();
     }
 
@@ -68,7 +68,7 @@ internal partial class StepSolverForm {
     /// The tutorial is done: it is recorded and saved.
     /// </summary>
     protected void FlashCubes() {
-        ActiveSession.SetAutoSolve(true);
+        ActiveSession.SetTutorialCompleted(true);
         ActiveSession.SaveSettings();
     }
 

@@ -164,13 +164,13 @@ public class LessonTests
         foreach (AppSettings s in new[] { settings, saved })
         {
             Assert.True(Done(s, stage));
-            Assert.True(stage == 0 || stage == 7 || s.GetCornerState(stage + 1), "the next level is open");
+            Assert.True(stage == 0 || stage == 7 || s.IsLevelUnlocked(stage + 1), "the next level is open");
         }
     }
 
     private static bool Done(AppSettings settings, int stage)
     {
-        return stage == 0 ? settings.GetAutoSolve() : settings.GetCornerStateBackup(stage);
+        return stage == 0 ? settings.IsTutorialCompleted() : settings.IsLevelCompleted(stage);
     }
 
     private static int Mode(CubeRenderer2 renderer)

@@ -14,7 +14,7 @@ public class LevelTests
         using (LevelSelectForm levels = Shown(new LevelSelectForm(r)))
         {
             Color noTick = EditorTests.Frame(levels).GetPixel(245, 250);
-            r.GetSettings().SetCornerStateBackup(1, true);
+            r.GetSettings().SetLevelCompleted(1, true);
             Bitmap frame = EditorTests.Frame(levels);
             Assert.Equal(Color.BlueViolet.ToArgb(), frame.GetPixel(60, 262).ToArgb());
             Assert.Equal(Color.Gray.ToArgb(), frame.GetPixel(320, 262).ToArgb());
@@ -33,7 +33,7 @@ public class LevelTests
     public void ClickLeadsOn(Type screen, int x, int y, Type next, bool closes)
     {
         CubeRenderer2 r = Screens.NewRenderer();
-        r.GetSettings().SetCornerState(2, true);
+        r.GetSettings().SetLevelUnlocked(2, true);
         using (Form form = Shown((Form)Activator.CreateInstance(screen, r)))
         {
             Screens.Click(form, x, y);
@@ -48,7 +48,7 @@ public class LevelTests
     public void LockedPanelButtonOpensItsDialog(int x, int y, Type dialog)
     {
         CubeRenderer2 r = Screens.NewRenderer();
-        r.GetSettings().SetCornerState(2, true);
+        r.GetSettings().SetLevelUnlocked(2, true);
         using (LevelSelectForm levels = Shown(new LevelSelectForm(r)))
         {
             Screens.Click(levels, 400, 262);
@@ -66,9 +66,9 @@ public class LevelTests
     {
         CubeRenderer2 r = Screens.NewRenderer();
         AppSettings s = r.GetSettings();
-        s.SetCornerState(2, true);
-        s.SetCornerStateBackup(1, true);
-        Func<string> progress = () => string.Join(",", Enumerable.Range(1, 7).Select(i => s.GetCornerState(i) + "/" + s.GetCornerStateBackup(i)));
+        s.SetLevelUnlocked(2, true);
+        s.SetLevelCompleted(1, true);
+        Func<string> progress = () => string.Join(",", Enumerable.Range(1, 7).Select(i => s.IsLevelUnlocked(i) + "/" + s.IsLevelCompleted(i)));
         string before = progress();
         using (LevelSelectForm levels = Shown(new LevelSelectForm(r)))
             Screens.Key(levels, Keys.Shift | Keys.Alt | key);

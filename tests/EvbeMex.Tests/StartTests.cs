@@ -112,16 +112,16 @@ public class StartTests
     public void SettingsAreSavedAndLoadedBack()
     {
         AppSettings saved = new AppSettings(AppDomain.CurrentDomain.BaseDirectory);
-        saved.SetCornerStateBackup(3, true);
-        saved.SetAutoSolve(true);
+        saved.SetLevelCompleted(3, true);
+        saved.SetTutorialCompleted(true);
         saved.SetControlMode(ControlMode.Free);
         saved.SaveSettings();
         AppSettings loaded = new AppSettings(AppDomain.CurrentDomain.BaseDirectory);
         loaded.LoadSettings();
-        Assert.True(loaded.GetCornerStateBackup(3));
-        Assert.True(loaded.GetAutoSolve());
+        Assert.True(loaded.IsLevelCompleted(3));
+        Assert.True(loaded.IsTutorialCompleted());
         Assert.Equal(ControlMode.Free, loaded.GetControlMode());
-        Assert.True(loaded.GetCornerState(1));
-        Assert.False(loaded.GetCornerState(2));
+        Assert.True(loaded.IsLevelUnlocked(1));
+        Assert.False(loaded.IsLevelUnlocked(2));
     }
 }
