@@ -17,7 +17,7 @@ sealed class AboutForm2 : GameFormBase
     private System.Windows.Forms.Button buttonClose;
     private System.Windows.Forms.Button buttonWebsite;
     private System.Windows.Forms.Button buttonSetup;
-    private System.Windows.Forms.Label messageBox;
+    private System.Windows.Forms.Label labelMessage;
     #region constructor/destructor
     public AboutForm2(CubeRenderer2 r) : base(r)
     {
@@ -30,7 +30,7 @@ sealed class AboutForm2 : GameFormBase
 
         // Centres the label across the form width once layout has its final sizes. Example: a
         // 322-wide form and a 243-wide label give X = 161 - 121 = 40.
-        messageBox.Location = new Point(this.Width / 2 - messageBox.Width / 2, 10);
+        labelMessage.Location = new Point(this.Width / 2 - labelMessage.Width / 2, 10);
     }
 
     #endregion
@@ -61,7 +61,7 @@ sealed class AboutForm2 : GameFormBase
         this.buttonClose = new System.Windows.Forms.Button();
         this.buttonWebsite = new System.Windows.Forms.Button();
         this.buttonSetup = new System.Windows.Forms.Button();
-        this.messageBox = new System.Windows.Forms.Label();
+        this.labelMessage = new System.Windows.Forms.Label();
         SuspendLayout();
 
         this.labelAction.AutoSize = true;
@@ -108,21 +108,21 @@ sealed class AboutForm2 : GameFormBase
         this.buttonSetup.UseVisualStyleBackColor = false;
         this.buttonSetup.Click += new System.EventHandler(this.buttonSetup_Click);
 
-        messageBox.AutoSize = true;
-        messageBox.Font = new System.Drawing.Font(ResourceStrings.GetString(-99004181), 9.5F, System.Drawing.FontStyle.Bold);
-        messageBox.ForeColor = System.Drawing.Color.Black;
-        messageBox.Location = new System.Drawing.Point(2, 23);
-        messageBox.Name = ResourceStrings.GetString(-99004210);
-        messageBox.Size = new System.Drawing.Size(243, 16);
-        messageBox.TabIndex = 101;
-        messageBox.Text = ResourceStrings.GetString(-99004221);
+        labelMessage.AutoSize = true;
+        labelMessage.Font = new System.Drawing.Font(ResourceStrings.GetString(-99004181), 9.5F, System.Drawing.FontStyle.Bold);
+        labelMessage.ForeColor = System.Drawing.Color.Black;
+        labelMessage.Location = new System.Drawing.Point(2, 23);
+        labelMessage.Name = ResourceStrings.GetString(-99004210);
+        labelMessage.Size = new System.Drawing.Size(243, 16);
+        labelMessage.TabIndex = 101;
+        labelMessage.Text = ResourceStrings.GetString(-99004221);
 
         this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
         this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
         this.BackColor = System.Drawing.Color.CornflowerBlue;
         this.ClientSize = new System.Drawing.Size(322, 277);
 
-        this.Controls.Add(messageBox);
+        this.Controls.Add(labelMessage);
         this.Controls.Add(buttonSetup);
         this.Controls.Add(buttonWebsite);
         this.Controls.Add(buttonClose);
@@ -166,7 +166,7 @@ sealed class AboutForm2 : GameFormBase
     {
         // Built from the settings' website URL, a resource string, and the code text, then opened
         // with the shell's default handler.
-        string url = Context.GetSettings().GetAssetNameB() + ResourceStrings.GetString(-99004411) + textBoxCode.Text;
+        string url = Context.GetSettings().GetWebsiteUrl() + ResourceStrings.GetString(-99004411) + textBoxCode.Text;
         Process.Start(url);
     }
     #endregion

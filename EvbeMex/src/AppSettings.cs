@@ -157,11 +157,11 @@ public sealed class AppSettings
     {
         paused = value;
     }
-    public string GetAssetNameA()
+    public string GetHelpPage()
     {
         return ResourceStrings.GetString(-99020511);
     }
-    public string GetAssetNameB()
+    public string GetWebsiteUrl()
     {
         return ResourceStrings.GetString(-99020514);
     }
@@ -261,11 +261,11 @@ public sealed class AppSettings
     {
         return phase;
     }
-    public string GetStatusA()
+    public string GetStatusText()
     {
         return ResourceStrings.GetString(-99020430);
     }
-    public string GetStatusB()
+    public string GetBrokenStatusText()
     {
         return ResourceStrings.GetString(-99020479);
     }

@@ -154,7 +154,7 @@ internal sealed partial class CubeEditorForm : GameFormBase {
 
             Device.RenderState.Lighting = true;
         } finally {
-            PreDrawOpenGLStuff();
+            EndScene();
         }
     }
 

@@ -160,7 +160,7 @@ internal partial class GameFormBase {
         Device.BeginScene();
     }
 
-    protected void PreDrawOpenGLStuff() {
+    protected void EndScene() {
         Device.EndScene();
         Device.Present();
     }
@@ -184,12 +184,12 @@ internal partial class GameFormBase {
         font.DrawText(null, text, bounds, DrawTextFormat.Center | DrawTextFormat.VerticalCenter, frameColor);
     }
 
-    protected void DrawPlayButton(Rectangle bounds, Font font, Graphics g) {
-        DrawPanelButton(bounds, ResourceStrings.GetString(-98995224), IsPlayHovered, font, g);
+    protected void DrawRegisterButton(Rectangle bounds, Font font, Graphics g) {
+        DrawPanelButton(bounds, ResourceStrings.GetString(-98995224), IsRegisterHovered, font, g);
     }
 
-    protected void DrawOptionsButton(Rectangle bounds, Font font, Graphics g) {
-        DrawPanelButton(bounds, ResourceStrings.GetString(-99004285), IsOptionsHovered, font, g);
+    protected void DrawSetupButton(Rectangle bounds, Font font, Graphics g) {
+        DrawPanelButton(bounds, ResourceStrings.GetString(-99004285), IsSetupHovered, font, g);
     }
 
     private void DrawPanelButton(Rectangle bounds, string text, bool hovered, Font font, Graphics g) {

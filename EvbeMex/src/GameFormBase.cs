@@ -26,7 +26,7 @@ internal partial class GameFormBase : Form {
 
     protected CubeRenderer2 Context;
     /// <summary>
-    /// While set, clicks and hover on reset, solve and undo are ignored; play, options, pause, help
+    /// While set, clicks and hover on reset, solve and undo are ignored; register, setup, pause, help
     /// and exit still respond.
     /// </summary>
     protected bool IsLocked;
@@ -40,11 +40,11 @@ internal partial class GameFormBase : Form {
     protected Rectangle HelpButtonBounds;
     protected Rectangle UndoButtonBounds;
     protected Rectangle ExitButtonBounds;
-    protected Rectangle PlayButtonBounds;
-    protected Rectangle OptionsButtonBounds;
+    protected Rectangle RegisterButtonBounds;
+    protected Rectangle SetupButtonBounds;
 
-    protected bool IsPlayHovered;
-    protected bool IsOptionsHovered;
+    protected bool IsRegisterHovered;
+    protected bool IsSetupHovered;
     protected bool IsSolveHovered;
     protected bool IsResetHovered;
     protected bool IsHelpHovered;
@@ -166,12 +166,12 @@ internal partial class GameFormBase : Form {
     /// Only the first matching button is handled, so where bounds overlap the earlier branch wins.
     /// </summary>
     protected override void OnMouseClick(MouseEventArgs e) {
-        if (PlayButtonBounds.Contains(e.Location)) {
-            // Play and options both set the next screen type and close this form, leaving the
+        if (RegisterButtonBounds.Contains(e.Location)) {
+            // Register and setup both set the next screen type and close this form, leaving the
             // switch to whoever opens the next form.
             Context.GetSettings().SetNextForm(typeof(AboutForm2));
             this.Close();
-        } else if (OptionsButtonBounds.Contains(e.Location)) {
+        } else if (SetupButtonBounds.Contains(e.Location)) {
             Context.GetSettings().SetNextForm(typeof(SetupForm));
             this.Close();
         } else if (PauseButtonBounds.Contains(e.Location)) {
@@ -196,7 +196,7 @@ internal partial class GameFormBase : Form {
             }
 
             // Opens the help asset with the shell's default handler for that name.
-            Process.Start(Context.GetSettings().GetAssetNameA());
+            Process.Start(Context.GetSettings().GetHelpPage());
         } else if (SolveButtonBounds.Contains(e.Location) && !IsLocked) {
             if (Context.GetSettings().GetReady()) {
                 Context.GetSettings().SetReady(!Context.GetSettings().GetReady());
@@ -216,13 +216,13 @@ internal partial class GameFormBase : Form {
         IsHelpHovered = IsResetHovered =
             IsExitHovered = IsSolveHovered =
             IsUndoHovered = isPauseHovered =
-            IsPlayHovered = IsOptionsHovered = false;
+            IsRegisterHovered = IsSetupHovered = false;
 
-        if (PlayButtonBounds.Contains(e.Location)) {
-            IsPlayHovered = true;
+        if (RegisterButtonBounds.Contains(e.Location)) {
+            IsRegisterHovered = true;
             return;
-        } else if (OptionsButtonBounds.Contains(e.Location)) {
-            IsOptionsHovered = true;
+        } else if (SetupButtonBounds.Contains(e.Location)) {
+            IsSetupHovered = true;
             return;
         } else if (PauseButtonBounds.Contains(e.Location)) {
             isPauseHovered = true;

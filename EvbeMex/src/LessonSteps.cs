@@ -174,7 +174,7 @@ internal sealed class SolveStage1Step : StepSolverForm
             // The stage is recorded as finished when the final summary step is shown, before the
             // message is built.
             case 10:
-                AutoDisplayMenu(1);
+                CompleteStage(1);
                 IsAutoPlaying = true;
                 IsInputLocked = true;
                 msgR = ResourceStrings.GetString(-98992681);
@@ -342,7 +342,7 @@ internal sealed class SolveStage2Step : StepSolverForm
                 }
             case 8:
                 // Marks stage 2 as finished on its summary step, before the lesson closes at step 9.
-                AutoDisplayMenu(2);
+                CompleteStage(2);
                 IsAutoPlaying = true;
                 IsInputLocked = true;
                 msgR = ResourceStrings.GetString(-98992681);
@@ -655,9 +655,9 @@ internal sealed class TutorialStep : StepSolverForm
                 msg = ResourceStrings.GetString(-99012738);
                 break;
             case 20:
-                // Ends the tutorial with a cube flash instead of AutoDisplayMenu. No stage is marked
+                // Ends the tutorial with CompleteTutorial instead of CompleteStage. No stage is marked
                 // as done.
-                FlashCubes();
+                CompleteTutorial();
                 IsInputLocked = true;
                 msgR = ResourceStrings.GetString(-98992681);
                 msgL = ResourceStrings.GetString(-98997268);

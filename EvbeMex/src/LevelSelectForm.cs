@@ -213,7 +213,7 @@ sealed class LevelSelectForm : GameFormBase
         }
         try
         {
-            // EndDraw runs in finally, so a throw during drawing still closes the frame.
+            // EndScene runs in finally, so a throw during drawing still closes the frame.
             BeginScene();
             DrawScreen();
             // Once set, the flag is never cleared in this class, so the panel stays over the
@@ -225,7 +225,7 @@ sealed class LevelSelectForm : GameFormBase
         }
         finally
         {
-            PreDrawOpenGLStuff();
+            EndScene();
         }
     }
 
@@ -254,19 +254,19 @@ sealed class LevelSelectForm : GameFormBase
         int buttonWidth = 200;
         int buttonHeight = 40;
         Size buttonSize = new Size(buttonWidth, buttonHeight);
-        // The two buttons sit symmetrically around the centre, one button-width apart: the play
-        // button spans centre-300 to centre-100 and the options button spans centre+100 to
+        // The two buttons sit symmetrically around the centre, one button-width apart: the register
+        // button spans centre-300 to centre-100 and the setup button spans centre+100 to
         // centre+300.
-        Point playLocation = new Point(ViewWidth / 2 - 3 * buttonWidth / 2, ViewHeight - top - buttonHeight);
-        Point optionsLocation = new Point(ViewWidth / 2 + buttonWidth / 2, ViewHeight - top - buttonHeight);
-        PlayButtonBounds = new Rectangle(playLocation, buttonSize);
-        OptionsButtonBounds = new Rectangle(optionsLocation, buttonSize);
+        Point registerLocation = new Point(ViewWidth / 2 - 3 * buttonWidth / 2, ViewHeight - top - buttonHeight);
+        Point setupLocation = new Point(ViewWidth / 2 + buttonWidth / 2, ViewHeight - top - buttonHeight);
+        RegisterButtonBounds = new Rectangle(registerLocation, buttonSize);
+        SetupButtonBounds = new Rectangle(setupLocation, buttonSize);
         using (Surface surface = Device.GetBackBuffer(0, 0, BackBufferType.Mono))
         {
             using (Graphics g = surface.GetGraphics())
             {
-                DrawPlayButton(PlayButtonBounds, SubtitleFont, g);
-                DrawOptionsButton(OptionsButtonBounds, SubtitleFont, g);
+                DrawRegisterButton(RegisterButtonBounds, SubtitleFont, g);
+                DrawSetupButton(SetupButtonBounds, SubtitleFont, g);
             }
         }
     }

@@ -100,7 +100,7 @@ internal partial class SolverForm {
     /// Starts the frame and draws what free play and the lessons share: the map, the turn buttons
     /// and the 3D cube, which also drives a turn in progress.
     /// </summary>
-    protected void SetupClockwiseButtons() {
+    protected void DrawCubeScreen() {
         if (Device == null)
             return;
         BeginScene();
@@ -118,7 +118,7 @@ internal partial class SolverForm {
             DrawButton(clockwiseButtons[i], ResourceStrings.GetString(-99019478), Color.White, clockwiseHover[i] ? Color.SlateBlue : Color.DarkSlateBlue, CaptionFont);
             DrawButton(counterClockwiseButtons[i], ResourceStrings.GetString(-99019518), Color.White, counterClockwiseHover[i] ? Color.SlateBlue : Color.DarkSlateBlue, CaptionFont);
         }
-        Device.Transform.World = Matrix.RotationZ(cubeRotationTempZ) * Matrix.RotationX(cubeRotationTempX) * Matrix.RotationY(ViewYaw) * Matrix.RotationX(ViewPitch) * Matrix.Translation(-3f, 0, 0);
+        Device.Transform.World = Matrix.RotationZ(cubeRotationZ) * Matrix.RotationX(cubeRotationX) * Matrix.RotationY(ViewYaw) * Matrix.RotationX(ViewPitch) * Matrix.Translation(-3f, 0, 0);
         Context.Draw(Device);
         DrawControls();
     }
@@ -129,20 +129,20 @@ internal partial class SolverForm {
     protected virtual void DrawControls() {
         DrawButton(solveStageButton, ResourceStrings.GetString(-99019398), Color.White, mouseIsInSolveStageButton ? Color.MediumPurple : Color.BlueViolet, SubtitleFont);
         DrawButton(scrambleButton, ResourceStrings.GetString(-99019438), Color.White, mouseIsInScrambleButton ? Color.MediumPurple : Color.BlueViolet, SubtitleFont);
-        string status = Context.GetCube().IsCubeBroken ? ActiveSession.GetStatusB() : ActiveSession.GetStatusA();
+        string status = Context.GetCube().IsCubeBroken ? ActiveSession.GetBrokenStatusText() : ActiveSession.GetStatusText();
         SubtitleFont.DrawText(null, status, statusBounds, DrawTextFormat.Left, Color.White);
         SubtitleFont.DrawText(null, ResourceStrings.GetString(-99018102) + ActiveSession.GetCounter() + "   " + ActiveSession.GetTimer().Elapsed.ToString(@"mm\:ss"), moveCountBounds, DrawTextFormat.Left, Color.White);
         DrawGameButtons();
         PlayNextMove();
     }
 
-    protected void SetupClockwiseButtons(MouseEventArgs e) {
+    protected void ClickClockwiseButtons(MouseEventArgs e) {
         for (int i = 0; i < 6; i++)
             if (clockwiseButtons[i].Contains(e.Location))
                 QueueMove(new Solver.Move(buttonSides[i], RotateDirection.CLOCKWISE));
     }
 
-    protected void SetupMainCounterClockwiseButtons(MouseEventArgs e) {
+    protected void ClickCounterClockwiseButtons(MouseEventArgs e) {
         for (int i = 0; i < 6; i++)
             if (counterClockwiseButtons[i].Contains(e.Location))
                 QueueMove(new Solver.Move(buttonSides[i], RotateDirection.COUNTER_CLOCKWISE));

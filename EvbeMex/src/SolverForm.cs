@@ -55,8 +55,8 @@ internal partial class SolverForm : GameFormBase {
     /// Separate from ViewPitch and ViewYaw: W/S and A/D change these, the arrow keys change the
     /// view.
     /// </summary>
-    private float cubeRotationTempX = -(float)Math.PI / 8;
-    private float cubeRotationTempZ = (float)Math.PI / 4;
+    private float cubeRotationX = -(float)Math.PI / 8;
+    private float cubeRotationZ = (float)Math.PI / 4;
 
     /// <summary>
     /// Builds the view, starts the timer, optionally scrambles, then runs a full solve to check the
@@ -186,10 +186,10 @@ internal partial class SolverForm : GameFormBase {
         }
 
         // Clockwise buttons are handled even while locked; counter-clockwise only when unlocked.
-        SetupClockwiseButtons(e);
+        ClickClockwiseButtons(e);
 
         if (!IsLocked)
-            SetupMainCounterClockwiseButtons(e);
+            ClickCounterClockwiseButtons(e);
     }
 
     protected override void OnMouseMove(MouseEventArgs e) {
@@ -233,16 +233,16 @@ internal partial class SolverForm : GameFormBase {
             ViewPitch -= (float)Math.PI / 32;
             break;
         case Keys.A:
-            cubeRotationTempZ -= (float)Math.PI / 32;
+            cubeRotationZ -= (float)Math.PI / 32;
             break;
         case Keys.D:
-            cubeRotationTempZ += (float)Math.PI / 32;
+            cubeRotationZ += (float)Math.PI / 32;
             break;
         case Keys.W:
-            cubeRotationTempX += (float)Math.PI / 32;
+            cubeRotationX += (float)Math.PI / 32;
             break;
         case Keys.S:
-            cubeRotationTempX -= (float)Math.PI / 32;
+            cubeRotationX -= (float)Math.PI / 32;
             break;
         case Keys.B:
             ScrambleOnce();
@@ -267,9 +267,9 @@ internal partial class SolverForm : GameFormBase {
     protected override void OnPaint(PaintEventArgs e) {
         try {
             SetupPerspectiveProjection();
-            SetupClockwiseButtons();
+            DrawCubeScreen();
         } finally {
-            PreDrawOpenGLStuff();
+            EndScene();
         }
     }
 }

@@ -154,9 +154,9 @@ sealed class Stage7Screen : StepSolverForm
                 break;
             case 6:
                 IsAutoPlaying = true;
-                // The menu for stage 7 is requested before the input lock and the hint texts are
+                // Stage 7 is recorded as completed before the input lock and the hint texts are
                 // set.
-                AutoDisplayMenu(7);
+                CompleteStage(7);
                 IsInputLocked = true;
                 headString = ResourceStrings.GetString(-98992681);
                 subheadString = ResourceStrings.GetString(-98992860);
@@ -321,9 +321,9 @@ sealed class Stage6Screen : StepSolverForm
                 errMsg = ResourceStrings.GetString(-98998917);
                 break;
             case 6:
-                // The menu is requested before the flags are set, which is the reverse of the
-                // order in stage 7's step 6.
-                AutoDisplayMenu(6);
+                // The stage is recorded as completed before the flags are set, which is the reverse
+                // of the order in stage 7's step 6.
+                CompleteStage(6);
                 IsAutoPlaying = true;
                 IsInputLocked = true;
                 headString = ResourceStrings.GetString(-98992681);
@@ -487,8 +487,8 @@ sealed class Stage4Screen : StepSolverForm
                 errMsg = ResourceStrings.GetString(-99001894);
                 break;
             case 7:
-                // At step 7 the stage 4 menu is shown with input locked; step 8 closes the screen.
-                AutoDisplayMenu(4);
+                // At step 7 stage 4 is recorded as completed with input locked; step 8 closes the screen.
+                CompleteStage(4);
                 IsAutoPlaying = true;
                 IsInputLocked = true;
                 headString = ResourceStrings.GetString(-98992681);

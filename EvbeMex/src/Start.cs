@@ -15,7 +15,7 @@ internal sealed class BlankScreen : GameFormBase
     protected override void OnPaint(System.Windows.Forms.PaintEventArgs e)
     {
         BeginScene();
-        PreDrawOpenGLStuff();
+        EndScene();
     }
     protected override void OnKeyDown(System.Windows.Forms.KeyEventArgs e)
     {
@@ -291,7 +291,7 @@ internal sealed class PauseMenuScreen : GameFormBase
         }
         finally
         {
-            PreDrawOpenGLStuff();
+            EndScene();
         }
     }
     /// <summary>
@@ -460,14 +460,14 @@ internal sealed class PauseMenuScreen : GameFormBase
         int height = 40;
         int margin = 20;
         // Both rectangles share one spot in the bottom-right corner, 20 in from the edges.
-        PlayButtonBounds = new System.Drawing.Rectangle(new System.Drawing.Point(ViewWidth - width - margin, ViewHeight - height - margin), new System.Drawing.Size(width, height));
-        OptionsButtonBounds = new System.Drawing.Rectangle(new System.Drawing.Point(ViewWidth - width - margin, ViewHeight - height - margin), new System.Drawing.Size(width, height));
-        if (!IsPlayHovered)
+        RegisterButtonBounds = new System.Drawing.Rectangle(new System.Drawing.Point(ViewWidth - width - margin, ViewHeight - height - margin), new System.Drawing.Size(width, height));
+        SetupButtonBounds = new System.Drawing.Rectangle(new System.Drawing.Point(ViewWidth - width - margin, ViewHeight - height - margin), new System.Drawing.Size(width, height));
+        if (!IsRegisterHovered)
         {
-            DrawMenuButton(PlayButtonBounds, ResourceStrings.GetString(-98995224), textColor, lightColor, lightColor);
+            DrawMenuButton(RegisterButtonBounds, ResourceStrings.GetString(-98995224), textColor, lightColor, lightColor);
             return;
         }
-        DrawMenuButton(PlayButtonBounds, ResourceStrings.GetString(-98995224), textColor, hoverColor, lightColor);
+        DrawMenuButton(RegisterButtonBounds, ResourceStrings.GetString(-98995224), textColor, hoverColor, lightColor);
     }
     private void DrawMenuButton(System.Drawing.Rectangle bounds, string text, System.Drawing.Color textColor, System.Drawing.Color borderColor, System.Drawing.Color fillColor)
     {

@@ -57,7 +57,7 @@ internal partial class StepSolverForm {
     /// <summary>
     /// The stage is done: its level is marked completed, the next level opens and the progress is saved.
     /// </summary>
-    protected void AutoDisplayMenu(int stage) {
+    protected void CompleteStage(int stage) {
         ActiveSession.SetLevelCompleted(stage, true);
         if (stage < 7)
             ActiveSession.SetLevelUnlocked(stage + 1, true);
@@ -67,7 +67,7 @@ internal partial class StepSolverForm {
     /// <summary>
     /// The tutorial is done: it is recorded and saved.
     /// </summary>
-    protected void FlashCubes() {
+    protected void CompleteTutorial() {
         ActiveSession.SetTutorialCompleted(true);
         ActiveSession.SaveSettings();
     }
@@ -88,8 +88,8 @@ internal partial class StepSolverForm {
         SubtitleFont.DrawText(null, hintSubheading, new Rectangle(20, 60, 370, 80), DrawTextFormat.WordBreak, Color.LightSkyBlue);
         CaptionFont.DrawText(null, hintBody, new Rectangle(20, 245, 370, 225), DrawTextFormat.WordBreak, Color.White);
         if (MoveList != null && MoveList.Count > 0 && !IsInputLocked) {
-            DrawButton(nextMountPoint, ResourceStrings.GetString(-99017950), Color.White, mouseIsInNextMove ? Color.MediumPurple : Color.BlueViolet, CaptionFont);
-            DrawButton(mountPoint, ResourceStrings.GetString(-99017958), Color.White, mouseIsInAllMoves ? Color.MediumPurple : Color.BlueViolet, CaptionFont);
+            DrawButton(nextMoveBounds, ResourceStrings.GetString(-99017950), Color.White, mouseIsInNextMove ? Color.MediumPurple : Color.BlueViolet, CaptionFont);
+            DrawButton(allMovesBounds, ResourceStrings.GetString(-99017958), Color.White, mouseIsInAllMoves ? Color.MediumPurple : Color.BlueViolet, CaptionFont);
         }
         DrawButton(StepCounterBounds, ResourceStrings.GetString(-99017782) + StepNumber + "/" + StepLimit, Color.White, mouseIsInStepCounter ? Color.DimGray : Color.Black, StepFont);
         DrawButton(prevStepBounds, ResourceStrings.GetString(-99017838), Color.White, mouseIsInPrevStepBounds ? Color.MediumPurple : Color.BlueViolet, SubtitleFont);
@@ -99,7 +99,7 @@ internal partial class StepSolverForm {
     /// <summary>
     /// A click on the step counter starts the step again from its position.
     /// </summary>
-    private void SetupStepButtons(MouseEventArgs e) {
+    private void ClickStepCounter(MouseEventArgs e) {
         if (StepCounterBounds.Contains(e.Location))
             IsRefreshPending = true;
     }
@@ -107,12 +107,12 @@ internal partial class StepSolverForm {
     /// <summary>
     /// The next-move button plays one listed move, the all-moves button plays the rest.
     /// </summary>
-    private void SetupDetailButtons(MouseEventArgs e) {
+    private void ClickMoveButtons(MouseEventArgs e) {
         if (MoveList == null)
             return;
-        if (nextMountPoint.Contains(e.Location))
+        if (nextMoveBounds.Contains(e.Location))
             PlayNextMove();
-        else if (mountPoint.Contains(e.Location))
+        else if (allMovesBounds.Contains(e.Location))
             IsAutoPlaying = true;
     }
 
@@ -120,8 +120,8 @@ internal partial class StepSolverForm {
         mouseIsInStepCounter = StepCounterBounds.Contains(e.Location);
     }
 
-    private void FindDetailButtonHits(MouseEventArgs e) {
-        mouseIsInNextMove = nextMountPoint.Contains(e.Location);
-        mouseIsInAllMoves = mountPoint.Contains(e.Location);
+    private void FindMoveButtonHits(MouseEventArgs e) {
+        mouseIsInNextMove = nextMoveBounds.Contains(e.Location);
+        mouseIsInAllMoves = allMovesBounds.Contains(e.Location);
     }
 }

@@ -8,9 +8,9 @@ using Font = Microsoft.DirectX.Direct3D.Font;
 
 internal partial class StepSolverForm : SolverForm
 {
-    private Rectangle SkipTimesBounds;
-    private Rectangle mountPoint;
-    private Rectangle nextMountPoint;
+    private Rectangle movesPanelBounds;
+    private Rectangle allMovesBounds;
+    private Rectangle nextMoveBounds;
 
     private bool hasStarted;
     private bool hasFinished;
@@ -84,21 +84,21 @@ internal partial class StepSolverForm : SolverForm
 
         StepLimit = stepLimit;
 
-        // Each mount strip is 35 pixels tall: one at the bottom of the 120x80 box at (70,150),
-        // spanning y 195 to 230, one at the top, spanning y 150 to 185.
+        // Each move button is 35 pixels tall: all moves at the bottom of the 120x80 box at (70,150),
+        // spanning y 195 to 230, next move at the top, spanning y 150 to 185.
         int offset = 35;
 
-        SkipTimesBounds = new Rectangle(new Point(70, 150), new Size(120, 80));
-        mountPoint = new Rectangle(new Point(SkipTimesBounds.X, SkipTimesBounds.Bottom - offset), new Size(SkipTimesBounds.Width, offset));
-        nextMountPoint = new Rectangle(new Point(SkipTimesBounds.X, SkipTimesBounds.Top), new Size(SkipTimesBounds.Width, offset));
+        movesPanelBounds = new Rectangle(new Point(70, 150), new Size(120, 80));
+        allMovesBounds = new Rectangle(new Point(movesPanelBounds.X, movesPanelBounds.Bottom - offset), new Size(movesPanelBounds.Width, offset));
+        nextMoveBounds = new Rectangle(new Point(movesPanelBounds.X, movesPanelBounds.Top), new Size(movesPanelBounds.Width, offset));
     }
 
     protected override void OnPaint(PaintEventArgs e)
     {
-        // Projection and buttons are set up before the device null check, so they run even with no
-        // device.
+        // Projection and the cube screen are set up before the device null check, so they run even
+        // with no device.
         SetupPerspectiveProjection();
-        SetupClockwiseButtons();
+        DrawCubeScreen();
             
         if (Device == null)
             return;
@@ -118,7 +118,7 @@ internal partial class StepSolverForm : SolverForm
 
         DrawStep();
 
-        PreDrawOpenGLStuff();
+        EndScene();
     }
 
     protected override void OnKeyDown(KeyEventArgs e)
@@ -151,10 +151,10 @@ internal partial class StepSolverForm : SolverForm
 
         if (!IsInputLocked)
         {
-            SetupMainCounterClockwiseButtons(e);
-            SetupClockwiseButtons(e);
-            SetupStepButtons(e);
-            SetupDetailButtons(e);
+            ClickCounterClockwiseButtons(e);
+            ClickClockwiseButtons(e);
+            ClickStepCounter(e);
+            ClickMoveButtons(e);
         }
 
         if (nextStepBounds.Contains(e.Location))
@@ -185,7 +185,7 @@ internal partial class StepSolverForm : SolverForm
             FindStepButtonHits(e);
             FindCounterClockwiseButtonHits(e);
             FindClockwiseButtonHits(e);
-            FindDetailButtonHits(e);
+            FindMoveButtonHits(e);
         }
 
         mouseIsInNextStepBounds = false;

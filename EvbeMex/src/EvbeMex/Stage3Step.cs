@@ -169,7 +169,7 @@ namespace EvbeMex
                 case 7:
                     // Completion is recorded on the last content screen, before the move to the
                     // next stage.
-                    AutoDisplayMenu(3);
+                    CompleteStage(3);
                     IsAutoPlaying = true;
                     IsInputLocked = true;
 

@@ -158,7 +158,7 @@ namespace EvbeMex
                     break;
                 case 6:
                     // The stage is marked complete as soon as its final screen is shown.
-                    AutoDisplayMenu(5);
+                    CompleteStage(5);
                     IsAutoPlaying = true;
                     IsInputLocked = true;
 
