@@ -39,8 +39,8 @@ public sealed class AppSettings
     private bool[] levelsCompleted = new bool[7];
     private bool[] bonusesUnlocked = new bool[3];
     private bool[] bonusesCompleted = new bool[3];
-    private int maxAttempts = 150;
-    private float tolerance = 0.03f;
+    private int highlightMilliseconds = 150;
+    private float angleStep = 0.03f;
     private ControlMode controlMode = ControlMode.AccordingToISTL;
     private bool animated = true;
     private System.Diagnostics.Stopwatch timer = new System.Diagnostics.Stopwatch();
@@ -249,9 +249,9 @@ public sealed class AppSettings
     {
         return levelsCompleted[number - 1];
     }
-    public int GetMaxAttempts()
+    public int GetHighlightMilliseconds()
     {
-        return maxAttempts;
+        return highlightMilliseconds;
     }
     public void SetPhase(int value)
     {
@@ -309,13 +309,13 @@ public sealed class AppSettings
     {
         return controlMode;
     }
-    public void SetTolerance(float value)
+    public void SetAngleStep(float value)
     {
-        tolerance = value;
+        angleStep = value;
     }
-    public float GetTolerance()
+    public float GetAngleStep()
     {
-        return tolerance;
+        return angleStep;
     }
     public Type GetCurrentType()
     {
@@ -434,7 +434,7 @@ public sealed class AppSettings
         root.AppendChild(CreateNode(doc, ResourceStrings.GetString(-99018969), dataFolder));
         // Floats are written in the current culture. LoadSettings parses them in the current
         // culture too, so a file written under a different decimal separator may not read back.
-        root.AppendChild(CreateNode(doc, ResourceStrings.GetString(-99018955), tolerance.ToString()));
+        root.AppendChild(CreateNode(doc, ResourceStrings.GetString(-99018955), angleStep.ToString()));
         // The control mode is stored as its integer value, while the mode flags above are stored
         // by name.
         root.AppendChild(CreateNode(doc, ResourceStrings.GetString(-99019005), ((int)controlMode).ToString()));
@@ -472,7 +472,7 @@ public sealed class AppSettings
         XmlNode tutorialNode = root.SelectSingleNode(ResourceStrings.GetString(-99018767));
         XmlNode folder = root.SelectSingleNode(ResourceStrings.GetString(-99018969));
         XmlNode notesNode = root.SelectSingleNode(ResourceStrings.GetString(-99018797));
-        XmlNode toleranceNode = root.SelectSingleNode(ResourceStrings.GetString(-99018955));
+        XmlNode angleStepNode = root.SelectSingleNode(ResourceStrings.GetString(-99018955));
         XmlNode modeNode = root.SelectSingleNode(ResourceStrings.GetString(-99019005));
         XmlNode scaleNode = root.SelectSingleNode(ResourceStrings.GetString(-99018991));
         XmlNode delayNode = root.SelectSingleNode(ResourceStrings.GetString(-99018894));
@@ -492,7 +492,7 @@ public sealed class AppSettings
         // Replaces dataFolder with the saved value, which moves every path built on it, including
         // where the next save writes.
         dataFolder = folder.InnerText;
-        tolerance = (float)Convert.ToDouble(toleranceNode.InnerText);
+        angleStep = (float)Convert.ToDouble(angleStepNode.InnerText);
         // The integer is cast without a range check, so an out-of-range value becomes an undefined
         // ControlMode.
         controlMode = (ControlMode)(Convert.ToInt32(modeNode.InnerText));

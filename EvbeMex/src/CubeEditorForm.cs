@@ -13,7 +13,7 @@ using Font = Microsoft.DirectX.Direct3D.Font;
 internal sealed partial class CubeEditorForm : GameFormBase {
     private VertexBuffer verticesSmall;
     /// <summary>
-    /// Grows each frame by the session tolerance value, so the preview spin speed follows that
+    /// Grows each frame by the settings' angle step, so the preview spin speed follows that
     /// setting.
     /// </summary>
     private float spinAngle;
@@ -106,7 +106,7 @@ internal sealed partial class CubeEditorForm : GameFormBase {
             return;
 
         try {
-            spinAngle += ActiveSession.GetTolerance();
+            spinAngle += ActiveSession.GetAngleStep();
 
             SetupPerspectiveProjection();
             // Lighting is off for the flat face layouts and palette, then on again for the 3D

@@ -35,16 +35,16 @@ public sealed class CubeRenderer2
 		switch (i)
 		{
 			case 1:
-				mRD1Side = sidePosition;
-				mRD1FaceToRotate = facePosition;
+				highlight1Side = sidePosition;
+				highlight1Face = facePosition;
 				break;
 			case 2:
-				mRD2Side = sidePosition;
-				mRD2FaceToRotate = facePosition;
+				highlight2Side = sidePosition;
+				highlight2Face = facePosition;
 				break;
 			case 3:
-				mRD3Side = sidePosition;
-				mRD3FaceToRotate = facePosition;
+				highlight3Side = sidePosition;
+				highlight3Face = facePosition;
 				break;
 			default:
 				break;
@@ -113,18 +113,18 @@ public sealed class CubeRenderer2
 
 	public void Draw(Device d)
 	{
-		// A _rotY of 1 advances a turning layer by exactly one tolerance step per call.
+		// A speed of 1 advances a turning layer by exactly one angle step per call.
 		DrawAnimated(d, 1);
 	}
 
-	public void DrawAnimated(Device d, float _rotY)
+	public void DrawAnimated(Device d, float speed)
 	{
 		_d = d;
 		// The side is kept: on a turn's last frame RotateSide clears RotatingSide after drawing the layer.
 		var turningSide = RotatingSide;
 		if (turningSide.HasValue)
 		{
-			RotateSide(_cube, turningSide, _rotY);
+			RotateSide(_cube, turningSide, speed);
 		}
 
 		// With no rotating side, every edge is NONE, so all six faces draw in full. While a side
@@ -137,22 +137,22 @@ public sealed class CubeRenderer2
 		// face's transform.
 		var currWorld = _d.Transform.World;
 		_d.Transform.World = GetTileRackMatrix(SidePosition.TOP, null);
-		CheckFace(topEdgePos, SidePosition.TOP);
+		DrawFace(topEdgePos, SidePosition.TOP);
 		_d.Transform.World = currWorld;
 		_d.Transform.World = GetTileRackMatrix(SidePosition.RIGHT, null);
-		CheckFace(rightEdgePos, SidePosition.RIGHT);
+		DrawFace(rightEdgePos, SidePosition.RIGHT);
 		_d.Transform.World = currWorld;
 		_d.Transform.World = GetTileRackMatrix(SidePosition.BOTTOM, null);
-		CheckFace(bottomEdgePos, SidePosition.BOTTOM);
+		DrawFace(bottomEdgePos, SidePosition.BOTTOM);
 		_d.Transform.World = currWorld;
 		_d.Transform.World = GetTileRackMatrix(SidePosition.LEFT, null);
-		CheckFace(leftEdgePos, SidePosition.LEFT);
+		DrawFace(leftEdgePos, SidePosition.LEFT);
 		_d.Transform.World = currWorld;
 		_d.Transform.World = GetTileRackMatrix(SidePosition.ROW, null);
-		CheckFace(rowEdgePos, SidePosition.ROW);
+		DrawFace(rowEdgePos, SidePosition.ROW);
 		_d.Transform.World = currWorld;
 		_d.Transform.World = GetTileRackMatrix(SidePosition.COLUMN, null);
-		CheckFace(columnEdgePos, SidePosition.COLUMN);
+		DrawFace(columnEdgePos, SidePosition.COLUMN);
 		_d.Transform.World = currWorld;
 	}
 
@@ -160,27 +160,27 @@ public sealed class CubeRenderer2
 	/// Only the first highlight slot whose side matches is used. If two slots name the same side,
 	/// the later slot's tile never lights.
 	/// </summary>
-	private void CheckFace(EdgePosition edge, SidePosition side)
+	private void DrawFace(EdgePosition edge, SidePosition side)
 	{
-		if (mRD1Side.Equals(side))
+		if (highlight1Side.Equals(side))
 		{
-			CheckFace(_cube.GetSide(side), edge, mRD1FaceToRotate);
+			DrawFace(_cube.GetSide(side), edge, highlight1Face);
 		}
-		else if (mRD2Side.Equals(side))
+		else if (highlight2Side.Equals(side))
 		{
-			CheckFace(_cube.GetSide(side), edge, mRD2FaceToRotate);
+			DrawFace(_cube.GetSide(side), edge, highlight2Face);
 		}
-		else if (mRD3Side.Equals(side))
+		else if (highlight3Side.Equals(side))
 		{
-			CheckFace(_cube.GetSide(side), edge, mRD3FaceToRotate);
+			DrawFace(_cube.GetSide(side), edge, highlight3Face);
 		}
 		else
 		{
-			CheckFace(_cube.GetSide(side), edge, null);
+			DrawFace(_cube.GetSide(side), edge, null);
 		}
 	}
 
-	private void RotateSide(Cube aCube, SidePosition? side, float _rotY)
+	private void RotateSide(Cube aCube, SidePosition? side, float speed)
 	{
 		if (!side.HasValue)
 		{
@@ -200,7 +200,7 @@ public sealed class CubeRenderer2
 			// sign flips for clockwise so it matches the neighbour strips rotated in
 			// GetTileRackMatrix.
 			_d.Transform.World = Matrix.RotationZ(aT) * GetTileRackMatrix(side.Value, null);
-			CheckFace(aSide, EdgePosition.NONE, null);
+			DrawFace(aSide, EdgePosition.NONE, null);
 			_d.Transform.World = aWorld;
 		}
 
@@ -211,54 +211,54 @@ public sealed class CubeRenderer2
 		if (!topEdgePos.Equals(EdgePosition.ALL) && !topEdgePos.Equals(EdgePosition.NONE))
 		{
 			_d.Transform.World = GetTileRackMatrix(SidePosition.TOP, side);
-			CheckFace(topEdgePos, aCube.GetSide(SidePosition.TOP));
+			DrawStrip(topEdgePos, aCube.GetSide(SidePosition.TOP));
 			_d.Transform.World = aWorld;
 		}
 
 		if (!rightEdgePos.Equals(EdgePosition.ALL) && !rightEdgePos.Equals(EdgePosition.NONE))
 		{
 			_d.Transform.World = GetTileRackMatrix(SidePosition.RIGHT, side);
-			CheckFace(rightEdgePos, aCube.GetSide(SidePosition.RIGHT));
+			DrawStrip(rightEdgePos, aCube.GetSide(SidePosition.RIGHT));
 			_d.Transform.World = aWorld;
 		}
 
 		if (!bottomEdgePos.Equals(EdgePosition.ALL) && !bottomEdgePos.Equals(EdgePosition.NONE))
 		{
 			_d.Transform.World = GetTileRackMatrix(SidePosition.BOTTOM, side);
-			CheckFace(bottomEdgePos, aCube.GetSide(SidePosition.BOTTOM));
+			DrawStrip(bottomEdgePos, aCube.GetSide(SidePosition.BOTTOM));
 			_d.Transform.World = aWorld;
 		}
 
 		if (!leftEdgePos.Equals(EdgePosition.ALL) && !leftEdgePos.Equals(EdgePosition.NONE))
 		{
 			_d.Transform.World = GetTileRackMatrix(SidePosition.LEFT, side);
-			CheckFace(leftEdgePos, aCube.GetSide(SidePosition.LEFT));
+			DrawStrip(leftEdgePos, aCube.GetSide(SidePosition.LEFT));
 			_d.Transform.World = aWorld;
 		}
 
 		if (!rowEdgePos.Equals(EdgePosition.ALL) && !rowEdgePos.Equals(EdgePosition.NONE))
 		{
 			_d.Transform.World = GetTileRackMatrix(SidePosition.ROW, side);
-			CheckFace(rowEdgePos, aCube.GetSide(SidePosition.ROW));
+			DrawStrip(rowEdgePos, aCube.GetSide(SidePosition.ROW));
 			_d.Transform.World = aWorld;
 		}
 
 		if (!columnEdgePos.Equals(EdgePosition.ALL) && !columnEdgePos.Equals(EdgePosition.NONE))
 		{
 			_d.Transform.World = GetTileRackMatrix(SidePosition.COLUMN, side);
-			CheckFace(columnEdgePos, aCube.GetSide(SidePosition.COLUMN));
+			DrawStrip(columnEdgePos, aCube.GetSide(SidePosition.COLUMN));
 			_d.Transform.World = aWorld;
 		}
 
 		if (RotatingSide != null)
 		{
 			// Until the layer reaches a quarter turn (PI/2), the angle grows each frame by the
-			// settings tolerance scaled by _rotY. For example, a tolerance of 0.1 with _rotY 1
+			// settings' angle step scaled by speed. For example, an angle step of 0.1 with speed 1
 			// takes 16 frames to pass PI/2. The step can overshoot, and the final frame still
 			// draws at the overshot angle.
 			if (_theta < PI / 2)
 			{
-				_theta += _settings.GetTolerance() * _rotY;
+				_theta += _settings.GetAngleStep() * speed;
 			}
 			else
 			{
@@ -277,8 +277,7 @@ public sealed class CubeRenderer2
 				// _theta is not reset here, so the caller must set the angle back to 0 before
 				// starting the next turn. Otherwise that turn completes on its first frame.
 				RotatingSide = null;
-				var settings = _settings;
-				settings.SetCounter(settings.GetCounter() + 1);
+				_settings.SetCounter(_settings.GetCounter() + 1);
 			}
 		}
 	}
@@ -287,7 +286,7 @@ public sealed class CubeRenderer2
 	/// For the turning side, these are the edge strips of each neighbour that move with it. ALL
 	/// marks the turning face itself, and NONE marks the opposite face or the idle state. Both draw
 	/// paths depend on this table, so a change must be mirrored in the tile choices of both
-	/// CheckFace overloads.
+	/// DrawStrip and DrawFace.
 	/// </summary>
 	private static void getEdges(SidePosition? side, out EdgePosition topEdgePos, out EdgePosition rightEdgePos,
 		out EdgePosition bottomEdgePos, out EdgePosition leftEdgePos, out EdgePosition rowEdgePos,
@@ -420,10 +419,10 @@ public sealed class CubeRenderer2
 
 	/// <summary>
 	/// This draws only the three tiles of one edge strip, the part that moves with the turning
-	/// layer. It is the complement of the other CheckFace overload, which draws everything except
+	/// layer. It is the complement of DrawFace, which draws everything except
 	/// that strip. ALL has no strip and throws.
 	/// </summary>
-	private void CheckFace(EdgePosition edge, Side side)
+	private void DrawStrip(EdgePosition edge, Side side)
 	{
 		if (edge == EdgePosition.ALL)
 		{
@@ -492,10 +491,10 @@ public sealed class CubeRenderer2
 	/// <summary>
 	/// This draws a face minus the strip given by edge, and skips the face entirely for ALL. A tile
 	/// matching facePosition is drawn orange, unlit, while the current millisecond (0–999) is below
-	/// GetMaxAttempts. That gives a blink on a one-second cycle; a value of 500 lights it for half
-	/// of each second.
+	/// GetHighlightMilliseconds. That gives a blink on a one-second cycle; a value of 500 lights it
+	/// for half of each second.
 	/// </summary>
-	private void CheckFace(Side side, EdgePosition edge, FacePosition? facePosition)
+	private void DrawFace(Side side, EdgePosition edge, FacePosition? facePosition)
 	{
 		if (edge.Equals(EdgePosition.ALL))
 		{
@@ -517,7 +516,7 @@ public sealed class CubeRenderer2
 		var atWorld = _d.Transform.World;
 		if (!edge.Equals(EdgePosition.TOP) && !edge.Equals(EdgePosition.BOTTOM))
 		{
-			if (facePosition.Equals(FacePosition.TOP_LEFT) && DateTime.Now.Millisecond < _settings.GetMaxAttempts())
+			if (facePosition.Equals(FacePosition.TOP_LEFT) && DateTime.Now.Millisecond < _settings.GetHighlightMilliseconds())
 			{
 				_d.RenderState.Lighting = false;
 				tlFace = colorToLight;
@@ -529,7 +528,7 @@ public sealed class CubeRenderer2
 
 		if (!edge.Equals(EdgePosition.TOP))
 		{
-			if (facePosition.Equals(FacePosition.TOP_CENTER) && DateTime.Now.Millisecond < _settings.GetMaxAttempts())
+			if (facePosition.Equals(FacePosition.TOP_CENTER) && DateTime.Now.Millisecond < _settings.GetHighlightMilliseconds())
 			{
 				_d.RenderState.Lighting = false;
 				tcFace = colorToLight;
@@ -541,7 +540,7 @@ public sealed class CubeRenderer2
 
 		if (!edge.Equals(EdgePosition.TOP) && !edge.Equals(EdgePosition.RIGHT))
 		{
-			if (facePosition.Equals(FacePosition.TOP_RIGHT) && DateTime.Now.Millisecond < _settings.GetMaxAttempts())
+			if (facePosition.Equals(FacePosition.TOP_RIGHT) && DateTime.Now.Millisecond < _settings.GetHighlightMilliseconds())
 			{
 				_d.RenderState.Lighting = false;
 				trFace = colorToLight;
@@ -553,7 +552,7 @@ public sealed class CubeRenderer2
 
 		if (!edge.Equals(EdgePosition.BOTTOM))
 		{
-			if (facePosition.Equals(FacePosition.MIDDLE_LEFT) && DateTime.Now.Millisecond < _settings.GetMaxAttempts())
+			if (facePosition.Equals(FacePosition.MIDDLE_LEFT) && DateTime.Now.Millisecond < _settings.GetHighlightMilliseconds())
 			{
 				_d.RenderState.Lighting = false;
 				mlFace = colorToLight;
@@ -563,7 +562,7 @@ public sealed class CubeRenderer2
 			DrawTile(mlFace);
 		}
 
-		if (facePosition.Equals(FacePosition.MIDDLE_CENTER) && DateTime.Now.Millisecond < _settings.GetMaxAttempts())
+		if (facePosition.Equals(FacePosition.MIDDLE_CENTER) && DateTime.Now.Millisecond < _settings.GetHighlightMilliseconds())
 		{
 			_d.RenderState.Lighting = false;
 			mcFace = colorToLight;
@@ -573,7 +572,7 @@ public sealed class CubeRenderer2
 		DrawTile(mcFace);
 		if (!edge.Equals(EdgePosition.RIGHT))
 		{
-			if (facePosition.Equals(FacePosition.MIDDLE_RIGHT) && DateTime.Now.Millisecond < _settings.GetMaxAttempts())
+			if (facePosition.Equals(FacePosition.MIDDLE_RIGHT) && DateTime.Now.Millisecond < _settings.GetHighlightMilliseconds())
 			{
 				_d.RenderState.Lighting = false;
 				mrFace = colorToLight;
@@ -585,7 +584,7 @@ public sealed class CubeRenderer2
 
 		if (!edge.Equals(EdgePosition.LEFT) && !edge.Equals(EdgePosition.BOTTOM))
 		{
-			if (facePosition.Equals(FacePosition.BOTTOM_LEFT) && DateTime.Now.Millisecond < _settings.GetMaxAttempts())
+			if (facePosition.Equals(FacePosition.BOTTOM_LEFT) && DateTime.Now.Millisecond < _settings.GetHighlightMilliseconds())
 			{
 				_d.RenderState.Lighting = false;
 				blFace = colorToLight;
@@ -597,7 +596,7 @@ public sealed class CubeRenderer2
 
 		if (!edge.Equals(EdgePosition.LEFT))
 		{
-			if (facePosition.Equals(FacePosition.BOTTOM_CENTER) && DateTime.Now.Millisecond < _settings.GetMaxAttempts())
+			if (facePosition.Equals(FacePosition.BOTTOM_CENTER) && DateTime.Now.Millisecond < _settings.GetHighlightMilliseconds())
 			{
 				_d.RenderState.Lighting = false;
 				bcFace = colorToLight;
@@ -609,7 +608,7 @@ public sealed class CubeRenderer2
 
 		if (!edge.Equals(EdgePosition.LEFT) && !edge.Equals(EdgePosition.RIGHT))
 		{
-			if (facePosition.Equals(FacePosition.BOTTOM_RIGHT) && DateTime.Now.Millisecond < _settings.GetMaxAttempts())
+			if (facePosition.Equals(FacePosition.BOTTOM_RIGHT) && DateTime.Now.Millisecond < _settings.GetHighlightMilliseconds())
 			{
 				_d.RenderState.Lighting = false;
 				brFace = colorToLight;
@@ -665,18 +664,18 @@ public sealed class CubeRenderer2
 
 	private const float PI = (float)Math.PI;
 	private AppSettings _settings;
-	private RubixCube.Cube _cube;
+	private Cube _cube;
 	private VertexBuffer _vertices;
 	private float _theta;
 	private RotateDirection _rotateDirection;
 	private Device _d;
 	private bool _animating;
-	private SidePosition? mRD1Side = null;
-	private FacePosition? mRD1FaceToRotate = null;
-	private SidePosition? mRD2Side = null;
-	private FacePosition? mRD2FaceToRotate = null;
-	private SidePosition? mRD3Side = null;
-	private FacePosition? mRD3FaceToRotate = null;
+	private SidePosition? highlight1Side = null;
+	private FacePosition? highlight1Face = null;
+	private SidePosition? highlight2Side = null;
+	private FacePosition? highlight2Face = null;
+	private SidePosition? highlight3Side = null;
+	private FacePosition? highlight3Face = null;
 	public SidePosition? RotatingSide = null;
 }
 

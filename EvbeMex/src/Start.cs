@@ -283,9 +283,9 @@ internal sealed class PauseMenuScreen : GameFormBase
         }
         try
         {
-            // The rotation angle accumulates elapsed time, and the cube turns at half that rate
-            // about Y.
-            rotation += Context.GetSettings().GetTolerance();
+            // The rotation angle grows by the angle step each frame, and the cube turns at half
+            // that rate about Y.
+            rotation += Context.GetSettings().GetAngleStep();
             BeginScene();
             DrawScene();
         }
