@@ -53,7 +53,7 @@ internal sealed class SolveStage1Step : StepSolverForm
                 Context.GetSettings().SetAnimated(false);
                 // Yaw is in radians: 0.7853982 is π/4 (45°), 2.3561945 is 3π/4 (135°) and 5.497787
                 // is 7π/4 (315°).
-                ViewYaw = (float)(0.7853982);
+                ViewYaw = 0.7853982f;
                 break;
             case 2:
                 // Step 2 leaves the animation setting and the yaw as they were, unlike the other
@@ -63,32 +63,32 @@ internal sealed class SolveStage1Step : StepSolverForm
             case 3:
                 Context.GetCube().Load(solve_save + ResourceStrings.GetString(-99005191));
                 Context.GetSettings().SetAnimated(false);
-                ViewYaw = (float)(2.3561945);
+                ViewYaw = 2.3561945f;
                 break;
             case 4:
                 Context.GetCube().Load(solve_save + ResourceStrings.GetString(-99005222));
                 Context.GetSettings().SetAnimated(false);
-                ViewYaw = (float)(2.3561945);
+                ViewYaw = 2.3561945f;
                 break;
             case 5:
                 Context.GetCube().Load(solve_save + ResourceStrings.GetString(-99005377));
                 Context.GetSettings().SetAnimated(false);
-                ViewYaw = (float)(0.7853982);
+                ViewYaw = 0.7853982f;
                 break;
             case 6:
                 Context.GetCube().Load(solve_save + ResourceStrings.GetString(-99005440));
                 Context.GetSettings().SetAnimated(false);
-                ViewYaw = (float)(0.7853982);
+                ViewYaw = 0.7853982f;
                 break;
             case 7:
                 Context.GetCube().Load(solve_save + ResourceStrings.GetString(-99005339));
                 Context.GetSettings().SetAnimated(false);
-                ViewYaw = (float)(5.497787);
+                ViewYaw = 5.497787f;
                 break;
             case 8:
                 Context.GetCube().Load(solve_save + ResourceStrings.GetString(-99005370));
                 Context.GetSettings().SetAnimated(false);
-                ViewYaw = (float)(5.497787);
+                ViewYaw = 5.497787f;
                 break;
         }
     }
@@ -230,7 +230,7 @@ internal sealed class SolveStage2Step : StepSolverForm
             case 1:
                 Context.GetCube().Load(resource_path + ResourceStrings.GetString(-98993445));
                 Context.GetSettings().SetAnimated(false);
-                ViewYaw = (float)(2.3561945);
+                ViewYaw = 2.3561945f;
                 break;
             case 2:
                 Context.GetCube().Load(save_folder + ResourceStrings.GetString(-99006472));
@@ -240,22 +240,22 @@ internal sealed class SolveStage2Step : StepSolverForm
                 Context.GetSettings().SetAnimated(false);
                 // 3.5342917 rad is 9π/8 (202.5°), the only yaw here that is not an odd multiple of
                 // π/4.
-                ViewYaw = (float)(3.5342917);
+                ViewYaw = 3.5342917f;
                 break;
             case 4:
                 Context.GetCube().Load(save_folder + ResourceStrings.GetString(-99006660));
                 Context.GetSettings().SetAnimated(false);
-                ViewYaw = (float)(2.3561945);
+                ViewYaw = 2.3561945f;
                 break;
             case 5:
                 Context.GetCube().Load(save_folder + ResourceStrings.GetString(-99006719));
                 Context.GetSettings().SetAnimated(false);
-                ViewYaw = (float)(2.3561945);
+                ViewYaw = 2.3561945f;
                 break;
             case 6:
                 Context.GetCube().Load(save_folder + ResourceStrings.GetString(-99006622));
                 Context.GetSettings().SetAnimated(false);
-                ViewYaw = (float)(2.3561945);
+                ViewYaw = 2.3561945f;
                 break;
         }
     }
@@ -377,59 +377,59 @@ internal sealed class TutorialStep : StepSolverForm
                 Context.GetSettings().SetAnimated(false);
                 // Steps 1 to 4 use a straight-on view (yaw 0), and ConfigureStage resets the yaw to 0
                 // again for these steps.
-                ViewYaw = (float)(0);
+                ViewYaw = 0f;
                 break;
             case 2:
                 Context.GetCube().Load(file_name + ResourceStrings.GetString(-99008622));
                 Context.GetSettings().SetAnimated(false);
-                ViewYaw = (float)(0);
+                ViewYaw = 0f;
                 break;
             case 3:
                 Context.GetCube().Load(file_name + ResourceStrings.GetString(-99008622));
                 Context.GetSettings().SetAnimated(false);
-                ViewYaw = (float)(0);
+                ViewYaw = 0f;
                 break;
             case 4:
                 Context.GetCube().Load(file_name + ResourceStrings.GetString(-99008622));
                 Context.GetSettings().SetAnimated(false);
-                ViewYaw = (float)(0);
+                ViewYaw = 0f;
                 break;
             case 5:
                 Context.GetCube().Load(file_name + ResourceStrings.GetString(-99008622));
                 // Steps 5 and 6 change the control mode without touching the animation flag, so it
                 // keeps its previous value.
                 Context.GetSettings().SetControlMode(ControlMode.AccordingToISTL);
-                ViewYaw = (float)(2.3561945);
+                ViewYaw = 2.3561945f;
                 break;
             case 6:
                 Context.GetCube().Load(file_name + ResourceStrings.GetString(-99008622));
                 Context.GetSettings().SetControlMode(ControlMode.AccordingToCube);
-                ViewYaw = (float)(2.3561945);
+                ViewYaw = 2.3561945f;
                 break;
             case 7:
                 Context.GetCube().Load(file_name + ResourceStrings.GetString(-99008622));
                 Context.GetSettings().SetAnimated(false);
                 Context.GetSettings().SetControlMode(ControlMode.AccordingToISTL1);
-                ViewYaw = (float)(2.3561945);
+                ViewYaw = 2.3561945f;
                 break;
             case 8:
                 Context.GetCube().Load(file_name + ResourceStrings.GetString(-99008622));
                 Context.GetSettings().SetAnimated(false);
                 Context.GetSettings().SetControlMode(ControlMode.VirtualCorners);
-                ViewYaw = (float)(2.3561945);
+                ViewYaw = 2.3561945f;
                 break;   
             case 9:
                 Context.GetCube().Load(file_name + ResourceStrings.GetString(-99008622));
                 Context.GetSettings().SetAnimated(false);
                 Context.GetSettings().SetControlMode(ControlMode.Free);
-                ViewYaw = (float)(2.3561945);
+                ViewYaw = 2.3561945f;
                 break; 
             case 10:
                 Context.GetCube().Load(file_name + ResourceStrings.GetString(-99008622));
                 // Step 10 is the only step that turns animation back on.
                 Context.GetSettings().SetAnimated(true);
                 Context.GetSettings().SetControlMode(ControlMode.Free);
-                ViewYaw = (float)(2.3561945);
+                ViewYaw = 2.3561945f;
                 break;
             case 11:
                 // Positions for steps 11, 12 and 16 come from the tutorial sub-folder. All others
@@ -437,32 +437,32 @@ internal sealed class TutorialStep : StepSolverForm
                 Context.GetCube().Load(save_folder + ResourceStrings.GetString(-99008513));
                 Context.GetSettings().SetControlMode(ControlMode.AccordingToISTL);
                 Context.GetSettings().SetAnimated(false);
-                ViewYaw = (float)(2.3561945);
+                ViewYaw = 2.3561945f;
                 break;
             case 12:
                 Context.GetCube().Load(save_folder + ResourceStrings.GetString(-99008513));
                 Context.GetSettings().SetAnimated(false);
-                ViewYaw = (float)(2.3561945);
+                ViewYaw = 2.3561945f;
                 break;
             case 13:
                 Context.GetCube().Load(file_name + ResourceStrings.GetString(-99008527));
                 Context.GetSettings().SetAnimated(false);
-                ViewYaw = (float)(2.3561945);
+                ViewYaw = 2.3561945f;
                 break;
             case 14:
                 Context.GetCube().Load(file_name + ResourceStrings.GetString(-99008527));
                 Context.GetSettings().SetAnimated(false);
-                ViewYaw = (float)(2.3561945);
+                ViewYaw = 2.3561945f;
                 break;
             case 15:
                 Context.GetCube().Load(file_name + ResourceStrings.GetString(-99008527));
                 Context.GetSettings().SetAnimated(false);
-                ViewYaw = (float)(2.3561945);
+                ViewYaw = 2.3561945f;
                 break;
             case 16:
                 Context.GetCube().Load(save_folder + ResourceStrings.GetString(-99008513));
                 Context.GetSettings().SetAnimated(false);
-                ViewYaw = (float)(2.3561945);
+                ViewYaw = 2.3561945f;
                 break;
         }
     }
@@ -490,7 +490,7 @@ internal sealed class TutorialStep : StepSolverForm
                     msgL = ResourceStrings.GetString(-99008548);
                     msgL += ResourceStrings.GetString(-99008711);
                     msg = ResourceStrings.GetString(-99008641);
-                    ViewYaw = (float)(0);
+                    ViewYaw = 0f;
                     break;
                 }
             case 2:
@@ -516,7 +516,7 @@ internal sealed class TutorialStep : StepSolverForm
                     bm.Dispose();
                     // Clears any rotating side, so no turn animation is drawn over the picture.
                     Context.SetRotatingSide(null);
-                    ViewYaw = (float)(0);
+                    ViewYaw = 0f;
                     break;
                 }
             case 3:
@@ -535,7 +535,7 @@ internal sealed class TutorialStep : StepSolverForm
                     }
                     bm.Dispose();
                     Context.SetRotatingSide(null);
-                    ViewYaw = (float)(0);
+                    ViewYaw = 0f;
                     break;
                 }
             case 4:
@@ -555,7 +555,7 @@ internal sealed class TutorialStep : StepSolverForm
                     }
                     bm.Dispose();
                     Context.SetRotatingSide(null);
-                    ViewYaw = (float)(0);
+                    ViewYaw = 0f;
                     break;
                 }
             case 5:

@@ -67,7 +67,7 @@ sealed class Stage7Screen : StepSolverForm
                 ViewYaw = (float)(5 * Math.PI / 4);
                 break;
             case 2:
-                // Step 2 loads a state but leaves the compass and yaw as the previous step set
+                // Step 2 loads a state but leaves the animation setting and yaw as the previous step set
                 // them.
                 Context.GetCube().Load(strGameStateFilesFolder + ResourceStrings.GetString(-98993626));
                 break;
@@ -95,7 +95,7 @@ sealed class Stage7Screen : StepSolverForm
         // over whatever it sets.
         base.ConfigureStage();
 
-        string errMsg = string.Empty;
+        string bodyString = string.Empty;
         string headString = string.Empty;
         string subheadString = string.Empty;
         Solver.Solver s = new Solver.Solver(ActiveSession.GetSolverCachePath(), ActiveSession.GetSolverDataPath(), MoveLog);
@@ -119,11 +119,11 @@ sealed class Stage7Screen : StepSolverForm
                 subheadString = ResourceStrings.GetString(-98993580);
                 // The hint body is built from several resource strings joined with no separator,
                 // so any spacing has to be inside the strings.
-                errMsg = ResourceStrings.GetString(-98993221);
-                errMsg += ResourceStrings.GetString(-98993369);
-                errMsg += ResourceStrings.GetString(-98993327);
-                errMsg += ResourceStrings.GetString(-98993736);
-                errMsg += ResourceStrings.GetString(-98993870);
+                bodyString = ResourceStrings.GetString(-98993221);
+                bodyString += ResourceStrings.GetString(-98993369);
+                bodyString += ResourceStrings.GetString(-98993327);
+                bodyString += ResourceStrings.GetString(-98993736);
+                bodyString += ResourceStrings.GetString(-98993870);
                 break;
             case 2:
                 IsAutoPlaying = true;
@@ -131,26 +131,26 @@ sealed class Stage7Screen : StepSolverForm
                 Context.GetSettings().SetControlMode(ControlMode.FlipMode);
                 headString = ResourceStrings.GetString(-98993836);
 
-                errMsg = ResourceStrings.GetString(-98992470);
+                bodyString = ResourceStrings.GetString(-98992470);
                 break;
             case 3:
                 IsInputLocked = false;
                 headString = ResourceStrings.GetString(-98992491);
-                errMsg = ResourceStrings.GetString(-98992409);
-                errMsg += ResourceStrings.GetString(-98992606);
-                errMsg += ResourceStrings.GetString(-98992523);
-                errMsg += ResourceStrings.GetString(-98992253);
+                bodyString = ResourceStrings.GetString(-98992409);
+                bodyString += ResourceStrings.GetString(-98992606);
+                bodyString += ResourceStrings.GetString(-98992523);
+                bodyString += ResourceStrings.GetString(-98992253);
                 break;
             case 4:
                 IsInputLocked = false;
                 headString = ResourceStrings.GetString(-98992382);
-                errMsg = ResourceStrings.GetString(-98992364);
+                bodyString = ResourceStrings.GetString(-98992364);
                 break;
             case 5:
                 IsAutoPlaying = true;
                 IsInputLocked = true;
                 headString = ResourceStrings.GetString(-98992945);
-                errMsg = ResourceStrings.GetString(-98992959);
+                bodyString = ResourceStrings.GetString(-98992959);
                 break;
             case 6:
                 IsAutoPlaying = true;
@@ -160,7 +160,7 @@ sealed class Stage7Screen : StepSolverForm
                 IsInputLocked = true;
                 headString = ResourceStrings.GetString(-98992681);
                 subheadString = ResourceStrings.GetString(-98992860);
-                errMsg = ResourceStrings.GetString(-98992879);
+                bodyString = ResourceStrings.GetString(-98992879);
                 break;
             case 7:
                 // Step 7 only closes the screen; all three strings stay empty, so SetHintTitle
@@ -170,7 +170,7 @@ sealed class Stage7Screen : StepSolverForm
         }
 
         // Runs for every step, including steps that match no case, which then get empty strings.
-        SetHintTitle(headString, subheadString, errMsg);
+        SetHintTitle(headString, subheadString, bodyString);
     }
     #endregion
 }
@@ -257,7 +257,7 @@ sealed class Stage6Screen : StepSolverForm
     {
         base.ConfigureStage();
 
-        string errMsg = string.Empty;
+        string bodyString = string.Empty;
         string headString = string.Empty;
         string subheadString = string.Empty;
 
@@ -281,15 +281,15 @@ sealed class Stage6Screen : StepSolverForm
                 headString = ResourceStrings.GetString(-99000184);
                 subheadString = ResourceStrings.GetString(-99000167);
 
-                errMsg = ResourceStrings.GetString(-99000075);
+                bodyString = ResourceStrings.GetString(-99000075);
 
-                errMsg += ResourceStrings.GetString(-99000210);
+                bodyString += ResourceStrings.GetString(-99000210);
 
-                errMsg += ResourceStrings.GetString(-98999815);
+                bodyString += ResourceStrings.GetString(-98999815);
 
-                errMsg += ResourceStrings.GetString(-98999950);
+                bodyString += ResourceStrings.GetString(-98999950);
 
-                errMsg += ResourceStrings.GetString(-98998564);
+                bodyString += ResourceStrings.GetString(-98998564);
 
                 break;
             case 2:
@@ -297,28 +297,28 @@ sealed class Stage6Screen : StepSolverForm
                 IsInputLocked = false;
                 headString = ResourceStrings.GetString(-98993836);
 
-                errMsg = ResourceStrings.GetString(-98998354);
-                errMsg += ResourceStrings.GetString(-98998276);
-                errMsg += ResourceStrings.GetString(-98998423);
+                bodyString = ResourceStrings.GetString(-98998354);
+                bodyString += ResourceStrings.GetString(-98998276);
+                bodyString += ResourceStrings.GetString(-98998423);
                 break;
             case 3:
                 IsInputLocked = false;
                 headString = ResourceStrings.GetString(-98992491);
-                errMsg = ResourceStrings.GetString(-98999113);
-                errMsg += ResourceStrings.GetString(-98999045);
-                errMsg += ResourceStrings.GetString(-98999288);
+                bodyString = ResourceStrings.GetString(-98999113);
+                bodyString += ResourceStrings.GetString(-98999045);
+                bodyString += ResourceStrings.GetString(-98999288);
                 break;
             case 4:
                 IsInputLocked = false;
                 headString = ResourceStrings.GetString(-98992382);
-                errMsg = ResourceStrings.GetString(-98998897);
-                errMsg += ResourceStrings.GetString(-98998842);
+                bodyString = ResourceStrings.GetString(-98998897);
+                bodyString += ResourceStrings.GetString(-98998842);
                 break;
             case 5:
                 IsAutoPlaying = true;
                 IsInputLocked = true;
                 headString = ResourceStrings.GetString(-98992945);
-                errMsg = ResourceStrings.GetString(-98998917);
+                bodyString = ResourceStrings.GetString(-98998917);
                 break;
             case 6:
                 // The stage is recorded as completed before the flags are set, which is the reverse
@@ -328,7 +328,7 @@ sealed class Stage6Screen : StepSolverForm
                 IsInputLocked = true;
                 headString = ResourceStrings.GetString(-98992681);
                 subheadString = ResourceStrings.GetString(-98997268);
-                errMsg = ResourceStrings.GetString(-98997308);
+                bodyString = ResourceStrings.GetString(-98997308);
                 break;
             case 7:
                 // Step 7 closes the screen and leaves every hint string empty.
@@ -337,7 +337,7 @@ sealed class Stage6Screen : StepSolverForm
         }
 
 
-        SetHintTitle(headString, subheadString, errMsg);
+        SetHintTitle(headString, subheadString, bodyString);
 
     }
 }
@@ -421,7 +421,7 @@ sealed class Stage4Screen : StepSolverForm
     {
         base.ConfigureStage();
 
-        string errMsg = string.Empty;
+        string bodyString = string.Empty;
         string headString = string.Empty;
         string subheadString = string.Empty;
         Solver.Solver s = new Solver.Solver(ActiveSession.GetSolverCachePath(), ActiveSession.GetSolverDataPath(), MoveLog);
@@ -442,49 +442,49 @@ sealed class Stage4Screen : StepSolverForm
                 headString = ResourceStrings.GetString(-99004013);
                 subheadString = ResourceStrings.GetString(-99003936);
 
-                errMsg = ResourceStrings.GetString(-99003967);
-                errMsg += ResourceStrings.GetString(-99004036);
-                errMsg += ResourceStrings.GetString(-99002666);
-                errMsg += ResourceStrings.GetString(-99002806);
-                errMsg += ResourceStrings.GetString(-99002393);
-                errMsg += ResourceStrings.GetString(-99002509);
+                bodyString = ResourceStrings.GetString(-99003967);
+                bodyString += ResourceStrings.GetString(-99004036);
+                bodyString += ResourceStrings.GetString(-99002666);
+                bodyString += ResourceStrings.GetString(-99002806);
+                bodyString += ResourceStrings.GetString(-99002393);
+                bodyString += ResourceStrings.GetString(-99002509);
                 break;
             case 2:
                 IsAutoPlaying = true;
                 IsInputLocked = false;
                 headString = ResourceStrings.GetString(-98993836);
 
-                errMsg = ResourceStrings.GetString(-99003247);
-                errMsg += ResourceStrings.GetString(-99003358);
-                errMsg += ResourceStrings.GetString(-99003274);
+                bodyString = ResourceStrings.GetString(-99003247);
+                bodyString += ResourceStrings.GetString(-99003358);
+                bodyString += ResourceStrings.GetString(-99003274);
                 break;
             case 3:
                 IsInputLocked = false;
                 headString = ResourceStrings.GetString(-99002983);
-                errMsg = ResourceStrings.GetString(-99002910);
+                bodyString = ResourceStrings.GetString(-99002910);
                 break;
             case 4:
                 IsInputLocked = false;
                 headString = ResourceStrings.GetString(-99001658);
                 // This case starts with += on the empty string, so the result is the same as
                 // starting with =.
-                errMsg += ResourceStrings.GetString(-99001639);
-                errMsg += ResourceStrings.GetString(-99001730);
-                errMsg += ResourceStrings.GetString(-99001448);
-                errMsg += ResourceStrings.GetString(-99001591);
+                bodyString += ResourceStrings.GetString(-99001639);
+                bodyString += ResourceStrings.GetString(-99001730);
+                bodyString += ResourceStrings.GetString(-99001448);
+                bodyString += ResourceStrings.GetString(-99001591);
                 break;
             case 5:
                 IsInputLocked = false;
                 headString = ResourceStrings.GetString(-99001508);
-                errMsg = ResourceStrings.GetString(-99002199);
-                errMsg += ResourceStrings.GetString(-99002153);
-                errMsg += ResourceStrings.GetString(-99001952);
+                bodyString = ResourceStrings.GetString(-99002199);
+                bodyString += ResourceStrings.GetString(-99002153);
+                bodyString += ResourceStrings.GetString(-99001952);
                 break;
             case 6:
                 IsAutoPlaying = true;
                 IsInputLocked = true;
                 headString = ResourceStrings.GetString(-98992945);
-                errMsg = ResourceStrings.GetString(-99001894);
+                bodyString = ResourceStrings.GetString(-99001894);
                 break;
             case 7:
                 // At step 7 stage 4 is recorded as completed with input locked; step 8 closes the screen.
@@ -493,7 +493,7 @@ sealed class Stage4Screen : StepSolverForm
                 IsInputLocked = true;
                 headString = ResourceStrings.GetString(-98992681);
                 subheadString = ResourceStrings.GetString(-99003838);
-                errMsg = ResourceStrings.GetString(-99000420);
+                bodyString = ResourceStrings.GetString(-99000420);
                 break;
             case 8:
                 CloseRequest();
@@ -501,7 +501,7 @@ sealed class Stage4Screen : StepSolverForm
         }
 
 
-        SetHintTitle(headString, subheadString, errMsg);
+        SetHintTitle(headString, subheadString, bodyString);
     }
 }
 #endregion

@@ -64,7 +64,7 @@ namespace EvbeMex
                     ViewYaw = 0.7853982f;
                     break;
 
-                // Step 2 keeps the auto-rotate setting and view angle left by the previous step.
+                // Step 2 keeps the animation setting and view angle left by the previous step.
                 // Steps after 5 load no position, so the cube stays as it is.
                 case 2:
                     Context.GetCube().Load(subSolutionsLocation + ResourceStrings.GetString(-99000542));

@@ -65,7 +65,7 @@ namespace EvbeMex
                     break;
 
                 case 2:
-                    // Step 2 keeps the auto-rotate setting and view angle left by the previous
+                    // Step 2 keeps the animation setting and view angle left by the previous
                     // step.
                     Context.GetCube().Load(subSolutionsLocation + ResourceStrings.GetString(-98997502));
                     break;
