@@ -35,7 +35,7 @@ internal sealed class SolveStage1Step : StepSolverForm
                 s.Stage1_PopulateMoveTracker(Context.GetCube());
                 // Read after Stage1_PopulateMoveTracker, so the list reflects the position just
                 // analysed.
-                MoveList = SetupMoveTracker(1);
+                MoveList = GetStageMoves(1);
                 IsStageStarted = true;
                 break;
         }
@@ -190,7 +190,7 @@ internal sealed class SolveStage1Step : StepSolverForm
         }
         // Runs for every step number, including those the switch does not handle, which get empty
         // text.
-        SetHintTitle(msgR, msgL, msg);
+        SetHints(msgR, msgL, msg);
     }
 }
 /// <summary>
@@ -216,7 +216,7 @@ internal sealed class SolveStage2Step : StepSolverForm
             case 7:
                 Solver.Solver s = new Solver.Solver(ActiveSession.GetSolverCachePath(), ActiveSession.GetSolverDataPath(), MoveLog);
                 s.Stage2_PopulateMoveTracker(Context.GetCube());
-                MoveList = SetupMoveTracker(2);
+                MoveList = GetStageMoves(2);
                 IsStageStarted = true;
                 break;
         }
@@ -353,7 +353,7 @@ internal sealed class SolveStage2Step : StepSolverForm
                 CloseRequest();
                 break;
         }
-        SetHintTitle(msgR, msgL, msg);
+        SetHints(msgR, msgL, msg);
     }
 }
 /// <summary>
@@ -667,7 +667,7 @@ internal sealed class TutorialStep : StepSolverForm
                 CloseRequest();
                 break;
         }
-        SetHintTitle(msgR, msgL, msg);
+        SetHints(msgR, msgL, msg);
     }
 }
 /// <summary>

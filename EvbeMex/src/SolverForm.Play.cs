@@ -77,7 +77,7 @@ internal partial class SolverForm {
         QueueMove(Solver.Scrambler.GetRandomMoveList(1)[0]);
     }
 
-    protected List<Solver.Move> SetupMoveTracker(int stage) {
+    protected List<Solver.Move> GetStageMoves(int stage) {
         return MoveLog.GetMoves();
     }
 

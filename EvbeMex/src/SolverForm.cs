@@ -143,43 +143,43 @@ internal partial class SolverForm : GameFormBase {
             case 1:
                 MoveLog.NewMoveList();
                 iSolver.Stage1_PopulateMoveTracker(Context.GetCube());
-                MoveList = SetupMoveTracker(1);
+                MoveList = GetStageMoves(1);
                 IsStageStarted = true;
                 break;
             case 2:
                 MoveLog.NewMoveList();
                 iSolver.Stage2_PopulateMoveTracker(Context.GetCube());
-                MoveList = SetupMoveTracker(2);
+                MoveList = GetStageMoves(2);
                 IsStageStarted = true;
                 break;
             case 3:
                 MoveLog.NewMoveList();
                 iSolver.Stage3_PopulateMoveTracker(Context.GetCube());
-                MoveList = SetupMoveTracker(3);
+                MoveList = GetStageMoves(3);
                 IsStageStarted = true;
                 break;
             case 4:
                 MoveLog.NewMoveList();
                 iSolver.Stage4_PopulateMoveTracker(Context.GetCube());
-                MoveList = SetupMoveTracker(4);
+                MoveList = GetStageMoves(4);
                 IsStageStarted = true;
                 break;
             case 5:
                 MoveLog.NewMoveList();
                 iSolver.Stage5_PopulateMoveTracker(Context.GetCube());
-                MoveList = SetupMoveTracker(5);
+                MoveList = GetStageMoves(5);
                 IsStageStarted = true;
                 break;
             case 6:
                 MoveLog.NewMoveList();
                 iSolver.Stage6_PopulateMoveTracker(Context.GetCube());
-                MoveList = SetupMoveTracker(6);
+                MoveList = GetStageMoves(6);
                 IsStageStarted = true;
                 break;
             case 7:
                 MoveLog.NewMoveList();
                 iSolver.Stage7_PopulateMoveTracker(Context.GetCube());
-                MoveList = SetupMoveTracker(7);
+                MoveList = GetStageMoves(7);
                 IsStageStarted = true;
                 break;
             }

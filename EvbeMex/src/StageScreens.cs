@@ -29,7 +29,7 @@ sealed class Stage7Screen : StepSolverForm
                     // Steps 3 to 5 share one handler: the solver fills its move tracker from the
                     // cube as it is now, and the list is then built for stage 7.
                     s.Stage7_PopulateMoveTracker(Context.GetCube());
-                    MoveList = SetupMoveTracker(7);
+                    MoveList = GetStageMoves(7);
                     // Once set, ConfigureStage and LoadStageFile turn auto play off no matter what
                     // mode the solver reports.
                     IsStageStarted = true;
@@ -163,14 +163,14 @@ sealed class Stage7Screen : StepSolverForm
                 bodyString = ResourceStrings.GetString(-98992879);
                 break;
             case 7:
-                // Step 7 only closes the screen; all three strings stay empty, so SetHintTitle
+                // Step 7 only closes the screen; all three strings stay empty, so SetHints
                 // below still runs with empty text.
                 CloseRequest();
                 break;
         }
 
         // Runs for every step, including steps that match no case, which then get empty strings.
-        SetHintTitle(headString, subheadString, bodyString);
+        SetHints(headString, subheadString, bodyString);
     }
     #endregion
 }
@@ -205,7 +205,7 @@ sealed class Stage6Screen : StepSolverForm
                     // the stage as started.
                     s.Stage6_PopulateMoveTracker(Context.GetCube());
 
-                    MoveList = SetupMoveTracker(6);
+                    MoveList = GetStageMoves(6);
                     IsStageStarted = true;
                     break;
                 }
@@ -337,7 +337,7 @@ sealed class Stage6Screen : StepSolverForm
         }
 
 
-        SetHintTitle(headString, subheadString, bodyString);
+        SetHints(headString, subheadString, bodyString);
 
     }
 }
@@ -369,7 +369,7 @@ sealed class Stage4Screen : StepSolverForm
                     Solver.Solver s = new Solver.Solver(ActiveSession.GetSolverCachePath(), ActiveSession.GetSolverDataPath(), MoveLog);
 
                     s.Stage4_PopulateMoveTracker(Context.GetCube());
-                    MoveList = SetupMoveTracker(4);
+                    MoveList = GetStageMoves(4);
                     IsStageStarted = true;
                     break;
                 }
@@ -501,7 +501,7 @@ sealed class Stage4Screen : StepSolverForm
         }
 
 
-        SetHintTitle(headString, subheadString, bodyString);
+        SetHints(headString, subheadString, bodyString);
     }
 }
 #endregion

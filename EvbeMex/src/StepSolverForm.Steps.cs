@@ -48,7 +48,7 @@ internal partial class StepSolverForm {
         ConfigureStage();
     }
 
-    protected void SetHintTitle(string heading, string subheading, string body) {
+    protected void SetHints(string heading, string subheading, string body) {
         hintHeading = heading;
         hintSubheading = subheading;
         hintBody = body;

@@ -38,7 +38,7 @@ namespace EvbeMex
                 case 6:
                     Solver.Solver solver = new Solver.Solver(ActiveSession.GetSolverCachePath(), ActiveSession.GetSolverDataPath(), MoveLog);
                     solver.Stage3_PopulateMoveTracker(Context.GetCube());
-                    MoveList = SetupMoveTracker(3);
+                    MoveList = GetStageMoves(3);
 
                     IsStageStarted = true;
                     break;
@@ -178,7 +178,7 @@ namespace EvbeMex
                     instruction = ResourceStrings.GetString(-99006542);
                     break;
                 case 8:
-                    // SetHintTitle still runs after this, with all three strings empty.
+                    // SetHints still runs after this, with all three strings empty.
                     CloseRequest();
                     break;
 
@@ -186,7 +186,7 @@ namespace EvbeMex
                     break;
             }
 
-            SetHintTitle(tabHeader, info, instruction);
+            SetHints(tabHeader, info, instruction);
         }
 
         #endregion //Override Methods

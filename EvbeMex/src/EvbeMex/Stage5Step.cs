@@ -37,7 +37,7 @@ namespace EvbeMex
                 case 5:
                     Solver.Solver solver = new Solver.Solver(ActiveSession.GetSolverCachePath(), ActiveSession.GetSolverDataPath(), MoveLog);
                     solver.Stage5_PopulateMoveTracker(Context.GetCube());
-                    MoveList = SetupMoveTracker(5);
+                    MoveList = GetStageMoves(5);
 
                     IsStageStarted = true;
                     break;
@@ -168,14 +168,14 @@ namespace EvbeMex
                     instruction += ResourceStrings.GetString(-99003409);
                     break;
                 case 7:
-                    // SetHintTitle still runs after this, with all three strings empty.
+                    // SetHints still runs after this, with all three strings empty.
                     CloseRequest();
                     break;
                 default:
                     break;
             }
 
-            SetHintTitle(tabHeader, info, instruction);
+            SetHints(tabHeader, info, instruction);
         }
 
         #endregion //Override Methods
