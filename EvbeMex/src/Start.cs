@@ -1,8 +1,11 @@
 using System;
+using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
+using Microsoft.DirectX;
 using Microsoft.DirectX.Direct3D;
 using RubixCube.Utils;
+using Font = Microsoft.DirectX.Direct3D.Font;
 
 /// <summary>
 /// An empty black screen; Escape leaves it for the menu.
@@ -12,14 +15,14 @@ internal sealed class BlankScreen : GameFormBase
     public BlankScreen(CubeRenderer2 renderer) : base(renderer)
     {
     }
-    protected override void OnPaint(System.Windows.Forms.PaintEventArgs e)
+    protected override void OnPaint(PaintEventArgs e)
     {
         BeginScene();
         EndScene();
     }
-    protected override void OnKeyDown(System.Windows.Forms.KeyEventArgs e)
+    protected override void OnKeyDown(KeyEventArgs e)
     {
-        if (e.KeyCode == System.Windows.Forms.Keys.Escape)
+        if (e.KeyCode == Keys.Escape)
         {
             ExitScreen();
         }
@@ -27,15 +30,15 @@ internal sealed class BlankScreen : GameFormBase
 }
 internal sealed class PauseMenuScreen : GameFormBase
 {
-    private System.Drawing.Rectangle playPromptBounds;
-    private System.Drawing.Rectangle levelSelectPromptBounds;
-    private System.Drawing.Rectangle newGameBounds;
-    private System.Drawing.Rectangle resumeBounds;
-    private System.Drawing.Rectangle levelSelectBounds;
-    private System.Drawing.Rectangle editorBounds;
-    private System.Drawing.Rectangle blankBounds;
-    private System.Drawing.Rectangle exitBounds;
-    private System.Drawing.Rectangle creditsBounds;
+    private Rectangle playPromptBounds;
+    private Rectangle levelSelectPromptBounds;
+    private Rectangle newGameBounds;
+    private Rectangle resumeBounds;
+    private Rectangle levelSelectBounds;
+    private Rectangle editorBounds;
+    private Rectangle blankBounds;
+    private Rectangle exitBounds;
+    private Rectangle creditsBounds;
     private bool isCreditsHovered;
     private bool isPlayPromptHovered;
     private bool isLevelSelectPromptHovered;
@@ -46,8 +49,8 @@ internal sealed class PauseMenuScreen : GameFormBase
     private bool isBlankHovered;
     private bool isExitHovered;
     private bool isPromptShown;
-    private Microsoft.DirectX.Direct3D.Font bodyFont;
-    private Microsoft.DirectX.Direct3D.Font buttonFont;
+    private Font bodyFont;
+    private Font buttonFont;
     private float rotation;
     /// <summary>
     /// Builds the menu and sets its fonts. Until a button is chosen, the next form stays null,
@@ -57,15 +60,15 @@ internal sealed class PauseMenuScreen : GameFormBase
     {
         this.Text = ResourceStrings.GetString(-99019594);
         LayoutButtons();
-        buttonFont = new Microsoft.DirectX.Direct3D.Font(Device, 19, 15, Microsoft.DirectX.Direct3D.FontWeight.Medium, 0, false, Microsoft.DirectX.Direct3D.CharacterSet.Default, Microsoft.DirectX.Direct3D.Precision.Default, Microsoft.DirectX.Direct3D.FontQuality.Default, Microsoft.DirectX.Direct3D.PitchAndFamily.DefaultPitch, string.Empty);
+        buttonFont = new Font(Device, 19, 15, FontWeight.Medium, 0, false, CharacterSet.Default, Precision.Default, FontQuality.Default, PitchAndFamily.DefaultPitch, string.Empty);
         Context.GetSettings().SetNextForm(null);
-        bodyFont = new Microsoft.DirectX.Direct3D.Font(Device, 16, 10, Microsoft.DirectX.Direct3D.FontWeight.Light, 0, false, Microsoft.DirectX.Direct3D.CharacterSet.Default, Microsoft.DirectX.Direct3D.Precision.Default, Microsoft.DirectX.Direct3D.FontQuality.Default, Microsoft.DirectX.Direct3D.PitchAndFamily.DefaultPitch, string.Empty);
+        bodyFont = new Font(Device, 16, 10, FontWeight.Light, 0, false, CharacterSet.Default, Precision.Default, FontQuality.Default, PitchAndFamily.DefaultPitch, string.Empty);
         // Opaque painting stops Windows Forms erasing the background over the Direct3D frame,
         // which would flicker.
-        this.SetStyle(System.Windows.Forms.ControlStyles.Opaque | System.Windows.Forms.ControlStyles.AllPaintingInWmPaint, true);
+        this.SetStyle(ControlStyles.Opaque | ControlStyles.AllPaintingInWmPaint, true);
         IsReady = true;
     }
-    protected override void OnMouseMove(System.Windows.Forms.MouseEventArgs e)
+    protected override void OnMouseMove(MouseEventArgs e)
     {
         // All hover flags are cleared first, so at most one button is highlighted after the checks
         // below.
@@ -87,7 +90,7 @@ internal sealed class PauseMenuScreen : GameFormBase
         }
         UpdatePromptHover(e);
     }
-    private void UpdatePromptHover(System.Windows.Forms.MouseEventArgs e)
+    private void UpdatePromptHover(MouseEventArgs e)
     {
         // The prompt rectangles are set only when the prompt is drawn. Before the first paint they
         // are empty and never contain a point.
@@ -101,7 +104,7 @@ internal sealed class PauseMenuScreen : GameFormBase
             isPlayPromptHovered = true;
         }
     }
-    private void UpdateMenuHover(System.Windows.Forms.MouseEventArgs e)
+    private void UpdateMenuHover(MouseEventArgs e)
     {
         if (newGameBounds.Contains(e.Location))
         {
@@ -138,7 +141,7 @@ internal sealed class PauseMenuScreen : GameFormBase
             isExitHovered = true;
         }
     }
-    protected override void OnMouseClick(System.Windows.Forms.MouseEventArgs e)
+    protected override void OnMouseClick(MouseEventArgs e)
     {
         if (!isPromptShown)
         {
@@ -148,7 +151,7 @@ internal sealed class PauseMenuScreen : GameFormBase
         }
         HandlePromptClick(e);
     }
-    private void HandlePromptClick(System.Windows.Forms.MouseEventArgs e)
+    private void HandlePromptClick(MouseEventArgs e)
     {
         if (levelSelectPromptBounds.Contains(e.Location))
         {
@@ -169,7 +172,7 @@ internal sealed class PauseMenuScreen : GameFormBase
             Close();
         }
     }
-    private void HandleMenuClick(System.Windows.Forms.MouseEventArgs e)
+    private void HandleMenuClick(MouseEventArgs e)
     {
         if (newGameBounds.Contains(e.Location))
         {
@@ -255,19 +258,19 @@ internal sealed class PauseMenuScreen : GameFormBase
         int height = 40;
         int spacing = height + 25;
         int left = 50;
-        newGameBounds = new System.Drawing.Rectangle(new System.Drawing.Point(left, top), new System.Drawing.Size(width, height));
-        resumeBounds = new System.Drawing.Rectangle(new System.Drawing.Point(left, top + spacing), new System.Drawing.Size(width, height));
-        levelSelectBounds = new System.Drawing.Rectangle(new System.Drawing.Point(left, top + 2 * spacing), new System.Drawing.Size(width, height));
-        editorBounds = new System.Drawing.Rectangle(new System.Drawing.Point(left, top + 3 * spacing), new System.Drawing.Size(width, height));
-        blankBounds = new System.Drawing.Rectangle(new System.Drawing.Point(left, top + 4 * spacing), new System.Drawing.Size(width, height));
-        creditsBounds = new System.Drawing.Rectangle(new System.Drawing.Point(left, top + 5 * spacing), new System.Drawing.Size(width, height));
-        exitBounds = new System.Drawing.Rectangle(new System.Drawing.Point(left, top + 6 * spacing), new System.Drawing.Size(width, height));
+        newGameBounds = new Rectangle(new Point(left, top), new Size(width, height));
+        resumeBounds = new Rectangle(new Point(left, top + spacing), new Size(width, height));
+        levelSelectBounds = new Rectangle(new Point(left, top + 2 * spacing), new Size(width, height));
+        editorBounds = new Rectangle(new Point(left, top + 3 * spacing), new Size(width, height));
+        blankBounds = new Rectangle(new Point(left, top + 4 * spacing), new Size(width, height));
+        creditsBounds = new Rectangle(new Point(left, top + 5 * spacing), new Size(width, height));
+        exitBounds = new Rectangle(new Point(left, top + 6 * spacing), new Size(width, height));
     }
-    protected override void OnKeyDown(System.Windows.Forms.KeyEventArgs e)
+    protected override void OnKeyDown(KeyEventArgs e)
     {
         base.OnKeyDown(e);
     }
-    protected override void OnPaint(System.Windows.Forms.PaintEventArgs e)
+    protected override void OnPaint(PaintEventArgs e)
     {
         Render();
     }
@@ -301,13 +304,13 @@ internal sealed class PauseMenuScreen : GameFormBase
     private void DrawScene()
     {
         DrawBackground();
-        CaptionFont.DrawText(null, ResourceStrings.GetString(-99019538) + Context.GetSettings().GetTitle(), new System.Drawing.Point(25, 20), System.Drawing.Color.CornflowerBlue);
+        CaptionFont.DrawText(null, ResourceStrings.GetString(-99019538) + Context.GetSettings().GetTitle(), new Point(25, 20), Color.CornflowerBlue);
         DrawMenu();
         // The next scramble move is queued before the cube is drawn for this frame.
         AnimateScramble();
         // Scaled, tilted 45 degrees about X and Z, spun about Y from a half-turn start, and
         // shifted right of the menu.
-        Device.Transform.World = Microsoft.DirectX.Matrix.Scaling(1.1f, 1.1f, 1.1f) * Microsoft.DirectX.Matrix.RotationX(0.7853982f) * Microsoft.DirectX.Matrix.RotationZ(0.7853982f) * Microsoft.DirectX.Matrix.RotationY(0.5f * rotation + 3.1415927f) * Microsoft.DirectX.Matrix.Translation(2.9f, -0.5f, 0f);
+        Device.Transform.World = Matrix.Scaling(1.1f, 1.1f, 1.1f) * Matrix.RotationX(0.7853982f) * Matrix.RotationZ(0.7853982f) * Matrix.RotationY(0.5f * rotation + 3.1415927f) * Matrix.Translation(2.9f, -0.5f, 0f);
         Context.DrawAnimated(Device, 2f);
         if (isPromptShown)
         {
@@ -318,49 +321,49 @@ internal sealed class PauseMenuScreen : GameFormBase
     {
         int margin = 80;
         int top = 200;
-        System.Drawing.Color normalColor = System.Drawing.Color.LightGray;
-        System.Drawing.Color hoverColor = System.Drawing.Color.DarkGray;
-        System.Drawing.Color backColor = System.Drawing.Color.Silver;
+        Color normalColor = Color.LightGray;
+        Color hoverColor = Color.DarkGray;
+        Color backColor = Color.Silver;
         // The panel is inset by 80 at the sides and 200 at the top and bottom, so it shrinks with
         // the view.
-        System.Drawing.Rectangle panel = new System.Drawing.Rectangle(new System.Drawing.Point(margin, top), new System.Drawing.Size(ViewWidth - 2 * margin, ViewHeight - 2 * top));
-        using (Microsoft.DirectX.Direct3D.Surface backBuffer = Device.GetBackBuffer(0, 0, Microsoft.DirectX.Direct3D.BackBufferType.Mono))
+        Rectangle panel = new Rectangle(new Point(margin, top), new Size(ViewWidth - 2 * margin, ViewHeight - 2 * top));
+        using (Surface backBuffer = Device.GetBackBuffer(0, 0, BackBufferType.Mono))
         {
-            using (System.Drawing.Graphics graphics = backBuffer.GetGraphics())
+            using (Graphics graphics = backBuffer.GetGraphics())
             {
-                graphics.FillRectangle(new System.Drawing.SolidBrush(backColor), panel);
+                graphics.FillRectangle(new SolidBrush(backColor), panel);
             }
         }
-        HeadingFont.DrawText(null, ResourceStrings.GetString(-99019522), new System.Drawing.Rectangle(panel.Location.X, panel.Location.Y + 10, panel.Width, panel.Height), Microsoft.DirectX.Direct3D.DrawTextFormat.Center, System.Drawing.Color.White);
+        HeadingFont.DrawText(null, ResourceStrings.GetString(-99019522), new Rectangle(panel.Location.X, panel.Location.Y + 10, panel.Width, panel.Height), DrawTextFormat.Center, Color.White);
         // The body text and buttons sit 15 further inside the panel than the heading.
         margin += 15;
         top += 15;
         int textOffset = 55;
-        panel = new System.Drawing.Rectangle(new System.Drawing.Point(margin, top + textOffset), new System.Drawing.Size(ViewWidth - 2 * margin, ViewHeight - 2 * top - textOffset));
-        bodyFont.DrawText(null, ResourceStrings.GetString(-99019536), panel, Microsoft.DirectX.Direct3D.DrawTextFormat.WordBreak | Microsoft.DirectX.Direct3D.DrawTextFormat.NoClip, System.Drawing.Color.White);
+        panel = new Rectangle(new Point(margin, top + textOffset), new Size(ViewWidth - 2 * margin, ViewHeight - 2 * top - textOffset));
+        bodyFont.DrawText(null, ResourceStrings.GetString(-99019536), panel, DrawTextFormat.WordBreak | DrawTextFormat.NoClip, Color.White);
         int buttonWidth = 200;
         int buttonHeight = 40;
-        System.Drawing.Size buttonSize = new System.Drawing.Size(buttonWidth, buttonHeight);
+        Size buttonSize = new Size(buttonWidth, buttonHeight);
         // The two buttons straddle the centre with a gap one button wide. With a view width of
         // 800, they start at 100 and 500.
-        System.Drawing.Point leftPoint = new System.Drawing.Point(ViewWidth / 2 - 3 * buttonWidth / 2, ViewHeight - top - buttonHeight);
-        System.Drawing.Point rightPoint = new System.Drawing.Point(ViewWidth / 2 + buttonWidth / 2, ViewHeight - top - buttonHeight);
-        levelSelectPromptBounds = new System.Drawing.Rectangle(rightPoint, buttonSize);
-        playPromptBounds = new System.Drawing.Rectangle(leftPoint, buttonSize);
+        Point leftPoint = new Point(ViewWidth / 2 - 3 * buttonWidth / 2, ViewHeight - top - buttonHeight);
+        Point rightPoint = new Point(ViewWidth / 2 + buttonWidth / 2, ViewHeight - top - buttonHeight);
+        levelSelectPromptBounds = new Rectangle(rightPoint, buttonSize);
+        playPromptBounds = new Rectangle(leftPoint, buttonSize);
         if (isLevelSelectPromptHovered)
         {
-            DrawButton(levelSelectPromptBounds, ResourceStrings.GetString(-99019657), hoverColor, System.Drawing.Color.White, SubtitleFont);
+            DrawButton(levelSelectPromptBounds, ResourceStrings.GetString(-99019657), hoverColor, Color.White, SubtitleFont);
         }
         else
         {
-            DrawButton(levelSelectPromptBounds, ResourceStrings.GetString(-99019657), normalColor, System.Drawing.Color.White, SubtitleFont);
+            DrawButton(levelSelectPromptBounds, ResourceStrings.GetString(-99019657), normalColor, Color.White, SubtitleFont);
         }
         if (isPlayPromptHovered)
         {
-            DrawButton(playPromptBounds, ResourceStrings.GetString(-99018760), hoverColor, System.Drawing.Color.White, SubtitleFont);
+            DrawButton(playPromptBounds, ResourceStrings.GetString(-99018760), hoverColor, Color.White, SubtitleFont);
             return;
         }
-        DrawButton(playPromptBounds, ResourceStrings.GetString(-99018760), normalColor, System.Drawing.Color.White, SubtitleFont);
+        DrawButton(playPromptBounds, ResourceStrings.GetString(-99018760), normalColor, Color.White, SubtitleFont);
     }
     private void AnimateScramble()
     {
@@ -370,7 +373,7 @@ internal sealed class PauseMenuScreen : GameFormBase
         {
             if (MoveList == null)
             {
-                MoveList = new System.Collections.Generic.List<Solver.Move>();
+                MoveList = new List<Solver.Move>();
             }
             if (MoveList.Count == 0)
             {
@@ -387,9 +390,9 @@ internal sealed class PauseMenuScreen : GameFormBase
     }
     private void DrawMenu()
     {
-        System.Drawing.Color accentColor = System.Drawing.Color.BlueViolet;
-        System.Drawing.Color lightColor = System.Drawing.Color.AliceBlue;
-        System.Drawing.Color textColor = System.Drawing.Color.AliceBlue;
+        Color accentColor = Color.BlueViolet;
+        Color lightColor = Color.AliceBlue;
+        Color textColor = Color.AliceBlue;
         if (isNewGameHovered)
         {
             DrawMenuButton(newGameBounds, ResourceStrings.GetString(-99019699), textColor, lightColor, accentColor);
@@ -453,15 +456,15 @@ internal sealed class PauseMenuScreen : GameFormBase
     }
     private void DrawCornerButton()
     {
-        System.Drawing.Color textColor = System.Drawing.Color.BlueViolet;
-        System.Drawing.Color lightColor = System.Drawing.Color.AliceBlue;
-        System.Drawing.Color hoverColor = System.Drawing.Color.BlueViolet;
+        Color textColor = Color.BlueViolet;
+        Color lightColor = Color.AliceBlue;
+        Color hoverColor = Color.BlueViolet;
         int width = 160;
         int height = 40;
         int margin = 20;
         // Both rectangles share one spot in the bottom-right corner, 20 in from the edges.
-        RegisterButtonBounds = new System.Drawing.Rectangle(new System.Drawing.Point(ViewWidth - width - margin, ViewHeight - height - margin), new System.Drawing.Size(width, height));
-        SetupButtonBounds = new System.Drawing.Rectangle(new System.Drawing.Point(ViewWidth - width - margin, ViewHeight - height - margin), new System.Drawing.Size(width, height));
+        RegisterButtonBounds = new Rectangle(new Point(ViewWidth - width - margin, ViewHeight - height - margin), new Size(width, height));
+        SetupButtonBounds = new Rectangle(new Point(ViewWidth - width - margin, ViewHeight - height - margin), new Size(width, height));
         if (!IsRegisterHovered)
         {
             DrawMenuButton(RegisterButtonBounds, ResourceStrings.GetString(-98995224), textColor, lightColor, lightColor);
@@ -469,22 +472,22 @@ internal sealed class PauseMenuScreen : GameFormBase
         }
         DrawMenuButton(RegisterButtonBounds, ResourceStrings.GetString(-98995224), textColor, hoverColor, lightColor);
     }
-    private void DrawMenuButton(System.Drawing.Rectangle bounds, string text, System.Drawing.Color textColor, System.Drawing.Color borderColor, System.Drawing.Color fillColor)
+    private void DrawMenuButton(Rectangle bounds, string text, Color textColor, Color borderColor, Color fillColor)
     {
         int border = 4;
         // The outer border ring lies fully outside the button. A 260 by 40 button becomes 268 by
         // 48.
-        System.Drawing.Rectangle outer = new System.Drawing.Rectangle(new System.Drawing.Point(bounds.X - border, bounds.Y - border), new System.Drawing.Size(bounds.Width + 2 * border, bounds.Height + 2 * border));
-        using (Microsoft.DirectX.Direct3D.Surface backBuffer = Device.GetBackBuffer(0, 0, Microsoft.DirectX.Direct3D.BackBufferType.Mono))
+        Rectangle outer = new Rectangle(new Point(bounds.X - border, bounds.Y - border), new Size(bounds.Width + 2 * border, bounds.Height + 2 * border));
+        using (Surface backBuffer = Device.GetBackBuffer(0, 0, BackBufferType.Mono))
         {
-            using (System.Drawing.Graphics graphics = backBuffer.GetGraphics())
+            using (Graphics graphics = backBuffer.GetGraphics())
             {
-                using (System.Drawing.Brush brush = new System.Drawing.SolidBrush(fillColor)) graphics.FillRectangle(brush, bounds);
-                ColorHelper.DrawGradientBorder(graphics, border, bounds, borderColor, System.Drawing.Color.CornflowerBlue);
-                ColorHelper.DrawGradientBorder(graphics, border, outer, System.Drawing.Color.CornflowerBlue, borderColor);
+                using (Brush brush = new SolidBrush(fillColor)) graphics.FillRectangle(brush, bounds);
+                ColorHelper.DrawGradientBorder(graphics, border, bounds, borderColor, Color.CornflowerBlue);
+                ColorHelper.DrawGradientBorder(graphics, border, outer, Color.CornflowerBlue, borderColor);
             }
         }
-        buttonFont.DrawText(null, text, bounds, Microsoft.DirectX.Direct3D.DrawTextFormat.Center | Microsoft.DirectX.Direct3D.DrawTextFormat.VerticalCenter, textColor);
+        buttonFont.DrawText(null, text, bounds, DrawTextFormat.Center | DrawTextFormat.VerticalCenter, textColor);
     }
 }
 internal static class ResourceStrings
